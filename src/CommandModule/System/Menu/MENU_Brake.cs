@@ -1,0 +1,60 @@
+using System.Windows.Forms;
+using CommandModule.Debug;
+namespace CommandModule
+{
+    #region Events
+    internal class EVENT_Brake : EVENT_Base
+    {
+        //
+        // Initialisation/Deinitialisation
+        //
+        public EVENT_Brake(SYS_Display DSP)
+        {
+            this.DSP = DSP;
+        }
+
+
+        //
+        // Methods
+        //
+        public override void KeyUp(object sender, KeyEventArgs e)
+        {
+        }
+
+        public override void KeyDown(object sender, KeyEventArgs e)
+        {
+            switch (e.KeyCode)
+            {
+                case Keys.Return:
+                    activate_BackButton();
+                    e.Handled = true;
+                    break;
+            }
+        }
+
+        public void MouseClick(object sender, MouseEventArgs e)
+        {
+            switch (((PictureBox)sender).Name)
+            {
+                case "Button_Back":
+                    activate_BackButton();
+                    break;
+                case "Button_Snap":
+                    MENU_Base.snapButtonPressed();
+                    break;
+            }
+        }
+
+
+        private void activate_BackButton()
+        {
+            if (DSP.currentMenu == (MENU_Base)DSP.menuBrake)
+            {
+                DSP.currentMenu.setBackButton(true);
+
+                DSP.currentMenu.activateMenu(DSP.menuMain);
+            }
+        }
+    }
+    #endregion
+}

@@ -1,0 +1,11 @@
+namespace CommandModule
+{
+    abstract class Observer
+    {
+        // Callback delegate
+
+        public delegate void callback();
+
+        public abstract void Update();
+    }
+}
