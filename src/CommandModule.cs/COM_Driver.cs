@@ -130,8 +130,10 @@ namespace CommandModule
         }
         public abstract bool openPort(string portString);
         
-        private bool close()
+        public bool close()
         {
+            closed = true;
+            queueWait.Set();
             if (SYS_Config.DEMO_MODE) return false;
             return closePort();
         }

@@ -4,7 +4,6 @@ using System.Threading;
 using System.Security.Cryptography;
 using System.Windows;
 using System.Windows.Forms;
-using Microsoft.WindowsCE.Forms;
 using System.Drawing;
 using OpenNETCF.Net;
 
@@ -94,7 +93,7 @@ namespace CommandModule
             // Rate Button State - Disable and re-label if in normal mode
             control = DSP.mainForm.Controls[controlMatrix["Button_Rate"]];
             if (SYS_Data.DState.PC_ShootoutMode == SYS_PCShootoutMode.Normal ||
-                SYS_Data.DState.PC_ShootoutMode == SYS_PCShootoutMode.NA)
+                SYS_Data.DState.PC_ShootoutMode == SYS_PCShootoutMode.Unknown)
             {
                 if (menuPosition == MENU_POSITION.LoadOffStart ||
                     menuPosition == MENU_POSITION.LoadOffEnd ||

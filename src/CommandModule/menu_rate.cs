@@ -4,7 +4,6 @@ using System.Threading;
 using System.Security.Cryptography;
 using System.Windows;
 using System.Windows.Forms;
-using Microsoft.WindowsCE.Forms;
 using System.Drawing;
 using OpenNETCF.Net;
 

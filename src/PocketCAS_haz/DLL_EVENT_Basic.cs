@@ -95,7 +95,7 @@ namespace CommandModule
 		{
 			if ( DSP.currentMenu == DSP.menuBasic )
 			{
-			if (SYS_Data.DState.PC_ShootoutMode == SYS_PCShootoutMode.Normal || SYS_Data.DState.PC_ShootoutMode == SYS_PCShootoutMode.None)
+			if (SYS_Data.DState.PC_ShootoutMode == SYS_PCShootoutMode.Normal || SYS_Data.DState.PC_ShootoutMode == SYS_PCShootoutMode.Unknown)
 			{
 				PictureBox actionButton = ( PictureBox ) DSP.mainForm.Controls [ DSP.currentMenu.controlMatrix [ "Button_Rate" ] ];
 				actionButton.Image.Dispose( );

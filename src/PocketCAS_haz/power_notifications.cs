@@ -377,7 +377,7 @@ namespace CommandModule
 								case 4194304:
 									COM_Comms.instance().CommsChannel.setMode(UNITS_COMMS_State.stopComms);
 									MainForm.DeviceTurnOffRequest = true;
-									if (SYS_Config.Model_PDA == SYS_Config.ModelPDATypes.MOTOROLA &&
+									if (SYS_Config.Model_PDA == (int)SYS_Config.Model_PDA_Types.MOTOROLA65 &&
 										SYS_Config.ComsMethod != SYS_Config.ComsMethodTypes.WIFI)
 									{
 										DateTime start;

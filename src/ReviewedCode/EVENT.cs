@@ -3,12 +3,7 @@ using System.Windows.Forms;
 using InTheHand.Net;
 using InTheHand.Net.Sockets;
 using InTheHand.Net.Bluetooth;
-using Microsoft.WindowsCE.Forms;
-using OpenNETCF.DateTimeEx;
 using Microsoft.WindowsMobile.Status;
-using OpenNETCF.Windows.Forms;
-using OpenNETCF.IO;
-using OpenNETCF.IO.Serial;
 
 namespace CommandModule
 {
@@ -280,9 +275,13 @@ namespace CommandModule
         //*****************************************************
         private void activate_AdvancedMenu()
         {
+            if (DSP.currentMenu == DSP.menuMain)
+            {
             Sound.Play(Sound.WAV_KeyPress1, PlaySoundFlags.SND_ASYNC | PlaySoundFlags.SND_FILENAME);
             DSP.menuMain.lastButtonPressed = "Button_Advanced";
             ((EVENT_Advanced)DSP.menuAdvanced.events).initialise();
+            DSP.currentMenu.activateMenu(DSP.menuAdvanced);
+            }
         }
         //*****************************************************
         //NAME: activate_Graph_Clear_Menu

@@ -1,6 +1,5 @@
 #region --- USING ---
 using System.Runtime.InteropServices;
-using Microsoft.WindowsCE.Forms;
 using Microsoft.WindowsMobile.Status;
 
 #endregion

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
-using Microsoft.WindowsCE.Forms;
 using Microsoft.WindowsMobile.Status;
 using OpenNETCF;
 
@@ -362,14 +361,14 @@ namespace CommandModule
       // Now do the requested balance stuff
       if (SYS_Data.DState.PC_TransmissionType == TRANSMISSIONS.Locked_4WD)
       {
-        SYS_Data.CMS.requestedBalance = new SYS_Unit(UNITS_TYPE.percent, UNITS_TYPE.percent, SYS_Data.CMS.requestedBalance.BaseValue, 1.0,
+        SYS_Data.CMS.requestedBalance = new SYS_Unit(UNITS_TYPE.percent, UNITS_TYPE.percent, SYS_Data.CMS.requestedBalance.BaseValue, 1,
                                                      SYS_Config.BalanceLoadMax, SYS_Config.BalanceLoadMin, 
                                                      SYS_Config.BalanceLoadSmallInc, SYS_Config.BalanceLoadLargeInc, SYS_Config.BalanceLoadSmallInc, SYS_Config.BalanceLoadLargeInc, 
                                                      RESOLUTION_TYPE.fine);
       }
       else
       {
-        SYS_Data.CMS.requestedBalance = new SYS_Unit(UNITS_TYPE.revsps, SYS_Config.SpeedUnits, SYS_Data.CMS.requestedBalance.BaseValue, 1.0,
+        SYS_Data.CMS.requestedBalance = new SYS_Unit(UNITS_TYPE.revsps, SYS_Config.SpeedUnits, SYS_Data.CMS.requestedBalance.BaseValue, 1,
                                                      SYS_Config.BalanceSpeedMax, SYS_Config.BalanceSpeedMin, 
                                                      SYS_Config.BalanceSpeedSmallInc, SYS_Config.BalanceSpeedLargeInc, SYS_Config.BalanceSpeedSmallInc, SYS_Config.BalanceSpeedLargeInc, 
                                                      RESOLUTION_TYPE.fine);

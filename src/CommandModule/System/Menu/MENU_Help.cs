@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using CommandModule.Debug;
 
 namespace CommandModule
 {

@@ -52,7 +52,7 @@ namespace CommandModule
             setButtonState(ref MENU_Base.SnapStateTimer, "Button_Snap", "PIC_BUTTON_Snap_DOWN", "PIC_BUTTON_Snap_UP");
 
             // Actual
-            if (SYS_Data.DState.BED_CurrentPosition_OutOfRange == SYS_DynoState.OutOfRangeStates.Undefined)
+            if (SYS_Data.DState.BED_CurrentPosition_OutOfRange == SYS_DynoState.OutOfRangeStates.Unknown)
             {
                 position_Actual = ScaleEndPosition + 50;
                 label_Actual.Text = " - - -";
@@ -97,7 +97,7 @@ namespace CommandModule
                     label_Actual.Location = new Point(ScaleEndPosition + 82, position_Actual - 26);
                 }
 
-                if (SYS_Data.CMS.requestedMode.WheelbaseUpdateRequested == false)
+                if (SYS_Data.CMS.requestedMode.WheelbaseUpdateRequested == SYS_ModeUnit.SYS_WheelbaseUpdateMode.Update_Disabled)
                 {
                     this.pictureBox_Shorten.Image.Dispose();
                     this.pictureBox_Shorten.Image = SYS_Display.imageResource("PIC_BUTTON_Shorten_UP");
@@ -139,7 +139,7 @@ namespace CommandModule
                     }
                 }
 
-                if (SYS_Data.CMS.requestedMode.WheelbaseUpdateRequested == false)
+                if (SYS_Data.CMS.requestedMode.WheelbaseUpdateRequested == SYS_ModeUnit.SYS_WheelbaseUpdateMode.Update_Disabled)
                 {
                     this.pictureBox_Go.Image.Dispose();
                     this.pictureBox_Go.Image = SYS_Display.imageResource("PIC_BUTTON_Go_UP");

@@ -3,7 +3,6 @@ namespace CommandModule {
     using System.Collections.Generic;
     using System.Windows.Forms;
     using System.Drawing;
-    using Microsoft.WindowsCE.Forms;
 
     /// <summary>
     /// Configuration Menu used to Exit Application

@@ -1,0 +1,35 @@
+/* Stand-in for Windows CE's coredll.dll (the device's operating system), built for Mono as libcoredll.so.
+   Only the entry points the Command Module declares; they let the program's code run on this machine. */
+#include <stdint.h>
+#include <unistd.h>
+
+#define WAIT_TIMEOUT 0x102
+
+int PlaySoundW(const char *sound, void *module, int flags) { return 1; }
+
+int KernelIoControl(uint32_t code, void *in, uint32_t inSize, void *out, uint32_t outSize, uint32_t *returned) { return 1; }
+
+void *FindWindow(const char *className, const char *windowName) { return 0; }
+
+void *GetForegroundWindow(void) { return (void *)1; }
+
+int SetSystemPowerState(const char *state, int flags, int options) { return 0; }
+
+int SetDevicePower(const char *device, int flags, int state) { return 0; }
+
+int DevicePowerNotify(const char *device, int state, int flags) { return 0; }
+
+/* Power notifications: a message queue that no power event reaches here. */
+void *CreateMsgQueue(const char *name, void *options) { return (void *)1; }
+
+void *RequestPowerNotifications(void *queue, uint32_t flags) { return (void *)1; }
+
+uint32_t WaitForSingleObject(void *handle, int milliseconds)
+{
+    usleep(milliseconds * 1000);
+    return WAIT_TIMEOUT;
+}
+
+int ReadMsgQueue(void *queue, void *buffer, uint32_t size, uint32_t *read, int timeout, uint32_t *flags) { return 0; }
+
+short GetAsyncKeyState(int key) { return 0; }
