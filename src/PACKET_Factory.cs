@@ -330,11 +330,11 @@ namespace CommandModule
 			{
 				if ( SYS_Data.DState.PC_TransmissionType == TRANSMISSIONS.Locked_4WD )
 				{
-					data = (ushort) ( SYS_Data.CMS.requestedBalance.BaseValue / -10 );
+					data = (ushort) (short) ( SYS_Data.CMS.requestedBalance.BaseValue / -10 );
 				}
 				else
 				{
-					data = (ushort) ( SYS_Data.CMS.requestedBalance.BaseValue * -10 );
+					data = (ushort) (short) ( SYS_Data.CMS.requestedBalance.BaseValue * -10 );
 				}
 			}
 			else

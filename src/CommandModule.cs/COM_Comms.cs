@@ -152,7 +152,11 @@ namespace CommandModule
                 {
                     byte[] rxBuffer = null;
                     channel.get(ref rxBuffer);
-                    if (rxBuffer != null && rxBuffer.Length > 0 && thread.ThreadStatus != ThreadControl.THREAD_STATUS.RequestToTerminated)
+                    if (thread.ThreadStatus == ThreadControl.THREAD_STATUS.RequestToTerminated)
+                    {
+                        break;
+                    }
+                    if (rxBuffer != null && rxBuffer.Length > 0)
                     {
                         SYS_Data.Debug.sendTimeoutCounter = SYS_Debug.kSendTimeoutValue;
                         if (netPackets)

@@ -29,7 +29,7 @@ namespace CommandModule.Tests
                 Assert.Same(screen, DSP.currentMenu);
                 Assert.Equal("Label_Speed", DSP.mainForm.Controls[screen.controlMatrix["Label_Speed"]].Name);
             }
-            Assert.Equal("0", DSP.mainForm.Controls[DSP.menuMain.controlMatrix["Label_Speed"]].Text.Trim());
+            Assert.Equal(SYS_Data.DState.PIT_ControllerSpeed.ToString(), DSP.mainForm.Controls[DSP.menuMain.controlMatrix["Label_Speed"]].Text);
         }
 
         [Fact]

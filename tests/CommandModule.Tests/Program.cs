@@ -27,6 +27,12 @@ namespace CommandModule.Tests
                 return (SYS_Display)typeof(MainForm).GetField("DSP", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(mainForm);
             }
         }
+
+        // One tick of MainForm's 2 second comms timer: lost comms sound, reopen, boot check, exit check.
+        public static void CommsTimerTick()
+        {
+            typeof(MainForm).GetMethod("CommsTimer_Tick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(mainForm, new object[] { null, EventArgs.Empty });
+        }
     }
 
     // A comms channel that keeps what the program writes and hands out what a test gives it.

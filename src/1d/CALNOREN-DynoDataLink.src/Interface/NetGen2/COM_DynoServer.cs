@@ -410,7 +410,7 @@ namespace CommandModule
             bool retValue = false;
             if (UDP_RxPacket.Length >= UDP_SERVER_DISCOVERY_REPLY_SIZE_PACKET)
             {
-                if (System.Text.Encoding.ASCII.GetString(UDP_RxPacket, UDP_SERVER_DISCOVERY_POSITION_SYNC_STRING, UDP_SERVER_DISCOVERY_SIZE_SYNC_STRING - 1) == UDP_SERVER_DISCOVERY_VALUE_SYNC_STRING)
+                if (System.Text.Encoding.ASCII.GetString(UDP_RxPacket, UDP_SERVER_DISCOVERY_POSITION_SYNC_STRING, UDP_SERVER_DISCOVERY_SIZE_SYNC_STRING - 1).TrimEnd('\0') == UDP_SERVER_DISCOVERY_VALUE_SYNC_STRING)
                 {
                     if (IPAddress.NetworkToHostOrder(BitConverter.ToInt32(UDP_RxPacket, UDP_SERVER_DISCOVERY_POSITION_COMMAND)) == UDP_SERVER_DISCOVERY_REPLY_VALUE_COMMAND)
                     {
@@ -435,7 +435,7 @@ namespace CommandModule
                 IPEndPoint serverTCP_EP = new IPEndPoint(networkData.serverAddress, networkData.serverPort);
                 //Create a TCP/IP socket.
                 networkData.TCPsocket.SetSocketOption(SocketOptionLevel.Tcp, SocketOptionName.Debug, 1);
-                networkData.TCPsocket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.Linger, 0);
+                networkData.TCPsocket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.Linger, new LingerOption(false, 0));
                 networkData.TCPsocket.Connect(serverTCP_EP);
                 
                 byte[] TCP_ProdRegPacket = createServerRegistrationPacket();

@@ -1,0 +1,310 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using Xunit;
+
+namespace CommandModule.Tests
+{
+    // The parser's rules, fed packets as the comms thread feeds them; replies come back through a NetPacketWriter.
+    public class ParserTests : IDisposable
+    {
+        private readonly LoopbackDriver loopback = new LoopbackDriver();
+        private readonly NetPacketWriter writer;
+
+        public ParserTests()
+        {
+            SYS_Display DSP = Program.Display;
+            COM_Comms.instance().CommsChannel = loopback;
+            SYS_Data.Debug.sendTimeoutCounter = SYS_Debug.kSendTimeoutValue;
+            SYS_Config.MasterIsController = true;
+            writer = new NetPacketWriter(COM_Comms.instance());
+        }
+
+        public void Dispose()
+        {
+            COM_Comms.instance().CommsChannel = null;
+        }
+
+        internal static byte[] Packet(byte id, byte cmd, byte p0, byte p1, int value)
+        {
+            return new byte[] { id, cmd, p0, p1, (byte)(value & 0xff), (byte)(value >> 8), 0, 0 };
+        }
+
+        private void Process(byte id, byte cmd, byte p0, byte p1, int value)
+        {
+            PacketParser.processPacket(Packet(id, cmd, p0, p1, value), writer);
+        }
+
+        // The last packet the module wrote: the payload of its last NetPacket.
+        private CanPacket Reply()
+        {
+            byte[] written = loopback.Written.ToArray();
+            Assert.True(written.Length >= 16);
+            return CanPacket.createPacket(new ArraySegment<byte>(written, written.Length - 8, 8).ToArray());
+        }
+
+        internal static double Speed(int raw)
+        {
+            return Math.Round(SYS_Unit.ConvertTo(UNITS_TYPE.revsps, raw * 0.002 / SYS_Config.GearRatio, SYS_Config.SpeedUnits), SYS_Data.DState.PIT_ControllerSpeed.DecimalPlaces);
+        }
+
+        // Readings below 160 do not count: the speed is their average, the one that counts, or zero.
+        [Theory]
+        [InlineData(4000, 3000, 3500)]
+        [InlineData(4000, 159, 4000)]
+        [InlineData(100, 3000, 3000)]
+        [InlineData(159, 100, 0)]
+        public void SpeedComesFromTheMasterAndSlaveReadings(int master, int slave, int expected)
+        {
+            Process(0x2f, 0x0f, 0x0a, 0, master);
+            Process(0x7f, 0x0f, 0x5b, 0, slave);
+            Assert.Equal(Speed(expected), SYS_Data.DState.PIT_ControllerSpeed.BaseValue);
+        }
+
+        [Fact]
+        public void BrakeBitSetsTheBrakeStateAndServicesThePitTimer()
+        {
+            COM_Comms.DeviceTimer_PitController = 0;
+            Process(0x2f, 0x0f, 0x1a, 0, 0x0200);
+            Assert.Equal(SYS_DynoState.brakeStates.Active, SYS_Data.DState.PIT_BrakeState);
+            Assert.Equal(8, COM_Comms.DeviceTimer_PitController);
+            Process(0x2f, 0x0f, 0x1a, 0, 0x0100);
+            Assert.Equal(SYS_DynoState.brakeStates.Requested, SYS_Data.DState.PIT_BrakeState);
+            Process(0x7f, 0x0f, 0x56, 0, 0x0200);   // the slave's brake does not count while the master controls
+            Assert.Equal(SYS_DynoState.brakeStates.Requested, SYS_Data.DState.PIT_BrakeState);
+        }
+
+        [Fact]
+        public void HandsfreeStatesFollowThePit()
+        {
+            for (byte state = 0xa0; state <= 0xa5; state++)
+            {
+                Process(0x2f, 0x25, state, 0, 0);
+                Assert.Equal((SYS_DynoState.handsfreeStates)(state - 0xa0), SYS_Data.DState.PIT_HandsfreeState);
+            }
+        }
+
+        [Fact]
+        public void SetConfigChangesTheSettingAndEchoesItWhenAsked()
+        {
+            double old = SYS_Config.SpeedMax_kph;
+            Process(0x0f, 0x2f, 0xc9, 0x80, 1800);
+            Assert.Equal(180.0, SYS_Config.SpeedMax_kph);
+            CanPacket echo = Reply();
+            Assert.Equal(new byte[] { 0x40, 0x2f, 0xc9, 0x00, 0x08, 0x07 }, new byte[] { echo.ID, echo.CMD, echo.Payload[0], echo.Payload[1], echo.Payload[2], echo.Payload[3] });
+
+            Process(0x04, 0x3f, 0xc9, 0, 0);
+            CanPacket reply = Reply();
+            Assert.Equal(0x40, reply.ID);
+            Assert.Equal(0x3f, reply.CMD);
+            Assert.Equal(1800, reply.Payload[2] + (reply.Payload[3] << 8));
+            SYS_Config.SpeedMax_kph = old;
+        }
+
+        [Fact]
+        public void BluetoothAddressIsSetInTwoHalvesAndReadBack()
+        {
+            string old = SYS_Config.EDM_BluetoothAddress;
+            Process(0x04, 0xd1, 0x10, 0x33, 0xaa44);
+            Process(0x04, 0xd1, 0x11, 0x00, 0x2211);
+            Assert.Equal("0011223344AA", SYS_Config.EDM_BluetoothAddress);
+            Process(0x04, 0xd1, 0x01, 0, 0);
+            CanPacket high = Reply();
+            Assert.Equal(new byte[] { 0x21, 0x00, 0x11, 0x22 }, high.Payload);
+            SYS_Config.EDM_BluetoothAddress = old;
+        }
+
+        [Theory]
+        [InlineData(1000, SYS_DynoState.OutOfRangeStates.Below)]
+        [InlineData(3000, SYS_DynoState.OutOfRangeStates.Within)]
+        [InlineData(4000, SYS_DynoState.OutOfRangeStates.Above)]
+        public void BedPositionIsCheckedAgainstTheBedLimits(int millimetres, object expected)
+        {
+            Process(0x84, 0xa0, 0x32, 0, millimetres);
+            Assert.Equal(millimetres / 1000.0, SYS_Data.DState.BED_CurrentPosition);
+            Assert.Equal(expected, (object)SYS_Data.DState.BED_CurrentPosition_OutOfRange);
+        }
+
+        [Fact]
+        public void BedTargetOutsideTheLimitsIsIgnored()
+        {
+            Process(0x04, 0xa0, 0x31, 0, 3000);
+            Assert.Equal(3.0, SYS_Data.DState.PC_TargetPosition);
+            Process(0x04, 0xa0, 0x31, 0, 5000);
+            Assert.Equal(3.0, SYS_Data.DState.PC_TargetPosition);
+        }
+
+        [Fact]
+        public void NothingIsHandledWhileCommsAreLost()
+        {
+            Process(0x2f, 0x0f, 0x1a, 0, 0x0100);
+            SYS_Data.Debug.sendTimeoutCounter = 0;
+            Process(0x2f, 0x0f, 0x1a, 0, 0x0200);
+            Assert.Equal(SYS_DynoState.brakeStates.Requested, SYS_Data.DState.PIT_BrakeState);
+        }
+
+        [Fact]
+        public void NetPacketStreamCarriesLengthCommandVersionAndPayload()
+        {
+            byte[] stream = new NetPacket(Packet(0x42, 0x2f, 0x19, 1, 50)).toStream();
+            Assert.Equal(new byte[] { 0, 16, 0, 0, 0, 8, 0, 0, 0x42, 0x2f, 0x19, 1, 50, 0, 0, 0 }, stream);
+
+            NetPacket packet = new NetPacket(Packet(0x42, 0x2f, 0x19, 1, 50));
+            Assert.True(NetPacket.validate(packet));
+            packet.setVersion(1);
+            Assert.False(NetPacket.validate(packet));
+            packet = new NetPacket(Packet(0x42, 0x2f, 0x19, 1, 50));
+            packet.setLength(17);
+            Assert.False(NetPacket.validate(packet));
+        }
+    }
+
+    // The link to a dyno played by the test on loopback.
+    public class DynoLinkTests : IDisposable
+    {
+        public DynoLinkTests()
+        {
+            SYS_Display DSP = Program.Display;
+        }
+
+        public void Dispose()
+        {
+            COM_Comms.instance().close();
+        }
+
+        private static bool WaitFor(Func<bool> condition)
+        {
+            for (int i = 0; i < 100 && !condition(); i++) Thread.Sleep(50);
+            return condition();
+        }
+
+        private static Socket Accept(TcpListener listener)
+        {
+            Assert.True(WaitFor(listener.Pending));
+            Socket peer = listener.AcceptSocket();
+            peer.ReceiveTimeout = 5000;
+            return peer;
+        }
+
+        // A packet framed as the program's PacketWriter frames it.
+        private static byte[] Framed(byte[] bytes)
+        {
+            LoopbackDriver framer = new LoopbackDriver();
+            COM_Comms comms = COM_Comms.instance();
+            COM_Driver channel = comms.CommsChannel;
+            comms.CommsChannel = framer;
+            new PacketWriter(comms).sendPacketNoTimestamp(CanPacket.createPacket(bytes));
+            comms.CommsChannel = channel;
+            return framer.Written.ToArray();
+        }
+
+        [Fact]
+        public void WifiFindsTheDynoServerRegistersAndCarriesPackets()
+        {
+            string oldIp = SYS_Config.ServerIp;
+            SYS_Config.ServerIp = "127.0.0.1";
+            TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+            server.Start();
+            int serverPort = ((IPEndPoint)server.LocalEndpoint).Port;
+            UdpClient[] discovery = { new UdpClient(new IPEndPoint(IPAddress.Loopback, 52123)), new UdpClient(new IPEndPoint(IPAddress.Loopback, 59748)), new UdpClient(new IPEndPoint(IPAddress.Loopback, 63123)) };
+            foreach (UdpClient udp in discovery)
+            {
+                UdpClient port = udp;
+                new Thread(delegate ()
+                {
+                    try
+                    {
+                        IPEndPoint from = new IPEndPoint(IPAddress.Any, 0);
+                        byte[] request = port.Receive(ref from);
+                        byte[] reply = new byte[54];
+                        Array.Copy(request, reply, 14);
+                        reply[17] = 2;
+                        reply[52] = (byte)(serverPort >> 8);
+                        reply[53] = (byte)serverPort;
+                        port.Send(reply, reply.Length, from);
+                    }
+                    catch (SocketException) { }
+                }) { IsBackground = true }.Start();
+            }
+            try
+            {
+                COM_Comms.instance().open(SYS_Config.ComsMethodTypes.WIFI);
+                Socket peer = Accept(server);
+                // The registration: length 21, command 3, version 0, producer id length 11, generation 2, serial, type 0x0b
+                // (the ping thread may get a packet in before it).
+                string received = "";
+                byte[] buffer = new byte[256];
+                while (!received.Contains("00-15-00-00-00-03-00-00-00-0B-02") && received.Length < 3000)
+                {
+                    received += "-" + BitConverter.ToString(buffer, 0, peer.Receive(buffer));
+                }
+                Assert.Contains("00-15-00-00-00-03-00-00-00-0B-02", received);
+
+                peer.Send(new NetPacket(ParserTests.Packet(0x2f, 0x0f, 0x0a, 0, 4000)).toStream());
+                Assert.True(WaitFor(() => SYS_Data.DState.PIT_ControllerSpeed.BaseValue == ParserTests.Speed(4000)));
+                Assert.False(COM_Comms.instance().CommsLost);
+
+                // The module's own packets come as NetPackets: length 16, command 8, version 0.
+                received = "";
+                while (!received.Contains("00-10-00-00-00-08-00-00-42") && received.Length < 3000)
+                {
+                    received += "-" + BitConverter.ToString(buffer, 0, peer.Receive(buffer));
+                }
+                Assert.Contains("00-10-00-00-00-08-00-00-42", received);
+                peer.Close();
+            }
+            finally
+            {
+                foreach (UdpClient udp in discovery) udp.Close();
+                server.Stop();
+                SYS_Config.ServerIp = oldIp;
+            }
+        }
+
+        [Fact]
+        public void BluetoothLinkIsLostWhenTheDynoStopsAndReopenedByTheProgram()
+        {
+            TcpListener dyno = new TcpListener(IPAddress.Loopback, 0);
+            dyno.Start();
+            Environment.SetEnvironmentVariable("BLUETOOTH_SPP_ENDPOINT", "127.0.0.1:" + ((IPEndPoint)dyno.LocalEndpoint).Port);
+            int oldModel = SYS_Config.Model_PDA;
+            SYS_Config.Model_PDA = (int)SYS_Config.Model_PDA_Types.DAPTECH_2240;
+            try
+            {
+                COM_Comms.instance().open(SYS_Config.ComsMethodTypes.BLUETOOTH);
+                Socket peer = Accept(dyno);
+                Assert.True(COM_Comms.instance().CommsLost);
+                peer.Send(Framed(ParserTests.Packet(0x2f, 0x0f, 0x0a, 0, 3000)));
+                Assert.True(WaitFor(() => !COM_Comms.instance().CommsLost));
+                Assert.True(WaitFor(() => SYS_Data.DState.PIT_ControllerSpeed.BaseValue == ParserTests.Speed(3000)));
+
+                peer.Close();
+                for (int tick = 0; tick < SYS_Debug.kSendTimeoutValue / 250; tick++) COM_Comms.instance().deviceTimersUpdate();
+                Assert.True(COM_Comms.instance().CommsLost);
+
+                Program.CommsTimerTick();
+                peer = Accept(dyno);
+                peer.Send(Framed(ParserTests.Packet(0x2f, 0x0f, 0x0a, 0, 5000)));
+                Assert.True(WaitFor(() => !COM_Comms.instance().CommsLost && SYS_Data.DState.PIT_ControllerSpeed.BaseValue == ParserTests.Speed(5000)));
+                peer.Close();
+            }
+            finally
+            {
+                dyno.Stop();
+                Environment.SetEnvironmentVariable("BLUETOOTH_SPP_ENDPOINT", null);
+                SYS_Config.Model_PDA = oldModel;
+            }
+        }
+
+        [Fact]
+        public void PitSilenceZeroesTheSpeed()
+        {
+            SYS_Data.DState.PIT_ControllerSpeed.BaseValue = 10;
+            COM_Comms.DeviceTimer_PitController = 8;
+            for (int tick = 0; tick < 8; tick++) COM_Comms.instance().deviceTimersUpdate();
+            Assert.Equal(0.0, SYS_Data.DState.PIT_ControllerSpeed.BaseValue);
+        }
+    }
+}
