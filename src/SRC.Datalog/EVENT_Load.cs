@@ -130,7 +130,7 @@ namespace CommandModule
 			// BALANCE Arrows
 			if (SYS_Data.DState.PC_TransmissionType == TRANSMISSIONS.Locked_4WD)
 			{
-				SYS_Data.CMS.requestedBalance = new SYS_Unit(UNITS_TYPE.percent, UNITS_TYPE.percent, 0, 1,
+				SYS_Data.CMS.requestedBalance = new SYS_Unit(UNITS_TYPE.percent, UNITS_TYPE.percent, 0, 0,
 															SYS_Config.BalanceLoadMax, SYS_Config.BalanceLoadMin, 
 															SYS_Config.BalanceLoadSmallInc, SYS_Config.BalanceLoadLargeInc, 
 															SYS_Config.BalanceLoadSmallInc, SYS_Config.BalanceLoadLargeInc, 

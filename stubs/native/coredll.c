@@ -2,6 +2,8 @@
    Only the entry points the Command Module declares; they let the program's code run on this machine. */
 #include <stdint.h>
 #include <unistd.h>
+#include <X11/Xlib.h>
+#include <X11/keysym.h>
 
 #define WAIT_TIMEOUT 0x102
 
@@ -32,4 +34,21 @@ uint32_t WaitForSingleObject(void *handle, int milliseconds)
 
 int ReadMsgQueue(void *queue, void *buffer, uint32_t size, uint32_t *read, int timeout, uint32_t *flags) { return 0; }
 
-short GetAsyncKeyState(int key) { return 0; }
+/* The device's hardware keys are keys of the X display: VK_F1..VK_F24 are F1..F24, VK_LWIN is Super_L.
+   The top bit tells that the key is down now. */
+short GetAsyncKeyState(int key)
+{
+    static Display *display;
+    char keys[32];
+    KeySym symbol;
+    KeyCode code;
+
+    if (key >= 0x70 && key <= 0x87) symbol = XK_F1 + (key - 0x70);
+    else if (key == 0x5B) symbol = XK_Super_L;
+    else return 0;
+    if (display == NULL) display = XOpenDisplay(NULL);
+    if (display == NULL) return 0;
+    code = XKeysymToKeycode(display, symbol);
+    XQueryKeymap(display, keys);
+    return (code != 0 && (keys[code >> 3] & (1 << (code & 7)))) ? (short)0x8000 : 0;
+}

@@ -361,7 +361,7 @@ namespace CommandModule
       // Now do the requested balance stuff
       if (SYS_Data.DState.PC_TransmissionType == TRANSMISSIONS.Locked_4WD)
       {
-        SYS_Data.CMS.requestedBalance = new SYS_Unit(UNITS_TYPE.percent, UNITS_TYPE.percent, SYS_Data.CMS.requestedBalance.BaseValue, 1,
+        SYS_Data.CMS.requestedBalance = new SYS_Unit(UNITS_TYPE.percent, UNITS_TYPE.percent, SYS_Data.CMS.requestedBalance.BaseValue, 0,
                                                      SYS_Config.BalanceLoadMax, SYS_Config.BalanceLoadMin, 
                                                      SYS_Config.BalanceLoadSmallInc, SYS_Config.BalanceLoadLargeInc, SYS_Config.BalanceLoadSmallInc, SYS_Config.BalanceLoadLargeInc, 
                                                      RESOLUTION_TYPE.fine);

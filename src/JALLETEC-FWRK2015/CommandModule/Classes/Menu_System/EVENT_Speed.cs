@@ -174,7 +174,7 @@ namespace CommandModule
 				SYS_Data.CMS.requestedBalance = new SYS_Unit(UNITS_TYPE.percent,
 										  UNITS_TYPE.percent,
 										  0,
-										  1,
+										  0,
 										  SYS_Config.BalanceLoadMax,
 										  SYS_Config.BalanceLoadMin,
 										  SYS_Config.BalanceLoadSmallInc,

@@ -1,0 +1,281 @@
+using System;
+using System.Diagnostics;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace CommandModule.Tests
+{
+    // Each screen's job, driven through its own event handlers as a person's keys and taps drive it.
+    public class ScreenTests
+    {
+        private readonly SYS_Display DSP = Program.Display;
+
+        public ScreenTests()
+        {
+            SYS_Config.IsA4wdBed = true;
+            SYS_Data.DState.PC_TransmissionType = TRANSMISSIONS.Unknown;
+            SYS_Data.DState.PC_ShootoutMode = SYS_PCShootoutMode.Unknown;
+            SYS_Data.DState.BED_RequestedPosition = 0;
+            SYS_Data.CMS.requestedMode.WheelbaseUpdateRequested = SYS_ModeUnit.SYS_WheelbaseUpdateMode.Update_Disabled;
+            DSP.currentMenu.activateMenu(DSP.menuMain);
+        }
+
+        private void Open(string mainButton)
+        {
+            DSP.currentMenu.activateMenu(DSP.menuMain);
+            Tap(mainButton);
+        }
+
+        private void Key(Keys key)
+        {
+            DSP.currentMenu.events.KeyDown(DSP.mainForm, new KeyEventArgs(key));
+            DSP.currentMenu.events.KeyUp(DSP.mainForm, new KeyEventArgs(key));
+        }
+
+        // A tap: the control's own mouse down and up, as the form raises them.
+        private void Tap(string control)
+        {
+            Control target = DSP.mainForm.Controls[DSP.currentMenu.controlMatrix[control]];
+            MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0);
+            typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, new object[] { e });
+            typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, new object[] { e });
+        }
+
+        private static ushort Sent(CanPacket packet)
+        {
+            return (ushort)(packet.Payload[2] + (packet.Payload[3] << 8));
+        }
+
+        private static ushort DigitalInputs()
+        {
+            return Sent(PacketFactory.createDigitalInputsPacket());
+        }
+
+        [Fact]
+        public void MainArrowsMoveTheHighlightAndEnterOpensIt()
+        {
+            Open("Button_Brake");
+            Key(Keys.Return);
+            Key(Keys.Right);
+            Assert.Equal("Button_Advanced", DSP.menuMain.currentButton.Name);
+            Key(Keys.Down);
+            Assert.Equal("Button_Handsfree", DSP.menuMain.currentButton.Name);
+            Key(Keys.Enter);
+            Assert.Same(DSP.menuHandsfree, DSP.currentMenu);
+        }
+
+        [Fact]
+        public void BrakeRequestsTheStopAndShowsThePitBrakeState()
+        {
+            Open("Button_Brake");
+            Assert.Same(DSP.menuBrake, DSP.currentMenu);
+            Assert.NotEqual(0, DigitalInputs() & Can_CMD_USER_Bits.BTN_STOP_PRESSED);
+            SYS_Data.DState.PIT_BrakeState = SYS_Data.DState.PIT_BrakeState == SYS_DynoState.brakeStates.Active ? SYS_DynoState.brakeStates.Requested : SYS_DynoState.brakeStates.Active;
+            Assert.True(SYS_Data.DState.PIT_BrakeState_Changed);
+            DSP.redraw();
+            Assert.False(SYS_Data.DState.PIT_BrakeState_Changed);
+            Key(Keys.Return);
+            Assert.Same(DSP.menuMain, DSP.currentMenu);
+            Assert.Equal(0, DigitalInputs() & Can_CMD_USER_Bits.BTN_STOP_PRESSED);
+        }
+
+        [Fact]
+        public void HelpGoesBack()
+        {
+            Open("Button_Help");
+            Assert.Same(DSP.menuHelp, DSP.currentMenu);
+            Tap("Button_Back");
+            Assert.Same(DSP.menuMain, DSP.currentMenu);
+        }
+
+        [Fact]
+        public void LoadArrowsStepTheRequestedLoadThatIsSent()
+        {
+            Open("Button_Load");
+            SYS_Unit load = SYS_Data.CMS.requestedLoad;
+            load.BaseValue = 12.3;
+            Key(Keys.Up);
+            Assert.Equal(Math.Ceiling(12.3 / load.LargeInc) * load.LargeInc, load.BaseValue);
+            Key(Keys.Up);
+            Key(Keys.Left);
+            double expected = Math.Round(Math.Ceiling(12.3 / load.LargeInc) * load.LargeInc + load.LargeInc - load.SmallInc, 1);
+            Assert.Equal(expected, load.BaseValue);
+            Assert.Equal((ushort)(expected * 10), Sent(PacketFactory.createKnobPacket()));
+            Assert.Equal(Can_CMD_USER_Bits.RAMP_HOLD, DigitalInputs() & Can_CMD_USER_Bits.RAMP_HOLD);
+        }
+
+        [Fact]
+        public void SpeedArrowsStepTheRequestedSpeedThatIsSent()
+        {
+            Open("Button_Speed");
+            Assert.Same(DSP.menuSpeed, DSP.currentMenu);
+            SYS_Unit speed = SYS_Data.CMS.requestedSpeed;
+            double before = speed.BaseValue;
+            Key(Keys.Right);
+            Assert.Equal(Math.Round(before + speed.SmallInc, speed.DecimalPlaces), speed.BaseValue);
+            Assert.Equal(SYS_Config.SpeedUnits == UNITS_TYPE.rpm ? (ushort)speed.BaseValue : (ushort)(speed.BaseValue * 10), Sent(PacketFactory.createKnobPacket()));
+        }
+
+        [Fact]
+        public void BalanceOpensFromLoadOnA4wdBedAndReturnsThere()
+        {
+            Open("Button_Load");
+            Key(Keys.Execute);
+            Assert.Same(DSP.menuBalance, DSP.currentMenu);
+            Key(Keys.Up);
+            Assert.True(SYS_Data.CMS.requestedMode.ManualBalanceRequested);
+            double balance = SYS_Data.CMS.requestedBalance.BaseValue;
+            Assert.True(balance > 0);
+            Assert.Equal((ushort)(short)Math.Round(balance * -10), Sent(PacketFactory.create4WDBalancePacket()));
+            Key(Keys.Return);
+            Assert.Same(DSP.menuLoad, DSP.currentMenu);
+        }
+
+        // A locked 4WD balances in percent, shown without decimals so that a four digit value keeps its sign.
+        [Fact]
+        public void LockedBalanceShowsWholePercentWithItsSign()
+        {
+            SYS_Data.DState.PC_TransmissionType = TRANSMISSIONS.Locked_4WD;
+            Open("Button_Load");
+            Key(Keys.Execute);
+            SYS_Data.CMS.requestedBalance.BaseValue = -1100;
+            Assert.Equal(" -1100", SYS_Data.CMS.requestedBalance.ToString());
+            Assert.Equal(110, Sent(PacketFactory.create4WDBalancePacket()));
+        }
+
+        [Fact]
+        public void HandsfreeIsRequestedWhileTheScreenIsOpen()
+        {
+            Open("Button_Handsfree");
+            Assert.Equal(0xA500, Sent(PacketFactory.createHFRModePacket()));
+            SYS_Data.DState.PIT_HandsfreeState = SYS_DynoState.handsfreeStates.RampingUp;
+            DSP.redraw();
+            Key(Keys.Return);
+            Assert.Equal(0x5050, Sent(PacketFactory.createHFRModePacket()));
+        }
+
+        [Fact]
+        public void BasicStateButtonStepsThroughTheRunAndBackWaitsForTheStart()
+        {
+            Open("Button_Basic");
+            Assert.Equal(MENU_Basic.MENU_POSITION.LoadOffStart, DSP.menuBasic.menuPosition);
+            UNITS_Mode[] modes = { UNITS_Mode.rampHold, UNITS_Mode.rampUp, UNITS_Mode.rampHold, UNITS_Mode.noLoad, UNITS_Mode.rampHold };
+            MENU_Basic.MENU_POSITION[] positions = { MENU_Basic.MENU_POSITION.LoadHoldStart, MENU_Basic.MENU_POSITION.RampUp, MENU_Basic.MENU_POSITION.LoadHoldEnd,
+                                                     MENU_Basic.MENU_POSITION.LoadOffEnd, MENU_Basic.MENU_POSITION.LoadHoldStart };
+            for (int step = 0; step < modes.Length; step++)
+            {
+                Key(Keys.Up);
+                Assert.Equal(positions[step], DSP.menuBasic.menuPosition);
+                Assert.Equal(modes[step], SYS_Data.CMS.requestedMode.Mode);
+            }
+            Key(Keys.Return);
+            Assert.Same(DSP.menuBasic, DSP.currentMenu);
+
+            Key(Keys.Execute);
+            Assert.Same(DSP.menuRate, DSP.currentMenu);
+            double rate = SYS_Data.CMS.requestedRampRate.BaseValue;
+            Key(Keys.Right);
+            Assert.Equal(rate + SYS_Config.RampRateSmallInc, SYS_Data.CMS.requestedRampRate.BaseValue);
+            Key(Keys.Return);
+            Assert.Same(DSP.menuBasic, DSP.currentMenu);
+        }
+
+        // Advanced starts in NoLoad; ramps are reached through Hold; Back works only from NoLoad.
+        [Fact]
+        public void AdvancedMovesAlongItsControlMatrix()
+        {
+            Open("Button_Advanced");
+            Assert.Same(DSP.menuAdvanced, DSP.currentMenu);
+            Assert.Equal(UNITS_Mode.noLoad, SYS_Data.CMS.requestedMode.Mode);
+            Key(Keys.Up);
+            Assert.Equal("Button_NoLoad", DSP.menuAdvanced.currentButton);
+            Key(Keys.Left);
+            Assert.Equal(UNITS_Mode.rampHold, SYS_Data.CMS.requestedMode.Mode);
+            Tap("Button_RampUp");
+            Assert.Equal(UNITS_Mode.rampUp, SYS_Data.CMS.requestedMode.Mode);
+            Assert.Equal(Can_CMD_USER_Bits.RAMP_HOLD | Can_CMD_USER_Bits.RAMP_UP, DigitalInputs() & (Can_CMD_USER_Bits.RAMP_HOLD | Can_CMD_USER_Bits.RAMP_UP));
+            Key(Keys.Return);
+            Assert.Same(DSP.menuAdvanced, DSP.currentMenu);
+            Key(Keys.Down);
+            Assert.Equal(UNITS_Mode.rampDown, SYS_Data.CMS.requestedMode.Mode);
+            Key(Keys.Right);
+            Key(Keys.Return);
+            Assert.Same(DSP.menuMain, DSP.currentMenu);
+        }
+
+        [Fact]
+        public void SetBedShortensLengthensAndGoesToTheTarget()
+        {
+            SYS_Data.DState.BED_CurrentPosition_OutOfRange = SYS_DynoState.OutOfRangeStates.Within;
+            SYS_Data.DState.PC_TargetPosition = 2.8;
+            Open("Button_SetBed");
+            Assert.Null(PacketFactory.createRequestedPositionPacket());
+            Key(Keys.Up);
+            Assert.Equal(SYS_Config.BedLength_Min, SYS_Data.DState.BED_RequestedPosition);
+            Tap("Button_Lengthen");
+            Assert.Equal(SYS_Config.BedLength_Max, SYS_Data.DState.BED_RequestedPosition);
+            Key(Keys.Execute);
+            Assert.Equal(2.8, SYS_Data.DState.BED_RequestedPosition);
+            Assert.Equal(2800, Sent(PacketFactory.createRequestedPositionPacket()));
+            Assert.Equal(Can_CMD_USER_Bits.SET_BED, DigitalInputs() & Can_CMD_USER_Bits.SET_BED);
+        }
+
+        [Fact]
+        public void SetBedWillNotShortenABedBelowItsRange()
+        {
+            SYS_Data.DState.BED_CurrentPosition_OutOfRange = SYS_DynoState.OutOfRangeStates.Below;
+            Open("Button_SetBed");
+            Key(Keys.Up);
+            Assert.Equal(0.0, SYS_Data.DState.BED_RequestedPosition);
+        }
+
+        [Fact]
+        public void GraphClearNeedsYesTwiceAndNoLeavesTheGraph()
+        {
+            SYS_Data.CMS.requestedMode.GraphClearRequested = 0;
+            Key(Keys.Space);
+            Assert.Same(DSP.menuGraph_Clear, DSP.currentMenu);
+            Tap("Button_Yes");
+            Assert.Equal(0, SYS_Data.CMS.requestedMode.GraphClearRequested);
+            Tap("Button_No");
+            Assert.Same(DSP.menuMain, DSP.currentMenu);
+            Assert.Equal(0, SYS_Data.CMS.requestedMode.GraphClearRequested);
+
+            Key(Keys.Space);
+            Tap("Button_Yes");
+            Tap("Button_Yes");
+            Assert.Same(DSP.menuMain, DSP.currentMenu);
+            for (int cycle = 0; cycle < 3; cycle++) Assert.Equal(Can_CMD_USER_Bits.GRAPH_CLEAR, DigitalInputs() & Can_CMD_USER_Bits.GRAPH_CLEAR);
+            Assert.Equal(0, DigitalInputs() & Can_CMD_USER_Bits.GRAPH_CLEAR);
+        }
+
+        [Fact]
+        public void SnapRequestsThreeCyclesOfTheSnapshotBit()
+        {
+            Open("Button_Load");
+            Tap("Button_Snap");
+            for (int cycle = 0; cycle < 3; cycle++) Assert.Equal(Can_CMD_USER_Bits.SNAPSTHOT_SAVE, DigitalInputs() & Can_CMD_USER_Bits.SNAPSTHOT_SAVE);
+            Assert.Equal(0, DigitalInputs() & Can_CMD_USER_Bits.SNAPSTHOT_SAVE);
+        }
+
+        // The hardware keys as SYS_Keyboard polls them from the display: a key counts once when it goes down.
+        [Fact]
+        public void KeyboardSeesAHeldKeyOnceAndTheOkKeyComingUp()
+        {
+            SYS_Keyboard keyboard = new SYS_Keyboard((int)SYS_Config.Model_PDA_Types.DAPTECH_2240);
+            keyboard.update();
+            Process.Start("xdotool", "keydown F2 keydown F6").WaitForExit();
+            keyboard.update();
+            Assert.True(keyboard.isKeyPressed(SYS_Keyboard.AllowedKeys.RightSoftkey));
+            Assert.True(keyboard.isKeyPressed(SYS_Keyboard.AllowedKeys.OKkey));
+            Assert.False(keyboard.isKeyPressed(SYS_Keyboard.AllowedKeys.LeftSoftKey));
+            keyboard.update();
+            Assert.False(keyboard.isKeyPressed(SYS_Keyboard.AllowedKeys.RightSoftkey));
+            Process.Start("xdotool", "keyup F2 keyup F6").WaitForExit();
+            keyboard.update();
+            Assert.True(keyboard.isKeyPressed(SYS_Keyboard.AllowedKeys.OKkeyJustUp));
+        }
+    }
+}
