@@ -9,7 +9,8 @@ using Xunit;
 
 namespace CommandModule.Tests
 {
-    // The running program, started once as SYS_Program starts it (MainForm creates SYS_Display and every screen).
+    // The running program, started as SYS_Program starts it (MainForm creates SYS_Display and every screen),
+    // and started again after a test made it exit.
     static class Program
     {
         private static MainForm mainForm;
@@ -20,12 +21,49 @@ namespace CommandModule.Tests
             {
                 if (mainForm == null)
                 {
+                    AppDomain.CurrentDomain.ProcessExit += delegate { if (SYS_Display.AppRunning) mainForm.ProgramClose(); };
+                }
+                if (mainForm == null || !SYS_Display.AppRunning)
+                {
                     SYS_Config.bootCheck(true);
                     mainForm = new MainForm();
-                    AppDomain.CurrentDomain.ProcessExit += delegate { mainForm.ProgramClose(); };
                 }
                 return (SYS_Display)typeof(MainForm).GetField("DSP", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(mainForm);
             }
+        }
+
+        // The main menu's button opens its screen.
+        public static void Open(string mainButton)
+        {
+            Display.currentMenu.activateMenu(Display.menuMain);
+            Tap(mainButton);
+        }
+
+        public static void Key(Keys key)
+        {
+            Display.currentMenu.events.KeyDown(Display.mainForm, new KeyEventArgs(key));
+            Display.currentMenu.events.KeyUp(Display.mainForm, new KeyEventArgs(key));
+        }
+
+        // A tap: the control's own mouse down and up, as the form raises them.
+        public static void Tap(string control)
+        {
+            Control target = Display.mainForm.Controls[Display.currentMenu.controlMatrix[control]];
+            MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0);
+            typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, new object[] { e });
+            typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, new object[] { e });
+        }
+
+        // One tick of MainForm's 250 ms redraw timer: device timers, redraw, return from a suspend.
+        public static void RedrawTimerTick()
+        {
+            typeof(MainForm).GetMethod("RedrawTimer_Tick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(mainForm, new object[] { null, EventArgs.Empty });
+        }
+
+        // A restart reads the settings file again, not what this run remembers of it.
+        public static void ForgetSettings()
+        {
+            ((System.Collections.Hashtable)typeof(SYS_Config).GetField("lookupCache", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
         }
 
         // One tick of MainForm's 2 second comms timer: lost comms sound, reopen, boot check, exit check.

@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -22,27 +21,6 @@ namespace CommandModule.Tests
             DSP.currentMenu.activateMenu(DSP.menuMain);
         }
 
-        private void Open(string mainButton)
-        {
-            DSP.currentMenu.activateMenu(DSP.menuMain);
-            Tap(mainButton);
-        }
-
-        private void Key(Keys key)
-        {
-            DSP.currentMenu.events.KeyDown(DSP.mainForm, new KeyEventArgs(key));
-            DSP.currentMenu.events.KeyUp(DSP.mainForm, new KeyEventArgs(key));
-        }
-
-        // A tap: the control's own mouse down and up, as the form raises them.
-        private void Tap(string control)
-        {
-            Control target = DSP.mainForm.Controls[DSP.currentMenu.controlMatrix[control]];
-            MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0);
-            typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, new object[] { e });
-            typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, new object[] { e });
-        }
-
         private static ushort Sent(CanPacket packet)
         {
             return (ushort)(packet.Payload[2] + (packet.Payload[3] << 8));
@@ -56,27 +34,27 @@ namespace CommandModule.Tests
         [Fact]
         public void MainArrowsMoveTheHighlightAndEnterOpensIt()
         {
-            Open("Button_Brake");
-            Key(Keys.Return);
-            Key(Keys.Right);
+            Program.Open("Button_Brake");
+            Program.Key(Keys.Return);
+            Program.Key(Keys.Right);
             Assert.Equal("Button_Advanced", DSP.menuMain.currentButton.Name);
-            Key(Keys.Down);
+            Program.Key(Keys.Down);
             Assert.Equal("Button_Handsfree", DSP.menuMain.currentButton.Name);
-            Key(Keys.Enter);
+            Program.Key(Keys.Enter);
             Assert.Same(DSP.menuHandsfree, DSP.currentMenu);
         }
 
         [Fact]
         public void BrakeRequestsTheStopAndShowsThePitBrakeState()
         {
-            Open("Button_Brake");
+            Program.Open("Button_Brake");
             Assert.Same(DSP.menuBrake, DSP.currentMenu);
             Assert.NotEqual(0, DigitalInputs() & Can_CMD_USER_Bits.BTN_STOP_PRESSED);
             SYS_Data.DState.PIT_BrakeState = SYS_Data.DState.PIT_BrakeState == SYS_DynoState.brakeStates.Active ? SYS_DynoState.brakeStates.Requested : SYS_DynoState.brakeStates.Active;
             Assert.True(SYS_Data.DState.PIT_BrakeState_Changed);
             DSP.redraw();
             Assert.False(SYS_Data.DState.PIT_BrakeState_Changed);
-            Key(Keys.Return);
+            Program.Key(Keys.Return);
             Assert.Same(DSP.menuMain, DSP.currentMenu);
             Assert.Equal(0, DigitalInputs() & Can_CMD_USER_Bits.BTN_STOP_PRESSED);
         }
@@ -84,22 +62,22 @@ namespace CommandModule.Tests
         [Fact]
         public void HelpGoesBack()
         {
-            Open("Button_Help");
+            Program.Open("Button_Help");
             Assert.Same(DSP.menuHelp, DSP.currentMenu);
-            Tap("Button_Back");
+            Program.Tap("Button_Back");
             Assert.Same(DSP.menuMain, DSP.currentMenu);
         }
 
         [Fact]
         public void LoadArrowsStepTheRequestedLoadThatIsSent()
         {
-            Open("Button_Load");
+            Program.Open("Button_Load");
             SYS_Unit load = SYS_Data.CMS.requestedLoad;
             load.BaseValue = 12.3;
-            Key(Keys.Up);
+            Program.Key(Keys.Up);
             Assert.Equal(Math.Ceiling(12.3 / load.LargeInc) * load.LargeInc, load.BaseValue);
-            Key(Keys.Up);
-            Key(Keys.Left);
+            Program.Key(Keys.Up);
+            Program.Key(Keys.Left);
             double expected = Math.Round(Math.Ceiling(12.3 / load.LargeInc) * load.LargeInc + load.LargeInc - load.SmallInc, 1);
             Assert.Equal(expected, load.BaseValue);
             Assert.Equal((ushort)(expected * 10), Sent(PacketFactory.createKnobPacket()));
@@ -109,11 +87,11 @@ namespace CommandModule.Tests
         [Fact]
         public void SpeedArrowsStepTheRequestedSpeedThatIsSent()
         {
-            Open("Button_Speed");
+            Program.Open("Button_Speed");
             Assert.Same(DSP.menuSpeed, DSP.currentMenu);
             SYS_Unit speed = SYS_Data.CMS.requestedSpeed;
             double before = speed.BaseValue;
-            Key(Keys.Right);
+            Program.Key(Keys.Right);
             Assert.Equal(Math.Round(before + speed.SmallInc, speed.DecimalPlaces), speed.BaseValue);
             Assert.Equal(SYS_Config.SpeedUnits == UNITS_TYPE.rpm ? (ushort)speed.BaseValue : (ushort)(speed.BaseValue * 10), Sent(PacketFactory.createKnobPacket()));
         }
@@ -121,15 +99,15 @@ namespace CommandModule.Tests
         [Fact]
         public void BalanceOpensFromLoadOnA4wdBedAndReturnsThere()
         {
-            Open("Button_Load");
-            Key(Keys.Execute);
+            Program.Open("Button_Load");
+            Program.Key(Keys.Execute);
             Assert.Same(DSP.menuBalance, DSP.currentMenu);
-            Key(Keys.Up);
+            Program.Key(Keys.Up);
             Assert.True(SYS_Data.CMS.requestedMode.ManualBalanceRequested);
             double balance = SYS_Data.CMS.requestedBalance.BaseValue;
             Assert.True(balance > 0);
             Assert.Equal((ushort)(short)Math.Round(balance * -10), Sent(PacketFactory.create4WDBalancePacket()));
-            Key(Keys.Return);
+            Program.Key(Keys.Return);
             Assert.Same(DSP.menuLoad, DSP.currentMenu);
         }
 
@@ -138,8 +116,8 @@ namespace CommandModule.Tests
         public void LockedBalanceShowsWholePercentWithItsSign()
         {
             SYS_Data.DState.PC_TransmissionType = TRANSMISSIONS.Locked_4WD;
-            Open("Button_Load");
-            Key(Keys.Execute);
+            Program.Open("Button_Load");
+            Program.Key(Keys.Execute);
             SYS_Data.CMS.requestedBalance.BaseValue = -1100;
             Assert.Equal(" -1100", SYS_Data.CMS.requestedBalance.ToString());
             Assert.Equal(110, Sent(PacketFactory.create4WDBalancePacket()));
@@ -148,37 +126,37 @@ namespace CommandModule.Tests
         [Fact]
         public void HandsfreeIsRequestedWhileTheScreenIsOpen()
         {
-            Open("Button_Handsfree");
+            Program.Open("Button_Handsfree");
             Assert.Equal(0xA500, Sent(PacketFactory.createHFRModePacket()));
             SYS_Data.DState.PIT_HandsfreeState = SYS_DynoState.handsfreeStates.RampingUp;
             DSP.redraw();
-            Key(Keys.Return);
+            Program.Key(Keys.Return);
             Assert.Equal(0x5050, Sent(PacketFactory.createHFRModePacket()));
         }
 
         [Fact]
         public void BasicStateButtonStepsThroughTheRunAndBackWaitsForTheStart()
         {
-            Open("Button_Basic");
+            Program.Open("Button_Basic");
             Assert.Equal(MENU_Basic.MENU_POSITION.LoadOffStart, DSP.menuBasic.menuPosition);
             UNITS_Mode[] modes = { UNITS_Mode.rampHold, UNITS_Mode.rampUp, UNITS_Mode.rampHold, UNITS_Mode.noLoad, UNITS_Mode.rampHold };
             MENU_Basic.MENU_POSITION[] positions = { MENU_Basic.MENU_POSITION.LoadHoldStart, MENU_Basic.MENU_POSITION.RampUp, MENU_Basic.MENU_POSITION.LoadHoldEnd,
                                                      MENU_Basic.MENU_POSITION.LoadOffEnd, MENU_Basic.MENU_POSITION.LoadHoldStart };
             for (int step = 0; step < modes.Length; step++)
             {
-                Key(Keys.Up);
+                Program.Key(Keys.Up);
                 Assert.Equal(positions[step], DSP.menuBasic.menuPosition);
                 Assert.Equal(modes[step], SYS_Data.CMS.requestedMode.Mode);
             }
-            Key(Keys.Return);
+            Program.Key(Keys.Return);
             Assert.Same(DSP.menuBasic, DSP.currentMenu);
 
-            Key(Keys.Execute);
+            Program.Key(Keys.Execute);
             Assert.Same(DSP.menuRate, DSP.currentMenu);
             double rate = SYS_Data.CMS.requestedRampRate.BaseValue;
-            Key(Keys.Right);
+            Program.Key(Keys.Right);
             Assert.Equal(rate + SYS_Config.RampRateSmallInc, SYS_Data.CMS.requestedRampRate.BaseValue);
-            Key(Keys.Return);
+            Program.Key(Keys.Return);
             Assert.Same(DSP.menuBasic, DSP.currentMenu);
         }
 
@@ -186,22 +164,22 @@ namespace CommandModule.Tests
         [Fact]
         public void AdvancedMovesAlongItsControlMatrix()
         {
-            Open("Button_Advanced");
+            Program.Open("Button_Advanced");
             Assert.Same(DSP.menuAdvanced, DSP.currentMenu);
             Assert.Equal(UNITS_Mode.noLoad, SYS_Data.CMS.requestedMode.Mode);
-            Key(Keys.Up);
+            Program.Key(Keys.Up);
             Assert.Equal("Button_NoLoad", DSP.menuAdvanced.currentButton);
-            Key(Keys.Left);
+            Program.Key(Keys.Left);
             Assert.Equal(UNITS_Mode.rampHold, SYS_Data.CMS.requestedMode.Mode);
-            Tap("Button_RampUp");
+            Program.Tap("Button_RampUp");
             Assert.Equal(UNITS_Mode.rampUp, SYS_Data.CMS.requestedMode.Mode);
             Assert.Equal(Can_CMD_USER_Bits.RAMP_HOLD | Can_CMD_USER_Bits.RAMP_UP, DigitalInputs() & (Can_CMD_USER_Bits.RAMP_HOLD | Can_CMD_USER_Bits.RAMP_UP));
-            Key(Keys.Return);
+            Program.Key(Keys.Return);
             Assert.Same(DSP.menuAdvanced, DSP.currentMenu);
-            Key(Keys.Down);
+            Program.Key(Keys.Down);
             Assert.Equal(UNITS_Mode.rampDown, SYS_Data.CMS.requestedMode.Mode);
-            Key(Keys.Right);
-            Key(Keys.Return);
+            Program.Key(Keys.Right);
+            Program.Key(Keys.Return);
             Assert.Same(DSP.menuMain, DSP.currentMenu);
         }
 
@@ -210,13 +188,13 @@ namespace CommandModule.Tests
         {
             SYS_Data.DState.BED_CurrentPosition_OutOfRange = SYS_DynoState.OutOfRangeStates.Within;
             SYS_Data.DState.PC_TargetPosition = 2.8;
-            Open("Button_SetBed");
+            Program.Open("Button_SetBed");
             Assert.Null(PacketFactory.createRequestedPositionPacket());
-            Key(Keys.Up);
+            Program.Key(Keys.Up);
             Assert.Equal(SYS_Config.BedLength_Min, SYS_Data.DState.BED_RequestedPosition);
-            Tap("Button_Lengthen");
+            Program.Tap("Button_Lengthen");
             Assert.Equal(SYS_Config.BedLength_Max, SYS_Data.DState.BED_RequestedPosition);
-            Key(Keys.Execute);
+            Program.Key(Keys.Execute);
             Assert.Equal(2.8, SYS_Data.DState.BED_RequestedPosition);
             Assert.Equal(2800, Sent(PacketFactory.createRequestedPositionPacket()));
             Assert.Equal(Can_CMD_USER_Bits.SET_BED, DigitalInputs() & Can_CMD_USER_Bits.SET_BED);
@@ -226,8 +204,8 @@ namespace CommandModule.Tests
         public void SetBedWillNotShortenABedBelowItsRange()
         {
             SYS_Data.DState.BED_CurrentPosition_OutOfRange = SYS_DynoState.OutOfRangeStates.Below;
-            Open("Button_SetBed");
-            Key(Keys.Up);
+            Program.Open("Button_SetBed");
+            Program.Key(Keys.Up);
             Assert.Equal(0.0, SYS_Data.DState.BED_RequestedPosition);
         }
 
@@ -235,17 +213,17 @@ namespace CommandModule.Tests
         public void GraphClearNeedsYesTwiceAndNoLeavesTheGraph()
         {
             SYS_Data.CMS.requestedMode.GraphClearRequested = 0;
-            Key(Keys.Space);
+            Program.Key(Keys.Space);
             Assert.Same(DSP.menuGraph_Clear, DSP.currentMenu);
-            Tap("Button_Yes");
+            Program.Tap("Button_Yes");
             Assert.Equal(0, SYS_Data.CMS.requestedMode.GraphClearRequested);
-            Tap("Button_No");
+            Program.Tap("Button_No");
             Assert.Same(DSP.menuMain, DSP.currentMenu);
             Assert.Equal(0, SYS_Data.CMS.requestedMode.GraphClearRequested);
 
-            Key(Keys.Space);
-            Tap("Button_Yes");
-            Tap("Button_Yes");
+            Program.Key(Keys.Space);
+            Program.Tap("Button_Yes");
+            Program.Tap("Button_Yes");
             Assert.Same(DSP.menuMain, DSP.currentMenu);
             for (int cycle = 0; cycle < 3; cycle++) Assert.Equal(Can_CMD_USER_Bits.GRAPH_CLEAR, DigitalInputs() & Can_CMD_USER_Bits.GRAPH_CLEAR);
             Assert.Equal(0, DigitalInputs() & Can_CMD_USER_Bits.GRAPH_CLEAR);
@@ -254,8 +232,8 @@ namespace CommandModule.Tests
         [Fact]
         public void SnapRequestsThreeCyclesOfTheSnapshotBit()
         {
-            Open("Button_Load");
-            Tap("Button_Snap");
+            Program.Open("Button_Load");
+            Program.Tap("Button_Snap");
             for (int cycle = 0; cycle < 3; cycle++) Assert.Equal(Can_CMD_USER_Bits.SNAPSTHOT_SAVE, DigitalInputs() & Can_CMD_USER_Bits.SNAPSTHOT_SAVE);
             Assert.Equal(0, DigitalInputs() & Can_CMD_USER_Bits.SNAPSTHOT_SAVE);
         }

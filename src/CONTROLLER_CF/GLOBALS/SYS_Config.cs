@@ -249,8 +249,8 @@ namespace CommandModule
                                                
         static public bool IsA4wdBed              { get { return (bool)getProperty("IsA4wdBed", true);}      set { setProperty("IsA4wdBed", value); } }
 
-        static public double BedLength_Max        { get { return (double)getProperty("BedLength_Max", 3.5);}  set { setProperty("BedLength_Max", value); } }
-        static public double BedLength_Min        { get { return (double)getProperty("BedLength_Min", 2.25);} set { setProperty("BedLength_Min", value); } }
+        static public double BedLength_Max        { get { return (double)getProperty("BedLength_Max_m", 3.5);}  set { setProperty("BedLength_Max_m", value); } }
+        static public double BedLength_Min        { get { return (double)getProperty("BedLength_Min_m", 2.25);} set { setProperty("BedLength_Min_m", value); } }
 
         static public double BalanceLoadMax       { get { return (double)getProperty("BalanceLoadMax", 9999.0);}    set { setProperty("BalanceLoadMax", value); } }
         static public double BalanceLoadMin       { get { return (double)getProperty("BalanceLoadMin", -9999.0);}   set { setProperty("BalanceLoadMin", value); } }
@@ -338,20 +338,20 @@ namespace CommandModule
 
         static public SPEED_CONTROL_TYPE SpeedControl
         {
-            get { return speedControl; }
-            set { speedControl = value; }
+            get { return SpeedControl_ConvertFromString(getProperty("SpeedControl", speedControl.ToString()).ToString()); }
+            set { setProperty("SpeedControl", value.ToString()); }
         }
 
         static public FAN_CONTROL_TYPE FanMode1
         {
-            get { return fanMode1; }
-            set { fanMode1 = value; }
+            get { return FanMode_ConvertFromString(getProperty("FanMode1", fanMode1.ToString()).ToString()); }
+            set { setProperty("FanMode1", value.ToString()); }
         }
 
         static public FAN_CONTROL_TYPE FanMode2
         {
-            get { return fanMode2; }
-            set { fanMode2 = value; }
+            get { return FanMode_ConvertFromString(getProperty("FanMode2", fanMode2.ToString()).ToString()); }
+            set { setProperty("FanMode2", value.ToString()); }
         }
 
         static public double GearRatio { get { return (double)getProperty("GearRatio", 1.0); } set { setProperty("GearRatio", value); } }

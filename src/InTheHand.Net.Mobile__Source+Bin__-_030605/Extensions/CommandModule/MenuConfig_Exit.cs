@@ -604,7 +604,7 @@ namespace CommandModule {
                 controlMatrix.Add("Button_NavKeyOkRight", 21);
                 controlMatrix.Add("Button_NavKeyOkDown", 3);
                 controlMatrix.Add("Button_NavKeyOkLeft", 19);
-                controlMatrix.Add("Button_NavSetup01Up", 23);
+                controlMatrix.Add("Button_NavSetup01Up", 24);
                 controlMatrix.Add("Button_NavSetup01Right", 21);
                 controlMatrix.Add("Button_NavSetup01Down", 22);
                 controlMatrix.Add("Button_NavSetup01Left", 1);
