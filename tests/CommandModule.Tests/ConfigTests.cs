@@ -222,6 +222,17 @@ namespace CommandModule.Tests
         }
 
         [Fact]
+        public void KeypadOkExitsAtOnceInDemoMode()
+        {
+            OpenKeypad();
+            SYS_Config.DEMO_MODE = true;
+            Program.Tap("Button_NavKeyOk");
+            SYS_Config.DEMO_MODE = false;
+            SYS_Config.save();
+            Assert.False(SYS_Display.AppRunning);
+        }
+
+        [Fact]
         public void ExitCheckFileExitsTheProgram()
         {
             File.WriteAllText(Folder + "ExitCheck.TXT", "");
@@ -267,6 +278,15 @@ namespace CommandModule.Tests
             Assert.Same(DSP.menuMain, DSP.currentMenu);
             Assert.False(MainForm.DeviceTurnOffRequest);
             Assert.False(SYS_Power.PoweredOn);
+        }
+
+        [Fact]
+        public void WlanPowerSwitchesTheRadio()
+        {
+            SYS_Power.WLAN_Power(true);
+            Assert.Equal(WIFIController.WIFIStatus.Enabled, new WIFIController().State);
+            SYS_Power.WLAN_Power(false);
+            Assert.Equal(WIFIController.WIFIStatus.Disabled, new WIFIController().State);
         }
 
         [DllImport("libc")] private static extern int dup(int fd);

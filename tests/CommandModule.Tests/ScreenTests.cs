@@ -111,6 +111,22 @@ namespace CommandModule.Tests
             Assert.Same(DSP.menuLoad, DSP.currentMenu);
         }
 
+        // A unit keeps its value within its limits, which are in its working units, and shows six characters.
+        [Fact]
+        public void UnitValueStaysWithinItsLimits()
+        {
+            SYS_Unit speed = new SYS_Unit(UNITS_TYPE.revsps, UNITS_TYPE.kph, 100, 1, 200, 5, 0.5, 5, 1, 10, RESOLUTION_TYPE.coarse);
+            Assert.Equal(100.0, speed.BaseValue);
+            speed.SetTo(UNITS_TYPE.kph, 250);
+            Assert.Equal(200.0, speed.BaseValue);
+            speed.SetTo(UNITS_TYPE.kph, 1);
+            Assert.Equal(5.0, speed.BaseValue);
+            Assert.Equal("   5.0", speed.ToString());
+            speed.SetUnits(UNITS_TYPE.mph, 3, 10, 0.2, 2.5, 1, 10);
+            Assert.Equal(3.1, speed.BaseValue);
+            Assert.Equal(10, speed.LargeInc);
+        }
+
         // A locked 4WD balances in percent, shown without decimals so that a four digit value keeps its sign.
         [Fact]
         public void LockedBalanceShowsWholePercentWithItsSign()
