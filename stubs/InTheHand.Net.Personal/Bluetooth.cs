@@ -33,8 +33,6 @@ namespace InTheHand.Net
             for (int i = 2; i < 12; i += 2) result += ":" + digits.Substring(i, 2);
             return result;
         }
-
-        public override string ToString() { return ToString("N"); }
     }
 
     public class BluetoothEndPoint : EndPoint
