@@ -24,6 +24,8 @@ namespace CommandModule
         public COM_Driver CommsChannel;
         private ThreadControl commsThread;
         private object openLock = new object();
+        private object createLock = new object();
+        private bool opening;
 
         public static COM_Comms instance()
         {
@@ -35,17 +37,21 @@ namespace CommandModule
         }
 
         /// <summary>
-        /// True while there is no link or nothing has been received for kSendTimeoutValue ms.
+        /// True while there is no link or nothing has been received for kSendTimeoutValue ms (the demo has no dyno to hear from).
         /// </summary>
         public bool CommsLost
         {
-            get { return (CommsChannel == null) || (SYS_Data.Debug.sendTimeoutCounter <= 0); }
+            get { return (CommsChannel == null) || (!SYS_Config.DEMO_MODE && SYS_Data.Debug.sendTimeoutCounter <= 0); }
         }
 
         public void open(SYS_Config.ComsMethodTypes method)
         {
             lock (openLock)
             {
+                if (opening)
+                {
+                    return;     // the driver is still being opened: a reopen waits for it
+                }
                 close();
 
                 IPacketWriter writer = new PacketWriter(this);
@@ -72,15 +78,12 @@ namespace CommandModule
                         break;
                 }
 
-                COM_Driver channel = COM_Driver.create(type, port);
-                CommsChannel = channel;
-                if (channel != null)
-                {
-                    ThreadControl thread = null;
-                    thread = new ThreadControl("commsThread->" + type, delegate { commsThreadFunc(thread, channel, writer, method == SYS_Config.ComsMethodTypes.WIFI); });
-                    commsThread = thread;
-                    thread.start();
-                }
+                // The driver is created on the comms thread: opening a link may take seconds and must not hold up the screens.
+                ThreadControl thread = null;
+                thread = new ThreadControl("commsThread->" + type, delegate { commsThreadFunc(thread, type, port, writer, method == SYS_Config.ComsMethodTypes.WIFI); });
+                commsThread = thread;
+                opening = true;
+                thread.start();
             }
         }
 
@@ -89,6 +92,7 @@ namespace CommandModule
             lock (openLock)
             {
                 SYS_Data.Debug.sendTimeoutCounter = 0;
+                opening = false;
                 if (commsThread != null)
                 {
                     commsThread.requestStopping();
@@ -141,11 +145,84 @@ namespace CommandModule
             }
         }
 
-        private void commsThreadFunc(ThreadControl thread, COM_Driver channel, IPacketWriter writer, bool netPackets)
+        private void commsThreadFunc(ThreadControl thread, COM_Driver.DriverType type, string port, IPacketWriter writer, bool netPackets)
         {
-            thread.ThreadStatus = ThreadControl.THREAD_STATUS.Running;
-            int debugIndex = 0;
+            COM_Driver channel = null;
+            lock (createLock)   // one driver at a time: a reopen waits until the open it replaces has ended
+            {
+                if (thread.ThreadStatus != ThreadControl.THREAD_STATUS.RequestToTerminated)
+                {
+                    channel = COM_Driver.create(type, port);
+                }
+                lock (openLock)
+                {
+                    if (thread.ThreadStatus == ThreadControl.THREAD_STATUS.RequestToTerminated)
+                    {
+                        if (channel != null) channel.close();   // closed while it was being opened
+                        return;
+                    }
+                    opening = false;
+                    CommsChannel = channel;
+                }
+            }
+            if (channel == null)
+            {
+                return;
+            }
 
+            // Received bytes are handled on their own thread: a driver's get may wait until bytes come.
+            new ThreadControl("receiveThread->" + type, delegate { receiveThreadFunc(thread, channel, writer, netPackets); }).start();
+
+            int debugIndex = 0;
+            while (thread.ThreadStatus != ThreadControl.THREAD_STATUS.RequestToTerminated)
+            {
+                try
+                {
+                    int tickCount = Environment.TickCount;
+                    int diff = tickCount - SYS_Data.Debug.LastTickCount;
+                    if (diff >= kCyclePeriod)
+                    {
+                        SYS_Data.Debug.LastTickCount = tickCount;
+                        SYS_Data.Debug.LastDiff = diff;
+                        SYS_Data.Debug.MinDiff = Math.Min(SYS_Data.Debug.MinDiff, diff);
+                        SYS_Data.Debug.MaxDiff = Math.Max(SYS_Data.Debug.MaxDiff, diff);
+
+                        writer.sendPacket(PacketFactory.createKnobPacket());
+                        writer.sendPacket(PacketFactory.createDigitalInputsPacket());
+                        writer.sendPacket(PacketFactory.createHFRModePacket());
+                        writer.sendPacket(PacketFactory.createDynoModePacket());
+                        writer.sendPacket(PacketFactory.create4WDBalancePacket());
+                        // The bed position goes out every cycle while it is held (Continuous), once for a single shot.
+                        SYS_ModeUnit.SYS_WheelbaseUpdateMode update = SYS_Data.CMS.requestedMode.WheelbaseUpdateRequested;
+                        if (update == SYS_ModeUnit.SYS_WheelbaseUpdateMode.Update_Continuous || update == SYS_ModeUnit.SYS_WheelbaseUpdateMode.Update_SingleShot)
+                        {
+                            if (update == SYS_ModeUnit.SYS_WheelbaseUpdateMode.Update_SingleShot)
+                            {
+                                SYS_Data.CMS.requestedMode.WheelbaseUpdateRequested = SYS_ModeUnit.SYS_WheelbaseUpdateMode.Update_SingleShotWaitingForKeyUp;
+                            }
+                            CanPacket position = PacketFactory.createRequestedPositionPacket();
+                            if (position != null)
+                            {
+                                writer.sendPacket(position);
+                            }
+                        }
+                        writer.sendPacket(PacketFactory.createDebugInfoPacket(debugIndex));
+                        debugIndex = (debugIndex + 1) % SYS_Debug.kNumInfo;
+                    }
+                    else
+                    {
+                        Thread.Sleep(10);
+                    }
+                }
+                catch
+                {
+                    SYS_Data.Debug.DetectedErrors++;
+                }
+            }
+        }
+
+        private void receiveThreadFunc(ThreadControl thread, COM_Driver channel, IPacketWriter writer, bool netPackets)
+        {
             while (thread.ThreadStatus != ThreadControl.THREAD_STATUS.RequestToTerminated)
             {
                 try
@@ -171,29 +248,6 @@ namespace CommandModule
                             }
                         }
                     }
-
-                    int tickCount = Environment.TickCount;
-                    int diff = tickCount - SYS_Data.Debug.LastTickCount;
-                    if (diff >= kCyclePeriod)
-                    {
-                        SYS_Data.Debug.LastTickCount = tickCount;
-                        SYS_Data.Debug.LastDiff = diff;
-                        SYS_Data.Debug.MinDiff = Math.Min(SYS_Data.Debug.MinDiff, diff);
-                        SYS_Data.Debug.MaxDiff = Math.Max(SYS_Data.Debug.MaxDiff, diff);
-
-                        writer.sendPacket(PacketFactory.createKnobPacket());
-                        writer.sendPacket(PacketFactory.createDigitalInputsPacket());
-                        writer.sendPacket(PacketFactory.createHFRModePacket());
-                        writer.sendPacket(PacketFactory.createDynoModePacket());
-                        writer.sendPacket(PacketFactory.create4WDBalancePacket());
-                        CanPacket position = PacketFactory.createRequestedPositionPacket();
-                        if (position != null)
-                        {
-                            writer.sendPacket(position);
-                        }
-                        writer.sendPacket(PacketFactory.createDebugInfoPacket(debugIndex));
-                        debugIndex = (debugIndex + 1) % SYS_Debug.kNumInfo;
-                    }
                     else
                     {
                         Thread.Sleep(10);
@@ -204,7 +258,6 @@ namespace CommandModule
                     SYS_Data.Debug.DetectedErrors++;
                 }
             }
-            thread.ThreadStatus = ThreadControl.THREAD_STATUS.Terminated;
         }
     }
 }

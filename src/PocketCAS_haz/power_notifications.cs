@@ -375,7 +375,8 @@ namespace CommandModule
 									powerState = SYS_Power.powerStates.Power_Idle;
 									break;
 								case 4194304:
-									COM_Comms.instance().CommsChannel.setMode(UNITS_COMMS_State.stopComms);
+									if (COM_Comms.instance().CommsChannel != null)
+										COM_Comms.instance().CommsChannel.setMode(UNITS_COMMS_State.stopComms);
 									MainForm.DeviceTurnOffRequest = true;
 									if (SYS_Config.Model_PDA == (int)SYS_Config.Model_PDA_Types.MOTOROLA65 &&
 										SYS_Config.ComsMethod != SYS_Config.ComsMethodTypes.WIFI)

@@ -4,8 +4,8 @@
 //   packets framed as 0xa0, length, bytes with each 0xa0 followed by 0x00, CRC low byte first.
 // - WiFi: answers the dyno server discovery on UDP 127.0.0.1 ports 52123, 59748 and 63123 with its TCP port
 //   (127.0.0.1:5151), accepts the producer registration and exchanges NetPackets (length, command 8, version 0, payload).
-// It prints every packet it receives, decoded, sends the PIT controller's and the PC's status every 250 ms, and
-// sends what a dyno sends when its operator types a command (type "help").
+// It prints every packet it receives, decoded, sends the PIT controller's and the PC's status (and, once given, the
+// bed controller's position) every 250 ms, and sends what a dyno sends when its operator types a command (type "help").
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -30,6 +30,7 @@ namespace Dyno
         static ushort masterSpeed, slaveSpeed;
         static bool brakeActive, pitSending = true;
         static byte shootout = 0x10;
+        static ushort? bedCurrent;      // the bed controller's position, once given
 
         static void Main(string[] args)
         {
@@ -209,6 +210,7 @@ namespace Dyno
                     Send(0x7f, 0x0f, 0x56, 0, (ushort)(brakeActive ? 0x200 : 0));
                 }
                 Send(0x0f, 0x25, shootout, 0, 0);
+                if (bedCurrent.HasValue) Send(0x84, 0xa0, 0x32, 0, bedCurrent.Value);
                 Thread.Sleep(250);
             }
         }
@@ -331,7 +333,7 @@ namespace Dyno
                 case "get pda": case "get maxkph": case "get maxmph": case "get maxrpm": case "get feature": case "get demo":
                     Send(0x0f, 0x3f, ConfigIndex(w[1]), 0, 0);
                     break;
-                case "bed current": Send(0x84, 0xa0, 0x32, 0, Millimetres(w[2])); break;
+                case "bed current": bedCurrent = Millimetres(w[2]); break;
                 case "bed target": Send(0x04, 0xa0, 0x31, 0, Millimetres(w[2])); break;
                 case "btaddr get":
                     Send(0x04, 0xd1, 0x00, 0, 0);

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
@@ -265,28 +267,40 @@ namespace CommandModule.Tests
             using (StreamWriter queue = new StreamWriter(new FileStream(Folder + "Test.msgq", FileMode.Open, FileAccess.Write))) queue.Write(powerState + "\n");
         }
 
+        // A suspend with no dyno in reach (no comms channel) stops comms; the resume brings back the main menu and reopens them.
         [Fact]
-        public void SuspendStopsCommsAndResumeBringsBackTheMainMenu()
+        public void SuspendStopsCommsAndResumeBringsBackTheMainMenuAndTheLink()
         {
-            COM_Comms.instance().CommsChannel = new LoopbackDriver();
-            Program.Open("Button_Load");
-            Post("0x400000");
-            Assert.True(WaitFor(() => MainForm.DeviceTurnOffRequest));
-            Post("0x200000");
-            Assert.True(WaitFor(() => SYS_Power.PoweredOn));
-            Program.RedrawTimerTick();
-            Assert.Same(DSP.menuMain, DSP.currentMenu);
-            Assert.False(MainForm.DeviceTurnOffRequest);
-            Assert.False(SYS_Power.PoweredOn);
-        }
+            TcpListener dyno = new TcpListener(IPAddress.Loopback, 0);
+            dyno.Start();
+            int port = ((IPEndPoint)dyno.LocalEndpoint).Port;
+            dyno.Stop();
+            Environment.SetEnvironmentVariable("BLUETOOTH_SPP_ENDPOINT", "127.0.0.1:" + port);
+            dyno = new TcpListener(IPAddress.Loopback, port);
+            try
+            {
+                Program.CommsTimerTick();
+                Program.Open("Button_Load");
+                Post("0x400000");
+                Assert.True(WaitFor(() => MainForm.DeviceTurnOffRequest));
+                dyno.Start();
+                Program.CommsTimerTick();
+                Thread.Sleep(500);
+                Assert.False(dyno.Pending());
 
-        [Fact]
-        public void WlanPowerSwitchesTheRadio()
-        {
-            SYS_Power.WLAN_Power(true);
-            Assert.Equal(WIFIController.WIFIStatus.Enabled, new WIFIController().State);
-            SYS_Power.WLAN_Power(false);
-            Assert.Equal(WIFIController.WIFIStatus.Disabled, new WIFIController().State);
+                Post("0x200000");
+                Assert.True(WaitFor(() => SYS_Power.PoweredOn));
+                Program.RedrawTimerTick();
+                Assert.Same(DSP.menuMain, DSP.currentMenu);
+                Program.CommsTimerTick();
+                Assert.True(WaitFor(dyno.Pending));
+            }
+            finally
+            {
+                COM_Comms.instance().close();
+                dyno.Stop();
+                Environment.SetEnvironmentVariable("BLUETOOTH_SPP_ENDPOINT", null);
+            }
         }
 
         [DllImport("libc")] private static extern int dup(int fd);

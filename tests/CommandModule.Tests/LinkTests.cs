@@ -1,8 +1,10 @@
 using System;
+using System.Diagnostics;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using System.Windows.Forms;
 using Xunit;
 
 namespace CommandModule.Tests
@@ -161,17 +163,26 @@ namespace CommandModule.Tests
         }
     }
 
-    // The link to a dyno played by the test on loopback.
+    // The link to a dyno played by the test on loopback: a Bluetooth dyno on the Microsoft stack, whose get waits until bytes come.
     public class DynoLinkTests : IDisposable
     {
+        private readonly SYS_Display DSP = Program.Display;
+        private readonly TcpListener dyno = new TcpListener(IPAddress.Loopback, 0);
+        private readonly int oldModel = SYS_Config.Model_PDA;
+
         public DynoLinkTests()
         {
-            SYS_Display DSP = Program.Display;
+            dyno.Start();
+            Environment.SetEnvironmentVariable("BLUETOOTH_SPP_ENDPOINT", "127.0.0.1:" + ((IPEndPoint)dyno.LocalEndpoint).Port);
+            SYS_Config.Model_PDA = (int)SYS_Config.Model_PDA_Types.DAPTECH_2240;
         }
 
         public void Dispose()
         {
             COM_Comms.instance().close();
+            dyno.Stop();
+            Environment.SetEnvironmentVariable("BLUETOOTH_SPP_ENDPOINT", null);
+            SYS_Config.Model_PDA = oldModel;
         }
 
         private static bool WaitFor(Func<bool> condition)
@@ -266,35 +277,123 @@ namespace CommandModule.Tests
         [Fact]
         public void BluetoothLinkIsLostWhenTheDynoStopsAndReopenedByTheProgram()
         {
-            TcpListener dyno = new TcpListener(IPAddress.Loopback, 0);
-            dyno.Start();
-            Environment.SetEnvironmentVariable("BLUETOOTH_SPP_ENDPOINT", "127.0.0.1:" + ((IPEndPoint)dyno.LocalEndpoint).Port);
-            int oldModel = SYS_Config.Model_PDA;
-            SYS_Config.Model_PDA = (int)SYS_Config.Model_PDA_Types.DAPTECH_2240;
+            COM_Comms.instance().open(SYS_Config.ComsMethodTypes.BLUETOOTH);
+            Socket peer = Accept(dyno);
+            Assert.True(COM_Comms.instance().CommsLost);
+            peer.Send(Framed(ParserTests.Packet(0x2f, 0x0f, 0x0a, 0, 3000)));
+            Assert.True(WaitFor(() => !COM_Comms.instance().CommsLost));
+            Assert.True(WaitFor(() => SYS_Data.DState.PIT_ControllerSpeed.BaseValue == ParserTests.Speed(3000)));
+
+            peer.Close();
+            for (int tick = 0; tick < SYS_Debug.kSendTimeoutValue / 250; tick++) COM_Comms.instance().deviceTimersUpdate();
+            Assert.True(COM_Comms.instance().CommsLost);
+
+            Program.CommsTimerTick();
+            peer = Accept(dyno);
+            peer.Send(Framed(ParserTests.Packet(0x2f, 0x0f, 0x0a, 0, 5000)));
+            Assert.True(WaitFor(() => !COM_Comms.instance().CommsLost && SYS_Data.DState.PIT_ControllerSpeed.BaseValue == ParserTests.Speed(5000)));
+            peer.Close();
+        }
+
+        // What the module sends in the given time, as hex bytes.
+        private static string Received(Socket peer, int milliseconds)
+        {
+            string received = "";
+            byte[] buffer = new byte[4096];
+            Stopwatch time = Stopwatch.StartNew();
+            while (time.ElapsedMilliseconds < milliseconds)
+            {
+                if (peer.Poll(10000, SelectMode.SelectRead)) received += "-" + BitConverter.ToString(buffer, 0, peer.Receive(buffer));
+            }
+            return received;
+        }
+
+        private static int Count(string received, string packet)
+        {
+            return (received.Length - received.Replace(packet, "").Length) / packet.Length;
+        }
+
+        private const string KnobPacket = "42-2F-19";
+        private const string GotoPacket = "48-A0-00-32-00";    // the goto command 0xa0 is stuffed with a 0x00
+
+        // The module's state goes out every cycle (100 ms) while the dyno sends nothing.
+        [Fact]
+        public void StateGoesOutEveryCycleWhileTheDynoIsSilent()
+        {
+            COM_Comms.instance().open(SYS_Config.ComsMethodTypes.BLUETOOTH);
+            Socket peer = Accept(dyno);
+            Assert.InRange(Count(Received(peer, 1000), KnobPacket), 7, 11);
+            peer.Close();
+        }
+
+        // Opening a link (the WiFi radio takes 2 s to come on) leaves the screens' timer at once; closing switches the radio off.
+        [Fact]
+        public void OpeningALinkDoesNotHoldUpTheScreens()
+        {
+            string oldIp = SYS_Config.ServerIp;
+            SYS_Config.ComsMethodTypes oldMethod = SYS_Config.ComsMethod;
+            SYS_Config.ServerIp = "127.0.0.1";
+            SYS_Config.ComsMethod = SYS_Config.ComsMethodTypes.WIFI;
             try
             {
-                COM_Comms.instance().open(SYS_Config.ComsMethodTypes.BLUETOOTH);
-                Socket peer = Accept(dyno);
-                Assert.True(COM_Comms.instance().CommsLost);
-                peer.Send(Framed(ParserTests.Packet(0x2f, 0x0f, 0x0a, 0, 3000)));
-                Assert.True(WaitFor(() => !COM_Comms.instance().CommsLost));
-                Assert.True(WaitFor(() => SYS_Data.DState.PIT_ControllerSpeed.BaseValue == ParserTests.Speed(3000)));
-
-                peer.Close();
-                for (int tick = 0; tick < SYS_Debug.kSendTimeoutValue / 250; tick++) COM_Comms.instance().deviceTimersUpdate();
-                Assert.True(COM_Comms.instance().CommsLost);
-
+                COM_Comms.instance().close();
+                Stopwatch time = Stopwatch.StartNew();
                 Program.CommsTimerTick();
-                peer = Accept(dyno);
-                peer.Send(Framed(ParserTests.Packet(0x2f, 0x0f, 0x0a, 0, 5000)));
-                Assert.True(WaitFor(() => !COM_Comms.instance().CommsLost && SYS_Data.DState.PIT_ControllerSpeed.BaseValue == ParserTests.Speed(5000)));
-                peer.Close();
+                Assert.InRange(time.ElapsedMilliseconds, 0, 500);
+                Assert.True(WaitFor(() => new WIFIController().State == WIFIController.WIFIStatus.Enabled));
+                Assert.True(WaitFor(() => COM_Comms.instance().CommsChannel != null));
+                COM_Comms.instance().close();
+                Assert.Equal(WIFIController.WIFIStatus.Disabled, new WIFIController().State);
             }
             finally
             {
-                dyno.Stop();
-                Environment.SetEnvironmentVariable("BLUETOOTH_SPP_ENDPOINT", null);
-                SYS_Config.Model_PDA = oldModel;
+                SYS_Config.ServerIp = oldIp;
+                SYS_Config.ComsMethod = oldMethod;
+            }
+        }
+
+        // The goto position goes out every cycle while Lengthen is held, once for a single shot, none once released.
+        [Fact]
+        public void BedPositionIsSentOnlyWhileAnUpdateIsRequested()
+        {
+            SYS_Data.DState.BED_CurrentPosition_OutOfRange = SYS_DynoState.OutOfRangeStates.Within;
+            SYS_Data.CMS.requestedMode.WheelbaseUpdateRequested = SYS_ModeUnit.SYS_WheelbaseUpdateMode.Update_Disabled;
+            Program.Open("Button_SetBed");
+            COM_Comms.instance().open(SYS_Config.ComsMethodTypes.BLUETOOTH);
+            Socket peer = Accept(dyno);
+
+            DSP.currentMenu.events.KeyDown(DSP.mainForm, new KeyEventArgs(Keys.Down));
+            Assert.InRange(Count(Received(peer, 500), GotoPacket), 3, 6);
+            DSP.currentMenu.events.KeyUp(DSP.mainForm, new KeyEventArgs(Keys.Down));
+            Received(peer, 200);
+            Assert.Equal(0, Count(Received(peer, 500), GotoPacket));
+
+            DSP.currentMenu.events.KeyDown(DSP.mainForm, new KeyEventArgs(Keys.Right));
+            Assert.Equal(1, Count(Received(peer, 500), GotoPacket));
+            Assert.Equal(SYS_ModeUnit.SYS_WheelbaseUpdateMode.Update_SingleShotWaitingForKeyUp, SYS_Data.CMS.requestedMode.WheelbaseUpdateRequested);
+            DSP.currentMenu.events.KeyUp(DSP.mainForm, new KeyEventArgs(Keys.Right));
+            Assert.Equal(SYS_ModeUnit.SYS_WheelbaseUpdateMode.Update_Disabled, SYS_Data.CMS.requestedMode.WheelbaseUpdateRequested);
+            peer.Close();
+        }
+
+        // In demo mode the driver fakes the link: with no dyno, comms count as present and are not reopened.
+        [Fact]
+        public void DemoModeCountsTheLinkAsPresent()
+        {
+            dyno.Stop();
+            SYS_Config.DEMO_MODE = true;
+            try
+            {
+                COM_Comms.instance().open(SYS_Config.ComsMethodTypes.BLUETOOTH);
+                Assert.True(WaitFor(() => !COM_Comms.instance().CommsLost));
+                COM_Driver channel = COM_Comms.instance().CommsChannel;
+                for (int tick = 0; tick < SYS_Debug.kSendTimeoutValue / 250; tick++) COM_Comms.instance().deviceTimersUpdate();
+                Program.CommsTimerTick();
+                Assert.Same(channel, COM_Comms.instance().CommsChannel);
+            }
+            finally
+            {
+                SYS_Config.DEMO_MODE = false;
             }
         }
 
