@@ -65,10 +65,6 @@ void SppClientClose(void)
 
 int SppClientGetPort(void) { return port; }
 
-uint32_t SppClientGetMyAddressMSB(void) { return 0; }
-
-uint32_t SppClientGetMyAddressLSB(void) { return 0; }
-
 void SppClientDelete(void)
 {
     closeConnection();

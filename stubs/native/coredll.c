@@ -1,5 +1,5 @@
 /* Stand-in for Windows CE's coredll.dll (the device's operating system), built for Mono as libcoredll.so.
-   Only the entry points the Command Module declares; they let the program's code run on this machine. */
+   Only the entry points the Command Module calls; they let the program's code run on this machine. */
 #define _GNU_SOURCE
 #include <dlfcn.h>
 #include <fcntl.h>
@@ -24,8 +24,6 @@ int PlaySoundW(const char *sound, void *module, int flags)
 
 int KernelIoControl(uint32_t code, void *in, uint32_t inSize, void *out, uint32_t outSize, uint32_t *returned) { return 1; }
 
-void *FindWindow(const char *className, const char *windowName) { return 0; }
-
 void *GetForegroundWindow(void) { return (void *)1; }
 
 /* A suspend returns as on the device: when it wakes up again, here 5 seconds later. */
@@ -34,10 +32,6 @@ int SetSystemPowerState(const char *state, int flags, int options)
     if (flags & 0x00200000) sleep(5);
     return 0;
 }
-
-int SetDevicePower(const char *device, int flags, int state) { return 0; }
-
-int DevicePowerNotify(const char *device, int state, int flags) { return 0; }
 
 /* Power notifications: the message queue is a FIFO beside the program named after the queue ("<name>.msgq").
    Each line written to it, a power state flag such as 0x400000, is one POWER_BROADCAST message. */

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Net;
 using System.Net.Sockets;
 using System.Runtime.InteropServices;
 using System.Threading;
@@ -152,18 +151,32 @@ namespace CommandModule.Tests
             SYS_Config.save();
         }
 
+        // With the program's Bluetooth link open (the Microsoft stack), Setup03 shows the module's own address.
         [Fact]
         public void Setup03ShowsVersionAndAddresses()
         {
-            COM_Comms.instance().CommsChannel = new LoopbackDriver();
-            Program.Open("Button_Menu");
-            Program.Tap("Button_NavSetup03");
-            DSP.currentMenu.redraw();
-            string page = DSP.mainForm.Controls[DSP.currentMenu.controlMatrix["Label_TextSetup03"]].Text;
-            Assert.Contains(SYS_Version.ReleaseVersionString, page);
-            Assert.Contains("Loopback", page);
-            Assert.Contains(SYS_Config.EDM_BluetoothAddress.Substring(0, 2) + ":" + SYS_Config.EDM_BluetoothAddress.Substring(2, 2), page);
-            COM_Comms.instance().CommsChannel = null;
+            TcpListener dyno = Program.BluetoothDyno();
+            int oldModel = SYS_Config.Model_PDA;
+            SYS_Config.Model_PDA = (int)SYS_Config.Model_PDA_Types.DAPTECH_2240;
+            try
+            {
+                COM_Comms.instance().open(SYS_Config.ComsMethodTypes.BLUETOOTH);
+                Assert.True(Program.WaitFor(() => COM_Comms.instance().CommsChannel != null));
+                Program.Open("Button_Menu");
+                Program.Tap("Button_NavSetup03");
+                Program.RedrawTimerTick();
+                string page = DSP.mainForm.Controls[DSP.currentMenu.controlMatrix["Label_TextSetup03"]].Text;
+                Assert.Contains(SYS_Version.ReleaseVersionString, page);
+                Assert.Contains(CommandModule.Properties.Resources.CONFIG_TITLE_ClientBluetoothAddress + "\nBluetooth - ", page);
+                Assert.Contains(SYS_Config.EDM_BluetoothAddress.Substring(0, 2) + ":" + SYS_Config.EDM_BluetoothAddress.Substring(2, 2), page);
+            }
+            finally
+            {
+                COM_Comms.instance().close();
+                dyno.Stop();
+                Environment.SetEnvironmentVariable("BLUETOOTH_SPP_ENDPOINT", null);
+                SYS_Config.Model_PDA = oldModel;
+            }
         }
 
         private void OpenKeypad()
@@ -184,8 +197,7 @@ namespace CommandModule.Tests
         {
             OpenKeypad();
             Program.Tap("Button_NavKey1");
-            DSP.menuConfig_Exit.currentButton = (PictureBox)DSP.mainForm.Controls[DSP.currentMenu.controlMatrix["Button_NavSetup01"]];
-            Program.Key(Keys.Up);
+            foreach (Keys key in new[] { Keys.Up, Keys.Right, Keys.Right, Keys.Up }) Program.Key(key);   // 1, Del, Ok, Setup01, Exit
             Assert.Equal("Button_NavExit", DSP.menuConfig_Exit.currentButton.Name);
         }
 
@@ -255,45 +267,32 @@ namespace CommandModule.Tests
             Assert.False(File.Exists(Folder + "BootCheck.TXT"));
         }
 
-        private static bool WaitFor(Func<bool> condition)
-        {
-            for (int i = 0; i < 60 && !condition(); i++) Thread.Sleep(50);
-            return condition();
-        }
-
         // A power message posted into the coredll stand-in's queue, a FIFO beside the program.
         private static void Post(string powerState)
         {
             using (StreamWriter queue = new StreamWriter(new FileStream(Folder + "Test.msgq", FileMode.Open, FileAccess.Write))) queue.Write(powerState + "\n");
         }
 
-        // A suspend with no dyno in reach (no comms channel) stops comms; the resume brings back the main menu and reopens them.
+        // A suspend with no link (no comms channel) stops comms; the resume brings back the main menu and reopens them.
         [Fact]
         public void SuspendStopsCommsAndResumeBringsBackTheMainMenuAndTheLink()
         {
-            TcpListener dyno = new TcpListener(IPAddress.Loopback, 0);
-            dyno.Start();
-            int port = ((IPEndPoint)dyno.LocalEndpoint).Port;
-            dyno.Stop();
-            Environment.SetEnvironmentVariable("BLUETOOTH_SPP_ENDPOINT", "127.0.0.1:" + port);
-            dyno = new TcpListener(IPAddress.Loopback, port);
+            TcpListener dyno = Program.BluetoothDyno();
             try
             {
-                Program.CommsTimerTick();
                 Program.Open("Button_Load");
                 Post("0x400000");
-                Assert.True(WaitFor(() => MainForm.DeviceTurnOffRequest));
-                dyno.Start();
+                Assert.True(Program.WaitFor(() => MainForm.DeviceTurnOffRequest));
                 Program.CommsTimerTick();
                 Thread.Sleep(500);
                 Assert.False(dyno.Pending());
 
                 Post("0x200000");
-                Assert.True(WaitFor(() => SYS_Power.PoweredOn));
+                Assert.True(Program.WaitFor(() => SYS_Power.PoweredOn));
                 Program.RedrawTimerTick();
                 Assert.Same(DSP.menuMain, DSP.currentMenu);
                 Program.CommsTimerTick();
-                Assert.True(WaitFor(dyno.Pending));
+                Assert.True(Program.WaitFor(dyno.Pending));
             }
             finally
             {

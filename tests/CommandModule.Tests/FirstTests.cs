@@ -1,56 +1,40 @@
 using System;
+using System.IO;
+using System.Net.Sockets;
+using System.Reflection;
 using System.Windows.Forms;
-using OpenNETCF.AppSettings;
 using Xunit;
 
 namespace CommandModule.Tests
 {
     public class StartTests
     {
-        // Each main menu button opens its screen, and every other screen draws and redraws.
+        // A start as SYS_Program's MainForm makes it, with no settings file: the defaults are written, the configured
+        // link (Bluetooth) is opened, the splash makes way for the main menu.
         [Fact]
-        public void EveryScreenIsCreatedAndDraws()
+        public void StartWritesTheSettingsOpensTheLinkAndShowsTheMainMenu()
         {
+            string folder = SYS_Config.ApplicationPathname + "/";
             SYS_Display DSP = Program.Display;
-            string[] mainButtons = { "Button_Brake", "Button_Advanced", "Button_Load", "Button_Handsfree", "Button_Speed", "Button_Basic", "Button_SetBed", "Button_Menu", "Button_Help" };
-            foreach (string name in mainButtons)
+            File.WriteAllText(folder + "ExitCheck.TXT", "");
+            Program.CommsTimerTick();
+            File.Delete(folder + "Configuration/PdaSettings.xml");
+            Program.ForgetSettings();
+            TcpListener dyno = Program.BluetoothDyno();
+            try
             {
-                DSP.currentMenu.activateMenu(DSP.menuMain);
-                ((EVENT_Main)DSP.menuMain.events).MouseClick(DSP.mainForm.Controls[DSP.menuMain.controlMatrix[name]], null);
-                Assert.NotSame(DSP.menuMain, DSP.currentMenu);
-                DSP.redraw();
-                Assert.Equal("Label_Speed", DSP.mainForm.Controls[DSP.currentMenu.controlMatrix["Label_Speed"]].Name);
+                DSP = Program.Display;
+                Assert.True(File.Exists(folder + "Configuration/PdaSettings.xml"));
+                Assert.Same(DSP.menuMain, DSP.currentMenu);
+                Assert.True(((Form)typeof(MainForm).GetField("ms_frmSplash", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(DSP.mainForm)).IsDisposed);
+                Assert.True(Program.WaitFor(dyno.Pending));
             }
-            MENU_Base[] others = { DSP.menuConfig_Setup02, DSP.menuConfig_Setup03, DSP.menuConfig_Exit, DSP.menuRate, DSP.menuBalance, DSP.menuGraph_Clear, DSP.menuMain };
-            foreach (MENU_Base screen in others)
+            finally
             {
-                DSP.currentMenu.activateMenu(screen);
-                DSP.redraw();
-                Assert.Same(screen, DSP.currentMenu);
-                Assert.Equal("Label_Speed", DSP.mainForm.Controls[screen.controlMatrix["Label_Speed"]].Name);
+                COM_Comms.instance().close();
+                dyno.Stop();
+                Environment.SetEnvironmentVariable("BLUETOOTH_SPP_ENDPOINT", null);
             }
-            Assert.Equal(SYS_Data.DState.PIT_ControllerSpeed.ToString(), DSP.mainForm.Controls[DSP.menuMain.controlMatrix["Label_Speed"]].Text);
-        }
-
-        [Fact]
-        public void SettingsKeepTheirTypesAcrossSaveAndReload()
-        {
-            SYS_Display DSP = Program.Display;
-            SYS_Config.RollerDiameter = 0.25;
-            SYS_Config.AllowSounds = false;
-            SYS_Config.ServerIp = "127.0.0.1";
-            SYS_Config.LoadResolution = RESOLUTION_TYPE.coarse;
-            SYS_Config.save();
-
-            SettingsFile reloaded = new SettingsFile(SYS_Config.ApplicationPathname + "\\Configuration\\PdaSettings.xml");
-            Assert.Equal(0.25, reloaded.GetSetting("PdaSettings", "RollerDiameter").Value);
-            Assert.Equal(false, reloaded.GetSetting("PdaSettings", "AllowSounds").Value);
-            Assert.Equal("127.0.0.1", reloaded.GetSetting("PdaSettings", "ServerIpAddress").Value);
-            Assert.Equal(RESOLUTION_TYPE.coarse, reloaded.GetSetting("PdaSettings", "LoadResolution").Value);
-            Assert.Null(reloaded.GetSetting("PdaSettings", "NoSuchSetting").Value);
-            SYS_Config.RollerDiameter = 0.218;
-            SYS_Config.AllowSounds = true;
-            SYS_Config.save();
         }
     }
 

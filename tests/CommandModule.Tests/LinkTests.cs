@@ -167,13 +167,11 @@ namespace CommandModule.Tests
     public class DynoLinkTests : IDisposable
     {
         private readonly SYS_Display DSP = Program.Display;
-        private readonly TcpListener dyno = new TcpListener(IPAddress.Loopback, 0);
+        private readonly TcpListener dyno = Program.BluetoothDyno();
         private readonly int oldModel = SYS_Config.Model_PDA;
 
         public DynoLinkTests()
         {
-            dyno.Start();
-            Environment.SetEnvironmentVariable("BLUETOOTH_SPP_ENDPOINT", "127.0.0.1:" + ((IPEndPoint)dyno.LocalEndpoint).Port);
             SYS_Config.Model_PDA = (int)SYS_Config.Model_PDA_Types.DAPTECH_2240;
         }
 
@@ -185,17 +183,11 @@ namespace CommandModule.Tests
             SYS_Config.Model_PDA = oldModel;
         }
 
-        private static bool WaitFor(Func<bool> condition)
-        {
-            for (int i = 0; i < 100 && !condition(); i++) Thread.Sleep(50);
-            return condition();
-        }
-
         private static Socket Accept(TcpListener listener)
         {
-            Assert.True(WaitFor(listener.Pending));
+            Assert.True(Program.WaitFor(listener.Pending));
             Socket peer = listener.AcceptSocket();
-            peer.ReceiveTimeout = 5000;
+            peer.ReceiveTimeout = 10000;
             return peer;
         }
 
@@ -254,7 +246,7 @@ namespace CommandModule.Tests
                 Assert.Contains("00-15-00-00-00-03-00-00-00-0B-02", received);
 
                 peer.Send(new NetPacket(ParserTests.Packet(0x2f, 0x0f, 0x0a, 0, 4000)).toStream());
-                Assert.True(WaitFor(() => SYS_Data.DState.PIT_ControllerSpeed.BaseValue == ParserTests.Speed(4000)));
+                Assert.True(Program.WaitFor(() => SYS_Data.DState.PIT_ControllerSpeed.BaseValue == ParserTests.Speed(4000)));
                 Assert.False(COM_Comms.instance().CommsLost);
 
                 // The module's own packets come as NetPackets: length 16, command 8, version 0.
@@ -281,8 +273,8 @@ namespace CommandModule.Tests
             Socket peer = Accept(dyno);
             Assert.True(COM_Comms.instance().CommsLost);
             peer.Send(Framed(ParserTests.Packet(0x2f, 0x0f, 0x0a, 0, 3000)));
-            Assert.True(WaitFor(() => !COM_Comms.instance().CommsLost));
-            Assert.True(WaitFor(() => SYS_Data.DState.PIT_ControllerSpeed.BaseValue == ParserTests.Speed(3000)));
+            Assert.True(Program.WaitFor(() => !COM_Comms.instance().CommsLost));
+            Assert.True(Program.WaitFor(() => SYS_Data.DState.PIT_ControllerSpeed.BaseValue == ParserTests.Speed(3000)));
 
             peer.Close();
             for (int tick = 0; tick < SYS_Debug.kSendTimeoutValue / 250; tick++) COM_Comms.instance().deviceTimersUpdate();
@@ -291,7 +283,21 @@ namespace CommandModule.Tests
             Program.CommsTimerTick();
             peer = Accept(dyno);
             peer.Send(Framed(ParserTests.Packet(0x2f, 0x0f, 0x0a, 0, 5000)));
-            Assert.True(WaitFor(() => !COM_Comms.instance().CommsLost && SYS_Data.DState.PIT_ControllerSpeed.BaseValue == ParserTests.Speed(5000)));
+            Assert.True(Program.WaitFor(() => !COM_Comms.instance().CommsLost && SYS_Data.DState.PIT_ControllerSpeed.BaseValue == ParserTests.Speed(5000)));
+            peer.Close();
+        }
+
+        // The Archer's Broadcom stack carries the dyno's speed reading in and the module's state out.
+        [Fact]
+        public void BroadcomStackCarriesAPacketEachWay()
+        {
+            SYS_Config.Model_PDA = (int)SYS_Config.Model_PDA_Types.ARCHER_14803;
+            COM_Comms.instance().open(SYS_Config.ComsMethodTypes.BLUETOOTH);
+            Socket peer = Accept(dyno);
+            Assert.IsType<COM_Driver_Bluetooth_BCBTS>(COM_Comms.instance().CommsChannel);
+            peer.Send(Framed(ParserTests.Packet(0x7f, 0x0f, 0x5b, 0, 0)).Concat(Framed(ParserTests.Packet(0x2f, 0x0f, 0x0a, 0, 7000))).ToArray());
+            Assert.True(Program.WaitFor(() => SYS_Data.DState.PIT_ControllerSpeed.BaseValue == ParserTests.Speed(7000)));
+            Assert.Contains(KnobPacket, Received(peer, 300));
             peer.Close();
         }
 
@@ -340,8 +346,8 @@ namespace CommandModule.Tests
                 Stopwatch time = Stopwatch.StartNew();
                 Program.CommsTimerTick();
                 Assert.InRange(time.ElapsedMilliseconds, 0, 500);
-                Assert.True(WaitFor(() => new WIFIController().State == WIFIController.WIFIStatus.Enabled));
-                Assert.True(WaitFor(() => COM_Comms.instance().CommsChannel != null));
+                Assert.True(Program.WaitFor(() => new WIFIController().State == WIFIController.WIFIStatus.Enabled));
+                Assert.True(Program.WaitFor(() => COM_Comms.instance().CommsChannel != null));
                 COM_Comms.instance().close();
                 Assert.Equal(WIFIController.WIFIStatus.Disabled, new WIFIController().State);
             }
@@ -385,7 +391,7 @@ namespace CommandModule.Tests
             try
             {
                 COM_Comms.instance().open(SYS_Config.ComsMethodTypes.BLUETOOTH);
-                Assert.True(WaitFor(() => !COM_Comms.instance().CommsLost));
+                Assert.True(Program.WaitFor(() => !COM_Comms.instance().CommsLost));
                 COM_Driver channel = COM_Comms.instance().CommsChannel;
                 for (int tick = 0; tick < SYS_Debug.kSendTimeoutValue / 250; tick++) COM_Comms.instance().deviceTimersUpdate();
                 Program.CommsTimerTick();

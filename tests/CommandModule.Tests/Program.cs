@@ -1,5 +1,8 @@
 using System;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using CommandModule;
 using Xunit;
@@ -70,6 +73,28 @@ namespace CommandModule.Tests
         public static void CommsTimerTick()
         {
             typeof(MainForm).GetMethod("CommsTimer_Tick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(mainForm, new object[] { null, EventArgs.Empty });
+        }
+
+        // One tick of MainForm's 250 ms hardware key timer: the soft keys, the OK key and the Windows key.
+        public static void HWKeyTimerTick()
+        {
+            typeof(MainForm).GetMethod("HWKeyTimer_Tick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(mainForm, new object[] { null, EventArgs.Empty });
+        }
+
+        // Waits up to 10 s: room for the drivers' own sleeps (the WiFi radio takes 2 s, the Broadcom stack as long).
+        public static bool WaitFor(Func<bool> condition)
+        {
+            for (int i = 0; i < 200 && !condition(); i++) Thread.Sleep(50);
+            return condition();
+        }
+
+        // A dyno listening where the program's Bluetooth stand-ins connect.
+        public static TcpListener BluetoothDyno()
+        {
+            TcpListener dyno = new TcpListener(IPAddress.Loopback, 0);
+            dyno.Start();
+            Environment.SetEnvironmentVariable("BLUETOOTH_SPP_ENDPOINT", "127.0.0.1:" + ((IPEndPoint)dyno.LocalEndpoint).Port);
+            return dyno;
         }
     }
 

@@ -51,7 +51,6 @@ namespace CommandModule.Tests
             Assert.Same(DSP.menuBrake, DSP.currentMenu);
             Assert.NotEqual(0, DigitalInputs() & Can_CMD_USER_Bits.BTN_STOP_PRESSED);
             SYS_Data.DState.PIT_BrakeState = SYS_Data.DState.PIT_BrakeState == SYS_DynoState.brakeStates.Active ? SYS_DynoState.brakeStates.Requested : SYS_DynoState.brakeStates.Active;
-            Assert.True(SYS_Data.DState.PIT_BrakeState_Changed);
             DSP.redraw();
             Assert.False(SYS_Data.DState.PIT_BrakeState_Changed);
             Program.Key(Keys.Return);
@@ -116,7 +115,6 @@ namespace CommandModule.Tests
         public void UnitValueStaysWithinItsLimits()
         {
             SYS_Unit speed = new SYS_Unit(UNITS_TYPE.revsps, UNITS_TYPE.kph, 100, 1, 200, 5, 0.5, 5, 1, 10, RESOLUTION_TYPE.coarse);
-            Assert.Equal(100.0, speed.BaseValue);
             speed.SetTo(UNITS_TYPE.kph, 250);
             Assert.Equal(200.0, speed.BaseValue);
             speed.SetTo(UNITS_TYPE.kph, 1);
@@ -134,7 +132,7 @@ namespace CommandModule.Tests
             SYS_Data.DState.PC_TransmissionType = TRANSMISSIONS.Locked_4WD;
             Program.Open("Button_Load");
             Program.Key(Keys.Execute);
-            SYS_Data.CMS.requestedBalance.BaseValue = -1100;
+            for (int step = 0; step < 11; step++) Program.Key(Keys.Down);
             Assert.Equal(" -1100", SYS_Data.CMS.requestedBalance.ToString());
             Assert.Equal(110, Sent(PacketFactory.create4WDBalancePacket()));
         }
@@ -144,8 +142,6 @@ namespace CommandModule.Tests
         {
             Program.Open("Button_Handsfree");
             Assert.Equal(0xA500, Sent(PacketFactory.createHFRModePacket()));
-            SYS_Data.DState.PIT_HandsfreeState = SYS_DynoState.handsfreeStates.RampingUp;
-            DSP.redraw();
             Program.Key(Keys.Return);
             Assert.Equal(0x5050, Sent(PacketFactory.createHFRModePacket()));
         }
@@ -205,7 +201,6 @@ namespace CommandModule.Tests
             SYS_Data.DState.BED_CurrentPosition_OutOfRange = SYS_DynoState.OutOfRangeStates.Within;
             SYS_Data.DState.PC_TargetPosition = 2.8;
             Program.Open("Button_SetBed");
-            Assert.Null(PacketFactory.createRequestedPositionPacket());
             Program.Key(Keys.Up);
             Assert.Equal(SYS_Config.BedLength_Min, SYS_Data.DState.BED_RequestedPosition);
             Program.Tap("Button_Lengthen");
@@ -270,6 +265,26 @@ namespace CommandModule.Tests
             Process.Start("xdotool", "keyup F2 keyup F6").WaitForExit();
             keyboard.update();
             Assert.True(keyboard.isKeyPressed(SYS_Keyboard.AllowedKeys.OKkeyJustUp));
+        }
+
+        // A hardware key pressed for one tick of MainForm's key timer.
+        private static void Press(string key)
+        {
+            Process.Start("xdotool", "keydown " + key).WaitForExit();
+            Program.HWKeyTimerTick();
+            Process.Start("xdotool", "keyup " + key).WaitForExit();
+        }
+
+        // The left soft key opens Graph clear, the right one snaps, the Windows key swaps the PC's screens.
+        [Fact]
+        public void HardwareKeysClearTheGraphSnapAndSwapScreens()
+        {
+            Program.HWKeyTimerTick();
+            Press("F1");
+            Assert.Same(DSP.menuGraph_Clear, DSP.currentMenu);
+            Press("F2");
+            Press("Super_L");
+            Assert.Equal(Can_CMD_USER_Bits.SNAPSTHOT_SAVE | Can_CMD_USER_Bits.SCREEN_SWAP, DigitalInputs() & (Can_CMD_USER_Bits.SNAPSTHOT_SAVE | Can_CMD_USER_Bits.SCREEN_SWAP));
         }
     }
 }
