@@ -294,7 +294,7 @@ namespace CommandModule.Tests
             SYS_Config.Model_PDA = (int)SYS_Config.Model_PDA_Types.ARCHER_14803;
             COM_Comms.instance().open(SYS_Config.ComsMethodTypes.BLUETOOTH);
             Socket peer = Accept(dyno);
-            Assert.IsType<COM_Driver_Bluetooth_BCBTS>(COM_Comms.instance().CommsChannel);
+            Assert.True(Program.WaitFor(() => COM_Comms.instance().CommsChannel is COM_Driver_Bluetooth_BCBTS));
             peer.Send(Framed(ParserTests.Packet(0x7f, 0x0f, 0x5b, 0, 0)).Concat(Framed(ParserTests.Packet(0x2f, 0x0f, 0x0a, 0, 7000))).ToArray());
             Assert.True(Program.WaitFor(() => SYS_Data.DState.PIT_ControllerSpeed.BaseValue == ParserTests.Speed(7000)));
             Assert.Contains(KnobPacket, Received(peer, 300));
