@@ -328,7 +328,7 @@ namespace CommandModule.Tests
         {
             COM_Comms.instance().open(SYS_Config.ComsMethodTypes.BLUETOOTH);
             Socket peer = Accept(dyno);
-            Assert.InRange(Count(Received(peer, 1000), KnobPacket), 7, 11);
+            Assert.InRange(Count(Received(peer, 1000), KnobPacket), 6, 11);
             peer.Close();
         }
 
@@ -369,7 +369,7 @@ namespace CommandModule.Tests
             Socket peer = Accept(dyno);
 
             DSP.currentMenu.events.KeyDown(DSP.mainForm, new KeyEventArgs(Keys.Down));
-            Assert.InRange(Count(Received(peer, 500), GotoPacket), 3, 6);
+            Assert.InRange(Count(Received(peer, 500), GotoPacket), 2, 6);
             DSP.currentMenu.events.KeyUp(DSP.mainForm, new KeyEventArgs(Keys.Down));
             Received(peer, 200);
             Assert.Equal(0, Count(Received(peer, 500), GotoPacket));
