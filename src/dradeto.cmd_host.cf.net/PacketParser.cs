@@ -633,7 +633,7 @@ namespace CommandModule
                                 handledPacket = true;
                                 uint tempSysRollerDia = (uint)(SYS_Config.RollerDiameter * 100000.0);
                                 theData = (ushort)(tempSysRollerDia/65536u);
-                                if ((packet.Payload[1] & 0x7f) == 0x01)
+                                if ((packet.Payload[1] & 0x7f) == 0x00)
                                 {
                                     theData = (ushort)(tempSysRollerDia - theData * 65536);
                                 }

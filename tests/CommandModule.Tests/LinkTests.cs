@@ -103,6 +103,16 @@ namespace CommandModule.Tests
             Assert.Equal(0x3f, reply.CMD);
             Assert.Equal(1800, reply.Payload[2] + (reply.Payload[3] << 8));
             SYS_Config.SpeedMax_kph = old;
+
+            double oldRoller = SYS_Config.RollerDiameter;
+            Process(0x0f, 0x2f, 0xcf, 0x00, 0x86a0);
+            Process(0x0f, 0x2f, 0xcf, 0x01, 1);
+            Assert.Equal(1.0, SYS_Config.RollerDiameter);
+            Process(0x04, 0x3f, 0xcf, 0x00, 0);
+            Assert.Equal(0x86a0, Reply().Payload[2] + (Reply().Payload[3] << 8));
+            Process(0x04, 0x3f, 0xcf, 0x01, 0);
+            Assert.Equal(1, Reply().Payload[2] + (Reply().Payload[3] << 8));
+            SYS_Config.RollerDiameter = oldRoller;
         }
 
         [Fact]
