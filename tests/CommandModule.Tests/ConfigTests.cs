@@ -160,6 +160,7 @@ namespace CommandModule.Tests
             SYS_Config.Model_PDA = (int)SYS_Config.Model_PDA_Types.DAPTECH_2240;
             try
             {
+                COM_Comms.instance().close();
                 COM_Comms.instance().open(SYS_Config.ComsMethodTypes.BLUETOOTH);
                 Assert.True(Program.WaitFor(() => COM_Comms.instance().CommsChannel != null));
                 Program.Open("Button_Menu");

@@ -46,6 +46,7 @@ namespace CommandModule.Tests
         {
             SYS_Display DSP = Program.Display;
             LoopbackDriver loopback = new LoopbackDriver();
+            COM_Comms.instance().close();
             COM_Comms.instance().CommsChannel = loopback;
             SYS_Data.Debug.sendTimeoutCounter = SYS_Debug.kSendTimeoutValue;
             PacketWriter writer = new PacketWriter(COM_Comms.instance());

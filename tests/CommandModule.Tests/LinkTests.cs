@@ -18,6 +18,7 @@ namespace CommandModule.Tests
         public ParserTests()
         {
             SYS_Display DSP = Program.Display;
+            COM_Comms.instance().close();   // cancels the program's pending open, which would overwrite the loopback
             COM_Comms.instance().CommsChannel = loopback;
             SYS_Data.Debug.sendTimeoutCounter = SYS_Debug.kSendTimeoutValue;
             SYS_Config.MasterIsController = true;
@@ -182,6 +183,7 @@ namespace CommandModule.Tests
 
         public DynoLinkTests()
         {
+            COM_Comms.instance().close();   // cancels the program's pending open, so the test's own open is not skipped
             SYS_Config.Model_PDA = (int)SYS_Config.Model_PDA_Types.DAPTECH_2240;
         }
 
@@ -205,11 +207,9 @@ namespace CommandModule.Tests
         private static byte[] Framed(byte[] bytes)
         {
             LoopbackDriver framer = new LoopbackDriver();
-            COM_Comms comms = COM_Comms.instance();
-            COM_Driver channel = comms.CommsChannel;
+            COM_Comms comms = new COM_Comms();   // its own, so the live link's channel is left alone
             comms.CommsChannel = framer;
             new PacketWriter(comms).sendPacketNoTimestamp(CanPacket.createPacket(bytes));
-            comms.CommsChannel = channel;
             return framer.Written.ToArray();
         }
 
