@@ -352,7 +352,6 @@ namespace CommandModule.Tests
             SYS_Config.ComsMethod = SYS_Config.ComsMethodTypes.WIFI;
             try
             {
-                COM_Comms.instance().close();
                 Stopwatch time = Stopwatch.StartNew();
                 Program.CommsTimerTick();
                 Assert.InRange(time.ElapsedMilliseconds, 0, 500);
