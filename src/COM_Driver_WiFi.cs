@@ -119,7 +119,7 @@ namespace CommandModule
                         {
                             //ERROR
                             SYS_Data.Debug.DetectedErrors++;
-                            break;
+                            return false;
                         }
                     }
                 }

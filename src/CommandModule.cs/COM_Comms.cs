@@ -26,6 +26,7 @@ namespace CommandModule
         private object openLock = new object();
         private object createLock = new object();
         private bool opening;
+        private SYS_Config.ComsMethodTypes openingMethod;
 
         public static COM_Comms instance()
         {
@@ -48,9 +49,9 @@ namespace CommandModule
         {
             lock (openLock)
             {
-                if (opening)
+                if (opening && method == openingMethod)
                 {
-                    return;     // the driver is still being opened: a reopen waits for it
+                    return;     // the driver is still being opened by this method: a reopen waits for it
                 }
                 close();
 
@@ -83,6 +84,7 @@ namespace CommandModule
                 thread = new ThreadControl("commsThread->" + type, delegate { commsThreadFunc(thread, type, port, writer, method == SYS_Config.ComsMethodTypes.WIFI); });
                 commsThread = thread;
                 opening = true;
+                openingMethod = method;
                 thread.start();
             }
         }

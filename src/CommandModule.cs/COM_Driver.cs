@@ -144,7 +144,7 @@ namespace CommandModule
         /// </summary>
         public void waitForConnection(int timeOut)
         {
-            connectionWait.WaitOne();
+            connectionWait.WaitOne(timeOut);
         }
 
         /// <summary>

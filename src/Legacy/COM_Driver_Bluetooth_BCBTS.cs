@@ -194,7 +194,7 @@ namespace CommandModule
                         else
                         {
                             SYS_Data.Debug.DetectedErrors++;
-                            break;
+                            return false;
                         }
                     }//for(int x=0; x<length; x++)
                 }// lock (txThreadLock)

@@ -127,8 +127,11 @@ namespace CommandModule
             {
                 if (rxThreadHandle != null)
                 {
-                    rxThreadHandle.Abort();
-                    rxThreadHandle.Join();
+                    if (rxThreadHandle != Thread.CurrentThread)     // the receive thread closing the port ends by itself
+                    {
+                        rxThreadHandle.Abort();
+                        rxThreadHandle.Join();
+                    }
                     rxThreadHandle = null;
                 }
             }
@@ -181,6 +184,7 @@ namespace CommandModule
                     else
                     {
                         SYS_Data.Debug.DetectedErrors++;
+                        return false;
                     }
                 }
             }
@@ -225,6 +229,11 @@ namespace CommandModule
                         byte[] data = new byte[rxLength];
                         Array.Copy(rxBuffer, data, rxLength);
                         Enqueue(data);
+                    }
+                    else
+                    {
+                        closePort();    // the dyno closed the link
+                        return;
                     }
                     Thread.Sleep(100);
                 }

@@ -229,16 +229,20 @@ namespace CommandModule.Tests
                 {
                     try
                     {
-                        IPEndPoint from = new IPEndPoint(IPAddress.Any, 0);
-                        byte[] request = port.Receive(ref from);
-                        byte[] reply = new byte[54];
-                        Array.Copy(request, reply, 14);
-                        reply[17] = 2;
-                        reply[52] = (byte)(serverPort >> 8);
-                        reply[53] = (byte)serverPort;
-                        port.Send(reply, reply.Length, from);
+                        while (true)
+                        {
+                            IPEndPoint from = new IPEndPoint(IPAddress.Any, 0);
+                            byte[] request = port.Receive(ref from);
+                            byte[] reply = new byte[54];
+                            Array.Copy(request, reply, 14);
+                            reply[17] = 2;
+                            reply[52] = (byte)(serverPort >> 8);
+                            reply[53] = (byte)serverPort;
+                            port.Send(reply, reply.Length, from);
+                        }
                     }
                     catch (SocketException) { }
+                    catch (ObjectDisposedException) { }
                 }) { IsBackground = true }.Start();
             }
             try
@@ -266,7 +270,11 @@ namespace CommandModule.Tests
                     received += "-" + BitConverter.ToString(buffer, 0, peer.Receive(buffer));
                 }
                 Assert.Contains("00-10-00-00-00-08-00-00-42", received);
+
+                // A server that stops in the middle of a packet: the link is found again and registers anew.
+                peer.Send(new byte[] { 0x00, 0x10 });
                 peer.Close();
+                Accept(server).Close();
             }
             finally
             {
@@ -294,6 +302,11 @@ namespace CommandModule.Tests
             peer = Accept(dyno);
             peer.Send(Framed(ParserTests.Packet(0x2f, 0x0f, 0x0a, 0, 5000)));
             Assert.True(Program.WaitFor(() => !COM_Comms.instance().CommsLost && SYS_Data.DState.PIT_ControllerSpeed.BaseValue == ParserTests.Speed(5000)));
+
+            // The dyno closing its side of the link: the module closes its side too.
+            peer.Shutdown(SocketShutdown.Send);
+            byte[] buffer = new byte[4096];
+            Assert.True(Program.WaitFor(() => peer.Receive(buffer) == 0));
             peer.Close();
         }
 
@@ -359,6 +372,11 @@ namespace CommandModule.Tests
                 Assert.True(Program.WaitFor(() => COM_Comms.instance().CommsChannel != null));
                 COM_Comms.instance().close();
                 Assert.Equal(WIFIController.WIFIStatus.Disabled, new WIFIController().State);
+
+                // Another method asked for while the WiFi link is still being opened replaces it.
+                COM_Comms.instance().open(SYS_Config.ComsMethodTypes.WIFI);
+                COM_Comms.instance().open(SYS_Config.ComsMethodTypes.BLUETOOTH);
+                Accept(dyno).Close();
             }
             finally
             {

@@ -45,7 +45,7 @@ namespace CommandModule
         {
             try
             {
-                if (threadHandle == null)
+                if (threadHandle == null || !threadHandle.IsAlive)     // a thread that has ended starts anew
                 {
                     threadHandle = new Thread(this.threadFunction.Invoke);
 

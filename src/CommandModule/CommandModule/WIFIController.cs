@@ -58,7 +58,10 @@ namespace CommandModule
             if (ipHostEntry != null)
             {
                 IPAddress[] ipAddressList = ipHostEntry.AddressList;
-                return ipAddressList[0].ToString();
+                foreach (IPAddress ipAddress in ipAddressList)
+                {
+                    if (ipAddress.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork) return ipAddress.ToString();
+                }
             }
             return "Not available.";
         }

@@ -90,6 +90,7 @@ namespace CommandModule
                     else
                     {
                         closeSerialPort();
+                        return (false);
                     }
                 }
 
@@ -191,6 +192,7 @@ namespace CommandModule
                     else
                     {
                         SYS_Data.Debug.DetectedErrors++;
+                        return false;
                     }
                 }
             }
@@ -242,7 +244,11 @@ namespace CommandModule
 
                     lock (portLock) // PRQA S 3417
                     {
-                        count = serialPort.Read(rxBuffer, 0, rxBuffer.Length);
+                        try
+                        {
+                            count = serialPort.Read(rxBuffer, 0, rxBuffer.Length);
+                        }
+                        catch (TimeoutException) { /* nothing came within the read timeout: keep listening */ }
                     }
 
                     if (count > 0)

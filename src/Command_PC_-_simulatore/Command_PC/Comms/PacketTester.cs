@@ -113,6 +113,12 @@ namespace CommandModule
 					    }
 				    }
 
+                    //A packet is 10 bytes once the doubled characters are ignored: a shorter one is not checked
+                    if (TFP_rxDataIndex < 10)
+                    {
+                        SYS_Data.Debug.DetectedErrors++;
+                        TFP_errorFlag = true;
+                    }
 
                     if (!TFP_errorFlag)
                     {

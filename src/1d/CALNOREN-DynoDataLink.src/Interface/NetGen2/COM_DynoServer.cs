@@ -132,7 +132,7 @@ namespace CommandModule
                 short length = IPAddress.NetworkToHostOrder(r.ReadInt16());
                 
                 // form your packet
-                if (length > NetPacket.MIN_SIZE)
+                if (length >= NetPacket.MIN_SIZE)
                 {
                     packet = new NetPacket();
                     packet.setLength(length);
@@ -193,7 +193,15 @@ namespace CommandModule
                     }
                     else
                     {
-                        NetPacket netPacket = getNetPacket();
+                        NetPacket netPacket = null;
+                        try
+                        {
+                            netPacket = getNetPacket();
+                        }
+                        catch
+                        {
+                            status = false;     // the server closed the link or a read failed: open it again
+                        }
 
                         if (netPacket != null)
                         {
