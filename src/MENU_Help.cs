@@ -82,7 +82,7 @@ namespace CommandModule
             label_Speed.Size = new System.Drawing.Size(120, 32);
             label_Speed.Location = new System.Drawing.Point(146, 608);
             label_Speed.TextAlign = System.Drawing.ContentAlignment.TopRight;
-            label_Speed.Font = new System.Drawing.Font("Couier New", 12f, System.Drawing.FontStyle.Regular);
+            label_Speed.Font = new System.Drawing.Font("Courier New", 12f, System.Drawing.FontStyle.Regular);
             label_Speed.BackColor = System.Drawing.Color.Black;
             label_Speed.ForeColor = System.Drawing.Color.White;
 

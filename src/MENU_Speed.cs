@@ -242,7 +242,7 @@ namespace CommandModule
 			this.label_RequestedSpeed.Size =     new System.Drawing.Size(280, 80);
 			this.label_RequestedSpeed.Location = new System.Drawing.Point( 140, 74 );
 			this.label_RequestedSpeed.TextAlign = System.Drawing.ContentAlignment.TopRight;
-			this.label_RequestedSpeed.Font =     new System.Drawing.Font("Couier New", 30, System.Drawing.FontStyle.Regular);
+			this.label_RequestedSpeed.Font =     new System.Drawing.Font("Courier New", 30, System.Drawing.FontStyle.Regular);
 			this.label_RequestedSpeed.BackColor = System.Drawing.Color.White;
 			this.label_RequestedSpeed.ForeColor = System.Drawing.Color.Black;
 
@@ -254,7 +254,7 @@ namespace CommandModule
 			this.label_Speed.Size =     new System.Drawing.Size( 120, 32 );
 			this.label_Speed.Location = new System.Drawing.Point( 146, 608 );
 			this.label_Speed.TextAlign = System.Drawing.ContentAlignment.TopRight;
-			this.label_Speed.Font =     new System.Drawing.Font("Couier New", 12, System.Drawing.FontStyle.Regular);
+			this.label_Speed.Font =     new System.Drawing.Font("Courier New", 12, System.Drawing.FontStyle.Regular);
 			this.label_Speed.BackColor =System.Drawing.Color.Black;
 			this.label_Speed.ForeColor =System.Drawing.Color.White;
 

@@ -280,7 +280,7 @@ namespace CommandModule
             this.label_RequestedRate.Size = new System.Drawing.Size(130, 46);
             this.label_RequestedRate.Location = new System.Drawing.Point(344, 218);
             this.label_RequestedRate.TextAlign = System.Drawing.ContentAlignment.TopRight;
-            this.label_RequestedRate.Font = new System.Drawing.Font("couier New", 16, System.Drawing.FontStyle.Regular);
+            this.label_RequestedRate.Font = new System.Drawing.Font("Courier New", 16, System.Drawing.FontStyle.Regular);
             this.label_RequestedRate.BackColor = System.Drawing.Color.White;
             this.label_RequestedRate.ForeColor = System.Drawing.Color.Black;
 
@@ -292,7 +292,7 @@ namespace CommandModule
             this.label_Speed.Size = new System.Drawing.Size(120, 32);
             this.label_Speed.Location = new System.Drawing.Point(146, 608);
             this.label_Speed.TextAlign = ContentAlignment.TopRight;
-            this.label_Speed.Font = new System.Drawing.Font("Couier New", 12, System.Drawing.FontStyle.Regular);
+            this.label_Speed.Font = new System.Drawing.Font("Courier New", 12, System.Drawing.FontStyle.Regular);
             this.label_Speed.BackColor = System.Drawing.Color.Black;
             this.label_Speed.ForeColor = System.Drawing.Color.White;
 

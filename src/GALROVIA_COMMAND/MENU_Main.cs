@@ -57,6 +57,7 @@ namespace CommandModule
          if (SystemState.PowerBatteryState == BatteryState.Charging)
          {
             chargingStateCounter++;
+            if (chargingStateCounter > 17) chargingStateCounter = 1;    // the count kept running on battery: start the animation
             if (COM_Comms.instance().CommsLost)
             {
                switch (chargingStateCounter)
@@ -400,7 +401,7 @@ namespace CommandModule
          label_Speed.Size = new System.Drawing.Size(120, 32);
          label_Speed.Location = new System.Drawing.Point(146, 608);
          label_Speed.TextAlign = ContentAlignment.TopRight;
-         label_Speed.Font = new Font("Couier New", 12, FontStyle.Regular);
+         label_Speed.Font = new Font("Courier New", 12, FontStyle.Regular);
          label_Speed.BackColor = Color.Black;
          label_Speed.ForeColor = Color.White;
 

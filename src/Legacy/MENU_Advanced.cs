@@ -416,7 +416,7 @@ namespace CommandModule
             label_RequestedRate.Size = new Size(130, 46);
             label_RequestedRate.Location = new Point(344, 178);
             label_RequestedRate.TextAlign = System.Drawing.ContentAlignment.TopRight;
-            label_RequestedRate.Font = new Font("Couier New", 16, FontStyle.Regular);
+            label_RequestedRate.Font = new Font("Courier New", 16, FontStyle.Regular);
             label_RequestedRate.BackColor = Color.White;
             label_RequestedRate.ForeColor = Color.Black;
 
@@ -426,7 +426,7 @@ namespace CommandModule
             label_Speed.Size = new Size(120, 32);
             label_Speed.Location = new Point(146, 608);
             label_Speed.TextAlign = System.Drawing.ContentAlignment.TopRight;
-            label_Speed.Font = new Font("Couier New", 12, FontStyle.Regular);
+            label_Speed.Font = new Font("Courier New", 12, FontStyle.Regular);
             label_Speed.BackColor = Color.Black;
             label_Speed.ForeColor = Color.White;
 

@@ -360,7 +360,7 @@ namespace CommandModule
             label_RequestedLoad.Size = new System.Drawing.Size(280, 80);
             label_RequestedLoad.Location = new Point(140, 74);
             label_RequestedLoad.TextAlign = System.Drawing.ContentAlignment.TopRight;
-            label_RequestedLoad.Font = new System.Drawing.Font("Couier New", 30, FontStyle.Regular);
+            label_RequestedLoad.Font = new System.Drawing.Font("Courier New", 30, FontStyle.Regular);
             label_RequestedLoad.BackColor = Color.White;
             label_RequestedLoad.ForeColor = Color.Black;
 
@@ -370,7 +370,7 @@ namespace CommandModule
             label_Speed.Size = new System.Drawing.Size(120, 32);
             label_Speed.Location = new Point(146, 608);
             label_Speed.TextAlign = System.Drawing.ContentAlignment.TopRight;
-            label_Speed.Font = new System.Drawing.Font("Couier New", 12, FontStyle.Regular);
+            label_Speed.Font = new System.Drawing.Font("Courier New", 12, FontStyle.Regular);
             label_Speed.BackColor = Color.Black;
             label_Speed.ForeColor = Color.White;
 

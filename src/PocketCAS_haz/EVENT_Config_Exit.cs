@@ -312,6 +312,7 @@ namespace CommandModule
 				DSP.menuConfig_Exit.NavKeyDownTimer [ DSP.currentMenu.controlMatrix [ DSP.menuConfig_Exit.currentButton.Name ] ] = 2;
 				
 				Label inputLabel = ( Label ) DSP.mainForm.Controls [ DSP.currentMenu.controlMatrix [ "Label_TextExit" ] ];
+				Font oldFont = inputLabel.Font;
 
 				if ( DSP.menuConfig_Exit.inputString.Length < 6 )
 				{
@@ -345,6 +346,7 @@ namespace CommandModule
 
 					DSP.menuConfig_Exit.inputString += character;
 				}
+				if ( inputLabel.Font != oldFont ) oldFont.Dispose( );	// the font each key press replaces
 
 				if ( ( DSP.currentMenu.controlMatrix [ DSP.menuConfig_Exit.oldButton.Name ] > 0 && DSP.currentMenu.controlMatrix [ DSP.menuConfig_Exit.oldButton.Name ] < DSP.menuConfig_Exit.NavKeyDownTimer.Length && DSP.menuConfig_Exit.NavKeyDownTimer [ DSP.currentMenu.controlMatrix [ DSP.menuConfig_Exit.oldButton.Name ] ] > 0 ) || DSP.menuConfig_Exit.oldButton.Name== DSP.menuConfig_Exit.currentButton.Name )
 				{

@@ -143,7 +143,7 @@ namespace CommandModule
 			label_Speed.Size = new Size(120, 32);
 			label_Speed.Location = new Point(146, 608);
 			label_Speed.TextAlign = ContentAlignment.TopRight;
-			label_Speed.Font = new System.Drawing.Font("Couier New", 12.0f, System.Drawing.FontStyle.Regular);
+			label_Speed.Font = new System.Drawing.Font("Courier New", 12.0f, System.Drawing.FontStyle.Regular);
 			label_Speed.BackColor = Color.Black;
 			label_Speed.ForeColor = Color.White;
 

@@ -409,7 +409,7 @@ namespace CommandModule
             label_Speed.Size               			        = new Size(120, 32);
             label_Speed.Location            	            = new Point(146, 608);
             label_Speed.TextAlign                           = System.Drawing.ContentAlignment.TopRight;
-            label_Speed.Font                                = new Font("Couier New", 12, FontStyle.Regular);
+            label_Speed.Font                                = new Font("Courier New", 12, FontStyle.Regular);
             label_Speed.BackColor                           = Color.Black;
             label_Speed.ForeColor                           = Color.White;
             

@@ -210,7 +210,7 @@ namespace CommandModule
       label_Speed.Size = new Size(120, 32);
       label_Speed.Location = new Point(146, 608);
       label_Speed.TextAlign = ContentAlignment.TopRight;
-      label_Speed.Font = new Font("Couier New", 12, FontStyle.Regular);
+      label_Speed.Font = new Font("Courier New", 12, FontStyle.Regular);
       label_Speed.BackColor = Color.Black;
       label_Speed.ForeColor = Color.White;
 
@@ -454,7 +454,7 @@ namespace CommandModule
       label_RequestedBalance.Size = new Size(280, 80);
       label_RequestedBalance.Location = new Point(140, 74);
       label_RequestedBalance.TextAlign = ContentAlignment.TopRight;
-      label_RequestedBalance.Font = new Font("Couier New", 30, FontStyle.Regular);
+      label_RequestedBalance.Font = new Font("Courier New", 30, FontStyle.Regular);
       label_RequestedBalance.BackColor = Color.White;
       label_RequestedBalance.ForeColor = Color.Black;
 
@@ -465,7 +465,7 @@ namespace CommandModule
       label_Speed.Size = new Size(120, 32);
       label_Speed.Location = new Point(146, 608);
       label_Speed.TextAlign = ContentAlignment.TopRight;
-      label_Speed.Font = new Font("Couier New", 12, FontStyle.Regular);
+      label_Speed.Font = new Font("Courier New", 12, FontStyle.Regular);
       label_Speed.BackColor = Color.Black;
       label_Speed.ForeColor = Color.White;
 

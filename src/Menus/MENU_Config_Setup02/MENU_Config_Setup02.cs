@@ -425,7 +425,7 @@ namespace CommandModule
             this.label_Speed.Size = new Size(120, 32);
             this.label_Speed.Location = new Point(146, 608);
             this.label_Speed.TextAlign = ContentAlignment.TopRight;
-            this.label_Speed.Font = new Font("Couier New", 12.0f, FontStyle.Regular);
+            this.label_Speed.Font = new Font("Courier New", 12.0f, FontStyle.Regular);
             this.label_Speed.BackColor = Color.Black;
             this.label_Speed.ForeColor = Color.White;
             //-------

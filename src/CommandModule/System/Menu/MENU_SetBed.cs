@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.Windows.Forms;
 #endregion Using Directives
 
@@ -86,13 +87,13 @@ namespace CommandModule
                             break;
                     }
 
-                    if (SYS_Data.DState.BED_CurrentPosition.ToString().IndexOf('.') == -1)
+                    if (SYS_Data.DState.BED_CurrentPosition.ToString(CultureInfo.InvariantCulture).IndexOf('.') == -1)
                     {
-                        label_Actual.Text = SYS_Data.DState.BED_CurrentPosition.ToString() + ".000";
+                        label_Actual.Text = SYS_Data.DState.BED_CurrentPosition.ToString(CultureInfo.InvariantCulture) + ".000";
                     }
                     else
                     {
-                        label_Actual.Text = SYS_Data.DState.BED_CurrentPosition.ToString().PadRight(5, '0');
+                        label_Actual.Text = SYS_Data.DState.BED_CurrentPosition.ToString(CultureInfo.InvariantCulture).PadRight(5, '0');
                     }
                     label_Actual.Location = new Point(ScaleEndPosition + 82, position_Actual - 26);
                 }
@@ -129,13 +130,13 @@ namespace CommandModule
 
                     position_Target = ScaleStartPosition +(int)((SYS_Data.DState.PC_TargetPosition - SYS_Config.BedLength_Min) * scale_Factor);
 
-                    if (SYS_Data.DState.PC_TargetPosition.ToString().IndexOf('.') == -1)
+                    if (SYS_Data.DState.PC_TargetPosition.ToString(CultureInfo.InvariantCulture).IndexOf('.') == -1)
                     {
-                        label_Target.Text = SYS_Data.DState.PC_TargetPosition.ToString() + ".000";
+                        label_Target.Text = SYS_Data.DState.PC_TargetPosition.ToString(CultureInfo.InvariantCulture) + ".000";
                     }
                     else
                     {
-                        label_Target.Text = SYS_Data.DState.PC_TargetPosition.ToString().PadRight(5, '0');
+                        label_Target.Text = SYS_Data.DState.PC_TargetPosition.ToString(CultureInfo.InvariantCulture).PadRight(5, '0');
                     }
                 }
 
@@ -280,7 +281,7 @@ namespace CommandModule
             this.label_Target.Size = new Size(120, 60);
             this.label_Target.Location = new Point(ScaleEndPosition - 50, ScaleEndPosition + 250);
             this.label_Target.TextAlign = ContentAlignment.TopLeft;
-            this.label_Target.Font = new Font("Couier New", 18, FontStyle.Regular);
+            this.label_Target.Font = new Font("Courier New", 18, FontStyle.Regular);
             this.label_Target.BackColor = Color.FromArgb(176, 176, 176);
             this.label_Target.ForeColor = Color.Black;
 
@@ -291,7 +292,7 @@ namespace CommandModule
             this.label_Actual.Size = new Size(100, 52);
             this.label_Actual.Location = new Point(ScaleEndPosition + 82, ScaleEndPosition + 190);
             this.label_Actual.TextAlign = ContentAlignment.TopLeft;
-            this.label_Actual.Font = new Font("Couier New", 14, FontStyle.Regular);
+            this.label_Actual.Font = new Font("Courier New", 14, FontStyle.Regular);
             this.label_Actual.BackColor = Color.FromArgb(176, 176, 176);
             this.label_Actual.ForeColor = Color.Black;
 
@@ -302,7 +303,7 @@ namespace CommandModule
             this.label_Speed.Size = new Size(120, 32);
             this.label_Speed.Location = new Point(ScaleEndPosition - 44, ScaleEndPosition + 418);
             this.label_Speed.TextAlign = ContentAlignment.TopRight;
-            this.label_Speed.Font = new Font("Couier New", 12, FontStyle.Regular);
+            this.label_Speed.Font = new Font("Courier New", 12, FontStyle.Regular);
             this.label_Speed.BackColor = Color.Black;
             this.label_Speed.ForeColor = Color.White;
 

@@ -459,7 +459,7 @@ namespace CommandModule {
             label_Speed.Size = new System.Drawing.Size(120, 32);
             label_Speed.Location = new System.Drawing.Point(146, 608);
             label_Speed.TextAlign = ContentAlignment.TopRight;
-            label_Speed.Font = new Font("Couier New", 12, FontStyle.Regular);
+            label_Speed.Font = new Font("Courier New", 12, FontStyle.Regular);
             label_Speed.BackColor = System.Drawing.Color.Black;
             label_Speed.ForeColor = System.Drawing.Color.White;
 
