@@ -111,8 +111,14 @@ namespace CommandModule
 
         public void ProgramExit()
         {
-            this.ProgramClose();
-            Application.Exit();
+            try
+            {
+                this.ProgramClose();
+            }
+            finally
+            {
+                Application.Exit();     // the program ends even when closing fails
+            }
         }
 
         public void ProgramClose()
@@ -127,7 +133,7 @@ namespace CommandModule
             COM_Comms.instance().close();
             SYS_FullScreen.GoRestoreScreen();
 
-            foreach (object mInstance in this.DSP.mainForm.Controls)
+            foreach (object mInstance in new System.Collections.ArrayList(this.DSP.mainForm.Controls))     // a copy: each Dispose removes its control from the form
             {
                 ((Control)mInstance).Dispose();
             }

@@ -92,6 +92,7 @@ namespace CommandModule
         {
             if (imageResourceDictionary != null)
             {
+                foreach (Bitmap bitmap in imageResourceDictionary.Values) bitmap.Dispose();
                 imageResourceDictionary.Clear();
                 imageResourceDictionary = null;
             }
@@ -101,7 +102,9 @@ namespace CommandModule
             {
                 if ((entry.Value.GetType().ToString() == "System.Drawing.Bitmap")&&(!imageResourceDictionary.ContainsKey(entry.Key.ToString())))
                 {
-                    Bitmap value = new Bitmap((Bitmap)CommandModule.Properties.Resources.ResourceManager.GetObject(entry.Key.ToString()));
+                    Bitmap resource = (Bitmap)CommandModule.Properties.Resources.ResourceManager.GetObject(entry.Key.ToString());
+                    Bitmap value = new Bitmap(resource);
+                    resource.Dispose();
                     imageResourceDictionary.Add(entry.Key.ToString(), value);
                 }
             }

@@ -353,6 +353,8 @@ namespace CommandModule
 					timeMsg = WaitForSingleObject( ptr, 1000 );
 					if ( timeMsg == 0 )
 					{
+						try
+						{
 						ReadMsgQueue( ptr, buffer, (uint) buffer.Length, ref dwBytesRead, -1, ref dwFlags );
 						uint value = ConvertByteArray( buffer, 4 );
 						lock ( powerStateLock )
@@ -408,6 +410,11 @@ namespace CommandModule
 									powerState = SYS_Power.powerStates.Unknown;
 									break;
 							}
+						}
+						}
+						catch ( Exception )
+						{
+							SYS_Data.Debug.DetectedErrors++;	// a message that fails to be handled does not end the power monitoring; an abort still does
 						}
 					}
 				}

@@ -10,7 +10,7 @@ namespace CommandModule
 	class SYS_System
 	{
 		#region --- VARIABLES ---
-		private const int POWER_FORCE = 0x00004096;
+		private const int POWER_FORCE = 0x00001000;
 		#endregion
 
 		#region --- FUNCTIONS ---

@@ -822,6 +822,11 @@ namespace CommandModule
             {
                 found = value.Substring(value.LastIndexOf("=") + 2);	                                // Yes, return value
             }
+            else
+            {
+                stream.BaseStream.Position = 0;                                                         // No, the next title is looked for from the start
+                stream.DiscardBufferedData();
+            }
             return (found);
         }
 #endregion

@@ -478,7 +478,7 @@ namespace CommandModule
                 {
                     String configFilename2 = configFilename + "CORRUPT";
                     if (File.Exists(configFilename2)) File.Delete(configFilename2);
-                    File.Move(configFilename, configFilename2); // backup the offending Setting File
+                    if (File.Exists(configFilename)) File.Move(configFilename, configFilename2); // backup the offending Setting File
                     retVal = null;  // force re-creation
                 }
             }
