@@ -47,7 +47,7 @@ namespace CommandModule
 
         private void activate_BackButton()
         {
-            if (DSP.currentMenu == (MENU_Base)DSP.menuBrake)
+            if (DSP.currentMenu == DSP.menuBrake)
             {
                 DSP.currentMenu.setBackButton(true);
 

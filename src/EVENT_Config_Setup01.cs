@@ -203,7 +203,7 @@ namespace CommandModule
             {
                 PictureBox currentControl = (PictureBox)DSP.mainForm.Controls[DSP.currentMenu.controlMatrix["Button_NavSetup01"]];
                 currentControl.Image.Dispose();
-                currentControl.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup01_DOWN");
+                currentControl.Image = SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup01_DOWN");
                 currentControl.Refresh();
 
                 Sound.Play(Sound.WAV_KeyPress1, PlaySoundFlags.SND_ASYNC | PlaySoundFlags.SND_FILENAME);
@@ -217,7 +217,7 @@ namespace CommandModule
             {
                 PictureBox currentControl = (PictureBox)DSP.mainForm.Controls[DSP.currentMenu.controlMatrix["Button_NavSetup02"]];
                 currentControl.Image.Dispose();
-                currentControl.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup02_DOWN");
+                currentControl.Image = SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup02_DOWN");
                 currentControl.Refresh();
 
                 Sound.Play(Sound.WAV_KeyPress1, PlaySoundFlags.SND_ASYNC | PlaySoundFlags.SND_FILENAME);
@@ -231,7 +231,7 @@ namespace CommandModule
             {
                 PictureBox currentControl = (PictureBox)DSP.mainForm.Controls[DSP.currentMenu.controlMatrix["Button_NavSetup03"]];
                 currentControl.Image.Dispose();
-                currentControl.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup03_DOWN");
+                currentControl.Image = SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup03_DOWN");
                 currentControl.Refresh();
 
                 Sound.Play(Sound.WAV_KeyPress1, PlaySoundFlags.SND_ASYNC | PlaySoundFlags.SND_FILENAME);
@@ -245,7 +245,7 @@ namespace CommandModule
             {
                 PictureBox currentControl = (PictureBox)DSP.mainForm.Controls[DSP.currentMenu.controlMatrix["Button_NavExit"]];
                 currentControl.Image.Dispose();
-                currentControl.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Config_NavExit_DOWN");
+                currentControl.Image = SYS_Display.imageResource("PIC_BUTTON_Config_NavExit_DOWN");
                 currentControl.Refresh();
 
                 Sound.Play(Sound.WAV_KeyPress1, PlaySoundFlags.SND_ASYNC | PlaySoundFlags.SND_FILENAME);

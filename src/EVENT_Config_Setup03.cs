@@ -97,7 +97,7 @@ namespace CommandModule
 
         private void activate_BackButton()
         {
-            if (DSP.currentMenu == (MENU_Base)DSP.menuConfig_Setup03)
+            if (DSP.currentMenu == DSP.menuConfig_Setup03)
             {
                 DSP.currentMenu.setBackButton(true);
 
@@ -110,7 +110,7 @@ namespace CommandModule
 
         private void activate_Setup01Button()
         {
-            if (DSP.currentMenu == (MENU_Base)DSP.menuConfig_Setup03)
+            if (DSP.currentMenu == DSP.menuConfig_Setup03)
             {
                 PictureBox pb = (PictureBox)DSP.mainForm.Controls[DSP.currentMenu.controlMatrix["Button_NavSetup01"]];
                 pb.Image.Dispose();
@@ -125,7 +125,7 @@ namespace CommandModule
 
         private void activate_Setup02Button()
         {
-            if (DSP.currentMenu == (MENU_Base)DSP.menuConfig_Setup03)
+            if (DSP.currentMenu == DSP.menuConfig_Setup03)
             {
                 PictureBox pb = (PictureBox)DSP.mainForm.Controls[DSP.currentMenu.controlMatrix["Button_NavSetup02"]];
                 pb.Image.Dispose();
@@ -140,7 +140,7 @@ namespace CommandModule
 
         private void activate_Setup03Button()
         {
-            if (DSP.currentMenu == (MENU_Base)DSP.menuConfig_Setup03)
+            if (DSP.currentMenu == DSP.menuConfig_Setup03)
             {
                 PictureBox pb = (PictureBox)DSP.mainForm.Controls[DSP.currentMenu.controlMatrix["Button_NavSetup03"]];
                 pb.Image.Dispose();
@@ -155,7 +155,7 @@ namespace CommandModule
 
         private void activate_ExitButton()
         {
-            if (DSP.currentMenu == (MENU_Base)DSP.menuConfig_Setup03)
+            if (DSP.currentMenu == DSP.menuConfig_Setup03)
             {
                 PictureBox pb = (PictureBox)DSP.mainForm.Controls[DSP.currentMenu.controlMatrix["Button_NavExit"]];
                 pb.Image.Dispose();

@@ -63,11 +63,11 @@ namespace CommandModule
 				if (!DSP.menuGraph_Clear.yesButtonActive)
 				{
 					DSP.menuGraph_Clear.yesButtonActive = true;
-					pb_Yes.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_GraphClear_Yes_UP");
+					pb_Yes.Image = SYS_Display.imageResource("PIC_BUTTON_GraphClear_Yes_UP");
 				}
 				else
 				{
-					pb_Yes.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_GraphClear_Yes_DOWN");
+					pb_Yes.Image = SYS_Display.imageResource("PIC_BUTTON_GraphClear_Yes_DOWN");
 					pb_Yes.Refresh();
 					SYS_Data.CMS.requestedMode.GraphClearRequested = 3;
 					DSP.currentMenu.activateMenu(DSP.menuMain);
@@ -81,7 +81,7 @@ namespace CommandModule
 			{
 				PictureBox pb_No = (PictureBox)DSP.mainForm.Controls[DSP.currentMenu.controlMatrix["Button_No"]];
 				pb_No.Image.Dispose();
-				pb_No.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_GraphClear_No_DOWN");
+				pb_No.Image = SYS_Display.imageResource("PIC_BUTTON_GraphClear_No_DOWN");
 				pb_No.Refresh();
 				Sound.Play(Sound.WAV_KeyPress1, PlaySoundFlags.SND_ASYNC | PlaySoundFlags.SND_FILENAME);
 				DSP.currentMenu.activateMenu(DSP.menuMain);

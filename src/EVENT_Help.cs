@@ -47,7 +47,7 @@ namespace CommandModule
 
         private void activate_BackButton()
         {
-            if (DSP.currentMenu == (MENU_Base)DSP.menuHelp)
+            if (DSP.currentMenu == DSP.menuHelp)
             {
                 DSP.currentMenu.setBackButton(true); 
                 DSP.currentMenu.activateMenu(DSP.menuMain);

@@ -75,7 +75,7 @@ namespace CommandModule
 				// Images
 				PictureBox press = (PictureBox)DSP.mainForm.Controls[DSP.currentMenu.controlMatrix["Button_Balance"]];
 				press.Image.Dispose();
-				press.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Balance_DOWN");
+				press.Image = SYS_Display.imageResource("PIC_BUTTON_Balance_DOWN");
 				press.Refresh();
 
 				Sound.Play(Sound.WAV_KeyPress1, PlaySoundFlags.SND_FILENAME | PlaySoundFlags.SND_ASYNC);

@@ -107,7 +107,7 @@ namespace CommandModule
 
 						// Images
 						((PictureBox)DSP.mainForm.Controls[DSP.currentMenu.controlMatrix["Button_Shorten"]]).Image.Dispose();
-						((PictureBox)DSP.mainForm.Controls[DSP.currentMenu.controlMatrix["Button_Shorten"]]).Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Shorten_DOWN");
+						((PictureBox)DSP.mainForm.Controls[DSP.currentMenu.controlMatrix["Button_Shorten"]]).Image = SYS_Display.imageResource("PIC_BUTTON_Shorten_DOWN");
 
 						Sound.Play(Sound.WAV_KeyPress1, PlaySoundFlags.SND_FILENAME | PlaySoundFlags.SND_ASYNC);
 					}
@@ -133,7 +133,7 @@ namespace CommandModule
 						
 						// Images
 						((PictureBox)DSP.mainForm.Controls[DSP.currentMenu.controlMatrix["Button_Lengthen"]]).Image.Dispose();
-						((PictureBox)DSP.mainForm.Controls[DSP.currentMenu.controlMatrix["Button_Lengthen"]]).Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Lengthen_DOWN");
+						((PictureBox)DSP.mainForm.Controls[DSP.currentMenu.controlMatrix["Button_Lengthen"]]).Image = SYS_Display.imageResource("PIC_BUTTON_Lengthen_DOWN");
 
 						Sound.Play(Sound.WAV_KeyPress1, PlaySoundFlags.SND_FILENAME | PlaySoundFlags.SND_ASYNC);
 					}
@@ -155,7 +155,7 @@ namespace CommandModule
 
 				// Images
 				((PictureBox)DSP.mainForm.Controls[DSP.currentMenu.controlMatrix["Button_Go"]]).Image.Dispose();
-				((PictureBox)DSP.mainForm.Controls[DSP.currentMenu.controlMatrix["Button_Go"]]).Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Go_DOWN");
+				((PictureBox)DSP.mainForm.Controls[DSP.currentMenu.controlMatrix["Button_Go"]]).Image = SYS_Display.imageResource("PIC_BUTTON_Go_DOWN");
 
 				Sound.Play(Sound.WAV_KeyPress1, PlaySoundFlags.SND_FILENAME | PlaySoundFlags.SND_ASYNC);
 			}

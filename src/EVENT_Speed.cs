@@ -106,7 +106,7 @@ namespace CommandModule
 				PictureBox btn;
 				btn = (PictureBox)(DSP.mainForm.Controls[DSP.currentMenu.controlMatrix["Button_Balance"]]);
 				btn.Image.Dispose();
-				btn.Image = (System.Drawing.Image)SYS_Display.imageResource("PIC_BUTTON_Balance_DOWN");
+				btn.Image = SYS_Display.imageResource("PIC_BUTTON_Balance_DOWN");
 				btn.Refresh();
 				Sound.Play(Sound.WAV_KeyPress1, PlaySoundFlags.SND_FILENAME | PlaySoundFlags.SND_ASYNC);
 				DSP.currentMenu.activateMenu(DSP.menuBalance);

@@ -98,24 +98,24 @@ namespace CommandModule
                 if (pb_Back.Enabled)
                 {
                     if (buttonIsDown)
-                        pb_Back.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Back_DOWN_NoComms");
+                        pb_Back.Image = SYS_Display.imageResource("PIC_BUTTON_Back_DOWN_NoComms");
                     else
-                        pb_Back.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Back_UP_NoComms");
+                        pb_Back.Image = SYS_Display.imageResource("PIC_BUTTON_Back_UP_NoComms");
                 }
                 else
-                    pb_Back.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Back_OFF_NoComms");
+                    pb_Back.Image = SYS_Display.imageResource("PIC_BUTTON_Back_OFF_NoComms");
             }
             else
             {
                 if (pb_Back.Enabled)
                 {
                     if (buttonIsDown)
-                        pb_Back.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Back_DOWN_Comms");
+                        pb_Back.Image = SYS_Display.imageResource("PIC_BUTTON_Back_DOWN_Comms");
                     else
-                        pb_Back.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Back_UP_Comms");
+                        pb_Back.Image = SYS_Display.imageResource("PIC_BUTTON_Back_UP_Comms");
                 }
                 else
-                    pb_Back.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Back_OFF_Comms");
+                    pb_Back.Image = SYS_Display.imageResource("PIC_BUTTON_Back_OFF_Comms");
             }
             if (buttonIsDown) { pb_Back.Refresh(); Sound.Play(Sound.WAV_KeyPress1, PlaySoundFlags.SND_ASYNC | PlaySoundFlags.SND_FILENAME); }
         }
@@ -135,10 +135,10 @@ namespace CommandModule
                 currentPress.Image.Dispose();
                 stateTimer--;
                 if (stateTimer > 0)
-                    currentPress.Image = (Bitmap)SYS_Display.imageResource(downImage);
+                    currentPress.Image = SYS_Display.imageResource(downImage);
                 else
                 {
-                    currentPress.Image = (Bitmap)SYS_Display.imageResource(upImage);
+                    currentPress.Image = SYS_Display.imageResource(upImage);
                 }
             }
         }
@@ -193,7 +193,7 @@ namespace CommandModule
                 //refresh resolution padlock image - only changes if unit/res changes so no need for animation
             PictureBox pb_padlock = (PictureBox)DSP.mainForm.Controls[controlMatrix["PIC_Resolution"]];
             pb_padlock.Image.Dispose();
-            pb_padlock.Image = (Bitmap)SYS_Display.imageResource(DSP.menuLoad.imageMatrix["UnitImage_" + SYS_Data.CMS.requestedLoad.GetUnitString() + SYS_Data.CMS.requestedLoad.ResolutionType.ToString()]);
+            pb_padlock.Image = SYS_Display.imageResource(DSP.menuLoad.imageMatrix["UnitImage_" + SYS_Data.CMS.requestedLoad.GetUnitString() + SYS_Data.CMS.requestedLoad.ResolutionType.ToString()]);
                 //refresh load data labels - update text
             DSP.mainForm.Controls[controlMatrix["Label_RequestedLoad"]].Text = SYS_Data.CMS.requestedLoad.ToString();
             DSP.mainForm.Controls[controlMatrix["Label_Speed"]].Text = SYS_Data.DState.PIT_ControllerSpeed.ToString();
@@ -222,7 +222,7 @@ namespace CommandModule
             MainForm mainForm = DSP.mainForm;
             mainForm.Controls.Clear();
 
-            if (pictureBox_Snap != null && pictureBox_Snap.Image != null) { pictureBox_Snap.Image.Dispose(); pictureBox_Snap.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Snap_UP"); }
+            if (pictureBox_Snap != null && pictureBox_Snap.Image != null) { pictureBox_Snap.Image.Dispose(); pictureBox_Snap.Image = SYS_Display.imageResource("PIC_BUTTON_Snap_UP"); }
 
             mainForm.Controls.Add(pictureBox_Back);
             mainForm.Controls.Add(pictureBox_ARROW_Up);
@@ -246,14 +246,14 @@ namespace CommandModule
                 //else background load mode is dependent on load mode
             if (SYS_Config.IsA4wdBed == false)
             {
-                pictureBox_Background.Image = (Bitmap)SYS_Display.imageResource("PIC_BACKGND_Load2WD");
+                pictureBox_Background.Image = SYS_Display.imageResource("PIC_BACKGND_Load2WD");
                 pictureBox_Balance.Visible = false;
             }
             else
             {
-                pictureBox_Background.Image = (Bitmap)SYS_Display.imageResource("PIC_BACKGND_Load4WD");
+                pictureBox_Background.Image = SYS_Display.imageResource("PIC_BACKGND_Load4WD");
                 if (pictureBox_Balance.Image != null) { pictureBox_Balance.Image.Dispose(); }
-                pictureBox_Balance.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Balance_UP");
+                pictureBox_Balance.Image = SYS_Display.imageResource("PIC_BUTTON_Balance_UP");
                 pictureBox_Balance.Visible = true;
             }
 
@@ -272,7 +272,7 @@ namespace CommandModule
             #region Back Button
             pictureBox_Back = new PictureBox();
             pictureBox_Back.Name = "Button_Back";
-            pictureBox_Back.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Back_UP_Comms");
+            pictureBox_Back.Image = SYS_Display.imageResource("PIC_BUTTON_Back_UP_Comms");
             pictureBox_Back.Size = new System.Drawing.Size(124, 114);
             pictureBox_Back.Location = new Point(0, 526);
             pictureBox_Back.Text = "Stretch";
@@ -284,7 +284,7 @@ namespace CommandModule
             #region Arrow Up
             pictureBox_ARROW_Up = new PictureBox();
             pictureBox_ARROW_Up.Name = "Button_Up";
-            pictureBox_ARROW_Up.Image = (Bitmap)SYS_Display.imageResource("PIC_ARROW_Up_Green");
+            pictureBox_ARROW_Up.Image = SYS_Display.imageResource("PIC_ARROW_Up_Green");
             pictureBox_ARROW_Up.Size = new System.Drawing.Size(110, 98);
             pictureBox_ARROW_Up.Location = new Point(208, 270);
             pictureBox_ARROW_Up.Text = "Stretch";
@@ -296,7 +296,7 @@ namespace CommandModule
             #region Arrow Right
             pictureBox_ARROW_Right = new PictureBox();
             pictureBox_ARROW_Right.Name = "Button_Right";
-            pictureBox_ARROW_Right.Image = (Bitmap)SYS_Display.imageResource("PIC_ARROW_Right_Green");
+            pictureBox_ARROW_Right.Image = SYS_Display.imageResource("PIC_ARROW_Right_Green");
             pictureBox_ARROW_Right.Size = new System.Drawing.Size(80, 90);
             pictureBox_ARROW_Right.Location = new Point(382, 364);
             pictureBox_ARROW_Right.Text = "Stretch";
@@ -308,7 +308,7 @@ namespace CommandModule
             #region Arrow Down
             pictureBox_ARROW_Down = new PictureBox();
             pictureBox_ARROW_Down.Name = "Button_Down";
-            pictureBox_ARROW_Down.Image = (Bitmap)SYS_Display.imageResource("PIC_ARROW_Down_Green");
+            pictureBox_ARROW_Down.Image = SYS_Display.imageResource("PIC_ARROW_Down_Green");
             pictureBox_ARROW_Down.Size = new System.Drawing.Size(110, 98);
             pictureBox_ARROW_Down.Location = new Point(208, 450);
             pictureBox_ARROW_Down.Text = "Stretch";
@@ -320,7 +320,7 @@ namespace CommandModule
             #region Arrow Left
             pictureBox_ARROW_Left = new PictureBox();
             pictureBox_ARROW_Left.Name = "Button_Left";
-            pictureBox_ARROW_Left.Image = (Bitmap)SYS_Display.imageResource("PIC_ARROW_Left_Green");
+            pictureBox_ARROW_Left.Image = SYS_Display.imageResource("PIC_ARROW_Left_Green");
             pictureBox_ARROW_Left.Size = new System.Drawing.Size(80, 90);
             pictureBox_ARROW_Left.Location = new Point(72, 364);
             pictureBox_ARROW_Left.Text = "Stretch";
@@ -332,7 +332,7 @@ namespace CommandModule
             #region Snap Button
             pictureBox_Snap = new PictureBox();
             pictureBox_Snap.Name = "Button_Snap";
-            pictureBox_Snap.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Snap_UP");
+            pictureBox_Snap.Image = SYS_Display.imageResource("PIC_BUTTON_Snap_UP");
             pictureBox_Snap.Size = new System.Drawing.Size(152, 36);
             pictureBox_Snap.Location = new Point(328, 560);
             pictureBox_Snap.Text = "Stretch";
@@ -344,7 +344,7 @@ namespace CommandModule
             #region Balance Button
             pictureBox_Balance = new PictureBox();
             pictureBox_Balance.Name = "Button_Balance";
-            pictureBox_Balance.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Balance_UP");
+            pictureBox_Balance.Image = SYS_Display.imageResource("PIC_BUTTON_Balance_UP");
             pictureBox_Balance.Size = new System.Drawing.Size(238, 58);
             pictureBox_Balance.Location = new Point(144, 182);
             pictureBox_Balance.Text = "Stretch";
@@ -388,7 +388,7 @@ namespace CommandModule
             #region Resolution PIC
             pictureBox_Resolution = new PictureBox();
             pictureBox_Resolution.Name = "PIC_Resolution";
-            pictureBox_Resolution.Image = (Bitmap)SYS_Display.imageResource("PIC_RES_Inc_10_0__1_0_Green");
+            pictureBox_Resolution.Image = SYS_Display.imageResource("PIC_RES_Inc_10_0__1_0_Green");
             pictureBox_Resolution.Size = new System.Drawing.Size(222, 82);
             pictureBox_Resolution.Location = new Point(158, 368);
             pictureBox_Resolution.Text = "Stretch";
@@ -403,7 +403,7 @@ namespace CommandModule
                 //Picture box for background image
             pictureBox_Background = new PictureBox();
             pictureBox_Background.Name = "PIC_Load";
-            pictureBox_Background.Image = (Bitmap)SYS_Display.imageResource("PIC_BACKGND_Load2WD");
+            pictureBox_Background.Image = SYS_Display.imageResource("PIC_BACKGND_Load2WD");
             pictureBox_Background.Size = new System.Drawing.Size(480, 640);
             pictureBox_Background.Text = "Stretch";
             pictureBox_Background.SizeMode = PictureBoxSizeMode.StretchImage;

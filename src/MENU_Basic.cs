@@ -83,7 +83,7 @@ namespace CommandModule
                 {
                     // Reset image to state 1 icon
                     status.Image.Dispose();
-                    status.Image = (Image)SYS_Display.imageResource("PIC_BASIC_Status1");
+                    status.Image = SYS_Display.imageResource("PIC_BASIC_Status1");
                     menuPosition = MENU_POSITION.LoadOffStart;
                 }
             }
@@ -101,20 +101,20 @@ namespace CommandModule
                     menuPosition == MENU_POSITION.LoadHoldEnd)
                 {
                     ((PictureBox)control).Image.Dispose();
-                    ((PictureBox)control).Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Basic_Rate_UP");
+                    ((PictureBox)control).Image = SYS_Display.imageResource("PIC_BUTTON_Basic_Rate_UP");
                     control.Enabled = true;
                 }
                 else
                 {
                     ((PictureBox)control).Image.Dispose();
-                    ((PictureBox)control).Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Basic_Rate_OFF");
+                    ((PictureBox)control).Image = SYS_Display.imageResource("PIC_BUTTON_Basic_Rate_OFF");
                     control.Enabled = false;
                 }
             }
             else
             {
                 ((PictureBox)control).Image.Dispose();
-                ((PictureBox)control).Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Basic_Rate_OFF");
+                ((PictureBox)control).Image = SYS_Display.imageResource("PIC_BUTTON_Basic_Rate_OFF");
                 control.Enabled = false;
             }
 
@@ -139,29 +139,29 @@ namespace CommandModule
                 case MENU_POSITION.LoadOffStart:
                     SYS_Data.CMS.requestedMode.Mode = UNITS_Mode.noLoad;
                     ((PictureBox)(DSP.mainForm.Controls[controlMatrix["Icon_Status"]])).Image.Dispose();
-                    ((PictureBox)(DSP.mainForm.Controls[controlMatrix["Icon_Status"]])).Image = (Image)SYS_Display.imageResource("PIC_BASIC_Status1");
+                    ((PictureBox)(DSP.mainForm.Controls[controlMatrix["Icon_Status"]])).Image = SYS_Display.imageResource("PIC_BASIC_Status1");
                     break;
                 case MENU_POSITION.LoadHoldStart:
                     SYS_Data.CMS.requestedMode.Mode = UNITS_Mode.rampHold;
                     ((PictureBox)(DSP.mainForm.Controls[controlMatrix["Icon_Status"]])).Image.Dispose();
-                    ((PictureBox)(DSP.mainForm.Controls[controlMatrix["Icon_Status"]])).Image = (Image)SYS_Display.imageResource("PIC_BASIC_Status2");
+                    ((PictureBox)(DSP.mainForm.Controls[controlMatrix["Icon_Status"]])).Image = SYS_Display.imageResource("PIC_BASIC_Status2");
                     // Disable Back button when attempting to ramp
                     DSP.mainForm.Controls[controlMatrix["Button_Back"]].Enabled = false;
                     break;
                 case MENU_POSITION.RampUp:
                     SYS_Data.CMS.requestedMode.Mode = UNITS_Mode.rampUp;
                     ((PictureBox)(DSP.mainForm.Controls[controlMatrix["Icon_Status"]])).Image.Dispose();
-                    ((PictureBox)(DSP.mainForm.Controls[controlMatrix["Icon_Status"]])).Image = (Image)SYS_Display.imageResource("PIC_BASIC_Status3");
+                    ((PictureBox)(DSP.mainForm.Controls[controlMatrix["Icon_Status"]])).Image = SYS_Display.imageResource("PIC_BASIC_Status3");
                     break;
                 case MENU_POSITION.LoadHoldEnd:
                     SYS_Data.CMS.requestedMode.Mode = UNITS_Mode.rampHold;
                     ((PictureBox)(DSP.mainForm.Controls[controlMatrix["Icon_Status"]])).Image.Dispose();
-                    ((PictureBox)(DSP.mainForm.Controls[controlMatrix["Icon_Status"]])).Image = (Image)SYS_Display.imageResource("PIC_BASIC_Status4");
+                    ((PictureBox)(DSP.mainForm.Controls[controlMatrix["Icon_Status"]])).Image = SYS_Display.imageResource("PIC_BASIC_Status4");
                     break;
                 case MENU_POSITION.LoadOffEnd:
                     SYS_Data.CMS.requestedMode.Mode = UNITS_Mode.noLoad;
                     ((PictureBox)(DSP.mainForm.Controls[controlMatrix["Icon_Status"]])).Image.Dispose();
-                    ((PictureBox)(DSP.mainForm.Controls[controlMatrix["Icon_Status"]])).Image = (Image)SYS_Display.imageResource("PIC_BASIC_Status5");
+                    ((PictureBox)(DSP.mainForm.Controls[controlMatrix["Icon_Status"]])).Image = SYS_Display.imageResource("PIC_BASIC_Status5");
                     StatusButtonStateTimer = BUTTON_TIMER_RampReload;
                     // Enable Back button when ramping completes
                     DSP.mainForm.Controls[controlMatrix["Button_Back"]].Enabled = true;
@@ -189,7 +189,7 @@ namespace CommandModule
             if (pictureBox_Snap != null && pictureBox_Snap.Image != null)
             {
                 pictureBox_Snap.Image.Dispose();
-                pictureBox_Snap.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Snap_UP");
+                pictureBox_Snap.Image = SYS_Display.imageResource("PIC_BUTTON_Snap_UP");
             }
 
             // Add the controls
@@ -214,7 +214,7 @@ namespace CommandModule
             // pictureBox_Back
             this.pictureBox_Back = new System.Windows.Forms.PictureBox();
             this.pictureBox_Back.Name = "Button_Back";
-            this.pictureBox_Back.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Back_UP_Comms");
+            this.pictureBox_Back.Image = SYS_Display.imageResource("PIC_BUTTON_Back_UP_Comms");
             this.pictureBox_Back.Size = new System.Drawing.Size(124, 114);
             this.pictureBox_Back.Location = new System.Drawing.Point(0, 526);
             this.pictureBox_Back.Text = "Stretch";
@@ -226,7 +226,7 @@ namespace CommandModule
             // pictureBox_Basic_RampHold - ACTION BUTTON - 
             this.pictureBox_Basic_RampHold = new System.Windows.Forms.PictureBox();
             this.pictureBox_Basic_RampHold.Name = "Button_State";
-            this.pictureBox_Basic_RampHold.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Basic_RampHold_UP");
+            this.pictureBox_Basic_RampHold.Image = SYS_Display.imageResource("PIC_BUTTON_Basic_RampHold_UP");
             this.pictureBox_Basic_RampHold.Size = new System.Drawing.Size(282, 138);
             this.pictureBox_Basic_RampHold.Location = new System.Drawing.Point(132, 364);
             this.pictureBox_Basic_RampHold.Text = "Stretch";
@@ -238,7 +238,7 @@ namespace CommandModule
             // pictureBox_Status
             this.pictureBox_Status = new System.Windows.Forms.PictureBox();
             this.pictureBox_Status.Name = "Icon_Status";
-            this.pictureBox_Status.Image = (Image)SYS_Display.imageResource("PIC_BASIC_Status5");
+            this.pictureBox_Status.Image = SYS_Display.imageResource("PIC_BASIC_Status5");
             this.pictureBox_Status.Size = new System.Drawing.Size(174, 212);
             this.pictureBox_Status.Location = new System.Drawing.Point(56, 82);
             this.pictureBox_Status.Text = "Stretch";
@@ -250,7 +250,7 @@ namespace CommandModule
             // pictureBox_Snap
             this.pictureBox_Snap = new System.Windows.Forms.PictureBox();
             this.pictureBox_Snap.Name = "Button_Snap";
-            this.pictureBox_Snap.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Snap_UP");
+            this.pictureBox_Snap.Image = SYS_Display.imageResource("PIC_BUTTON_Snap_UP");
             this.pictureBox_Snap.Size = new System.Drawing.Size(152, 36);
             this.pictureBox_Snap.Location = new System.Drawing.Point(328, 560);
             this.pictureBox_Snap.Text = "Stretch";
@@ -262,7 +262,7 @@ namespace CommandModule
             // pictureBox_Basic_Rate
             this.pictureBox_Basic_Rate = new System.Windows.Forms.PictureBox();
             this.pictureBox_Basic_Rate.Name = "Button_Rate";
-            this.pictureBox_Basic_Rate.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Basic_Rate_UP");
+            this.pictureBox_Basic_Rate.Image = SYS_Display.imageResource("PIC_BUTTON_Basic_Rate_UP");
             this.pictureBox_Basic_Rate.Size = new System.Drawing.Size(164, 74);
             this.pictureBox_Basic_Rate.Location = new System.Drawing.Point(316, 86);
             this.pictureBox_Basic_Rate.Text = "Stretch";
@@ -311,7 +311,7 @@ namespace CommandModule
             // pictureBox_Background
             this.pictureBox_Background = new System.Windows.Forms.PictureBox();
             this.pictureBox_Background.Name = "PIC_Basic";
-            this.pictureBox_Background.Image = (Image)SYS_Display.imageResource("PIC_BACKGND_Basic");
+            this.pictureBox_Background.Image = SYS_Display.imageResource("PIC_BACKGND_Basic");
             this.pictureBox_Background.Size = new System.Drawing.Size(480, 640);
             this.pictureBox_Background.Location = new System.Drawing.Point(0, 0);
             this.pictureBox_Background.Text = "Stretch";

@@ -41,7 +41,7 @@ namespace CommandModule
         private void setBrakeState()
         {
             pictureBox_BrakeState.Image.Dispose();
-            pictureBox_BrakeState.Image = (System.Drawing.Image)SYS_Display.imageResource(imageMatrix["BrakeState_" + SYS_Data.DState.PIT_BrakeState.ToString()]);
+            pictureBox_BrakeState.Image = SYS_Display.imageResource(imageMatrix["BrakeState_" + SYS_Data.DState.PIT_BrakeState.ToString()]);
         }
 
         public override void draw()
@@ -51,7 +51,7 @@ namespace CommandModule
             if (pictureBox_Snap != null && pictureBox_Snap.Image != null)
             {
                 pictureBox_Snap.Image.Dispose();
-                pictureBox_Snap.Image = (System.Drawing.Image)SYS_Display.imageResource("PIC_BUTTON_Snap_UP");
+                pictureBox_Snap.Image = SYS_Display.imageResource("PIC_BUTTON_Snap_UP");
             }
             SYS_Data.DState.PIT_BrakeState_Changed = false;
             setBrakeState();
@@ -70,7 +70,7 @@ namespace CommandModule
 
             this.pictureBox_Back = new PictureBox();
             this.pictureBox_Back.Name = "Button_Back";
-            this.pictureBox_Back.Image = (System.Drawing.Image)SYS_Display.imageResource("PIC_BUTTON_Back_UP_Comms");
+            this.pictureBox_Back.Image = SYS_Display.imageResource("PIC_BUTTON_Back_UP_Comms");
             this.pictureBox_Back.Size = new System.Drawing.Size(124, 114);
             this.pictureBox_Back.Location = new System.Drawing.Point(0, 526);
             this.pictureBox_Back.Text = "Stretch";
@@ -80,7 +80,7 @@ namespace CommandModule
 
             this.pictureBox_Snap = new PictureBox();
             this.pictureBox_Snap.Name = "Button_Snap";
-            this.pictureBox_Snap.Image = (System.Drawing.Image)SYS_Display.imageResource("PIC_BUTTON_Snap_UP");
+            this.pictureBox_Snap.Image = SYS_Display.imageResource("PIC_BUTTON_Snap_UP");
             this.pictureBox_Snap.Size = new System.Drawing.Size(456 * 1 / 3, 108 * 1 / 3);
             this.pictureBox_Snap.Location = new System.Drawing.Point(328, 560);
             this.pictureBox_Snap.Text = "Stretch";
@@ -90,7 +90,7 @@ namespace CommandModule
 
             this.pictureBox_BrakeState = new PictureBox();
             this.pictureBox_BrakeState.Name = "PIC_BrakeState";
-            this.pictureBox_BrakeState.Image = (System.Drawing.Image)SYS_Display.imageResource("PIC_BRAKE_Requested");
+            this.pictureBox_BrakeState.Image = SYS_Display.imageResource("PIC_BRAKE_Requested");
             this.pictureBox_BrakeState.Size = new System.Drawing.Size(300, 300);
             this.pictureBox_BrakeState.Location = new System.Drawing.Point(90, 150);
             this.pictureBox_BrakeState.Text = "Stretch";
@@ -119,7 +119,7 @@ namespace CommandModule
 
             pictureBox_Background = new PictureBox();
             pictureBox_Background.Name = "PIC_Brake";
-            pictureBox_Background.Image = (System.Drawing.Image)SYS_Display.imageResource("PIC_BACKGND_Brake");
+            pictureBox_Background.Image = SYS_Display.imageResource("PIC_BACKGND_Brake");
             pictureBox_Background.Size = new System.Drawing.Size(480, 640);
             pictureBox_Background.Location = new System.Drawing.Point(0, 0);
             pictureBox_Background.Text = "Stretch";

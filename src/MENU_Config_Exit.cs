@@ -98,10 +98,10 @@ namespace CommandModule {
         public override void moveCursor() {
             // Redraw the Old button
             if (oldButton.Image != null) { oldButton.Image.Dispose(); }
-            oldButton.Image = (Bitmap)SYS_Display.imageResource(DSP.currentMenu.imageMatrix[oldButton.Name + "Off"]);
+            oldButton.Image = SYS_Display.imageResource(DSP.currentMenu.imageMatrix[oldButton.Name + "Off"]);
             // Redraw the Current Button
             if (currentButton.Image != null) { currentButton.Image.Dispose(); }
-            currentButton.Image = (Bitmap)SYS_Display.imageResource(DSP.currentMenu.imageMatrix[currentButton.Name + "Up"]);
+            currentButton.Image = SYS_Display.imageResource(DSP.currentMenu.imageMatrix[currentButton.Name + "Up"]);
             currentButton.Focus();
             this.oldButton = this.currentButton;
         }
@@ -111,7 +111,7 @@ namespace CommandModule {
             DSPForm.Controls.Clear();
             if (pictureBox_Snap != null && pictureBox_Snap.Image != null) {
                 pictureBox_Snap.Image.Dispose();
-                pictureBox_Snap.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Snap_UP");
+                pictureBox_Snap.Image = SYS_Display.imageResource("PIC_BUTTON_Snap_UP");
             }
             
             DSPForm.Controls.Add(label_TextExit);
@@ -150,53 +150,53 @@ namespace CommandModule {
 
             // Set buttons to initial visual state
             if (pictureBox_NavKeySetup01.Image != null) { pictureBox_NavKeySetup01.Image.Dispose(); }
-            pictureBox_NavKeySetup01.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup01_OFF");
+            pictureBox_NavKeySetup01.Image = SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup01_OFF");
             if (pictureBox_NavKeySetup02.Image != null) { pictureBox_NavKeySetup02.Image.Dispose(); }
-            pictureBox_NavKeySetup02.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup02_OFF");
+            pictureBox_NavKeySetup02.Image = SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup02_OFF");
             if (pictureBox_NavKeySetup03.Image != null) { pictureBox_NavKeySetup03.Image.Dispose(); }
-            pictureBox_NavKeySetup03.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup03_OFF");
+            pictureBox_NavKeySetup03.Image = SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup03_OFF");
             if (pictureBox_NavKeyExit.Image != null) { pictureBox_NavKeyExit.Image.Dispose(); }
-            pictureBox_NavKeyExit.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_NavExit_UP");
+            pictureBox_NavKeyExit.Image = SYS_Display.imageResource("PIC_BUTTON_Config_NavExit_UP");
             if (pictureBox_NavKey1.Image != null) { pictureBox_NavKey1.Image.Dispose(); }
-            pictureBox_NavKey1.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_Key1_OFF");
+            pictureBox_NavKey1.Image = SYS_Display.imageResource("PIC_BUTTON_Config_Key1_OFF");
             if (pictureBox_NavKey2.Image != null) { pictureBox_NavKey2.Image.Dispose(); }
-            pictureBox_NavKey2.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_Key2_OFF");
+            pictureBox_NavKey2.Image = SYS_Display.imageResource("PIC_BUTTON_Config_Key2_OFF");
             if (pictureBox_NavKey3.Image != null) { pictureBox_NavKey3.Image.Dispose(); }
-            pictureBox_NavKey3.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_Key3_OFF");
+            pictureBox_NavKey3.Image = SYS_Display.imageResource("PIC_BUTTON_Config_Key3_OFF");
             if (pictureBox_NavKey4.Image != null) { pictureBox_NavKey4.Image.Dispose(); }
-            pictureBox_NavKey4.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_Key4_OFF");
+            pictureBox_NavKey4.Image = SYS_Display.imageResource("PIC_BUTTON_Config_Key4_OFF");
             if (pictureBox_NavKey5.Image != null) { pictureBox_NavKey5.Image.Dispose(); }
-            pictureBox_NavKey5.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_Key5_OFF");
+            pictureBox_NavKey5.Image = SYS_Display.imageResource("PIC_BUTTON_Config_Key5_OFF");
             if (pictureBox_NavKey6.Image != null) { pictureBox_NavKey6.Image.Dispose(); }
-            pictureBox_NavKey6.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_Key6_OFF");
+            pictureBox_NavKey6.Image = SYS_Display.imageResource("PIC_BUTTON_Config_Key6_OFF");
             if (pictureBox_NavKey7.Image != null) { pictureBox_NavKey7.Image.Dispose(); }
-            pictureBox_NavKey7.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_Key7_OFF");
+            pictureBox_NavKey7.Image = SYS_Display.imageResource("PIC_BUTTON_Config_Key7_OFF");
             if (pictureBox_NavKey8.Image != null) { pictureBox_NavKey8.Image.Dispose(); }
-            pictureBox_NavKey8.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_Key8_OFF");
+            pictureBox_NavKey8.Image = SYS_Display.imageResource("PIC_BUTTON_Config_Key8_OFF");
             if (pictureBox_NavKey9.Image != null) { pictureBox_NavKey9.Image.Dispose(); }
-            pictureBox_NavKey9.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_Key9_OFF");
+            pictureBox_NavKey9.Image = SYS_Display.imageResource("PIC_BUTTON_Config_Key9_OFF");
             if (pictureBox_NavKey0.Image != null) { pictureBox_NavKey0.Image.Dispose(); }
-            pictureBox_NavKey0.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_Key0_OFF");
+            pictureBox_NavKey0.Image = SYS_Display.imageResource("PIC_BUTTON_Config_Key0_OFF");
             if (pictureBox_NavKeyA.Image != null) { pictureBox_NavKeyA.Image.Dispose(); }
-            pictureBox_NavKeyA.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_KeyA_OFF");
+            pictureBox_NavKeyA.Image = SYS_Display.imageResource("PIC_BUTTON_Config_KeyA_OFF");
             if (pictureBox_NavKeyB.Image != null) { pictureBox_NavKeyB.Image.Dispose(); }
-            pictureBox_NavKeyB.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_KeyB_OFF");
+            pictureBox_NavKeyB.Image = SYS_Display.imageResource("PIC_BUTTON_Config_KeyB_OFF");
             if (pictureBox_NavKeyC.Image != null) { pictureBox_NavKeyC.Image.Dispose(); }
-            pictureBox_NavKeyC.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_KeyC_OFF");
+            pictureBox_NavKeyC.Image = SYS_Display.imageResource("PIC_BUTTON_Config_KeyC_OFF");
             if (pictureBox_NavKeyD.Image != null) { pictureBox_NavKeyD.Image.Dispose(); }
-            pictureBox_NavKeyD.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_KeyD_OFF");
+            pictureBox_NavKeyD.Image = SYS_Display.imageResource("PIC_BUTTON_Config_KeyD_OFF");
             if (pictureBox_NavKeyE.Image != null) { pictureBox_NavKeyE.Image.Dispose(); }
-            pictureBox_NavKeyE.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_KeyE_OFF");
+            pictureBox_NavKeyE.Image = SYS_Display.imageResource("PIC_BUTTON_Config_KeyE_OFF");
             if (pictureBox_NavKeyF.Image != null) { pictureBox_NavKeyF.Image.Dispose(); }
-            pictureBox_NavKeyF.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_KeyF_OFF");
+            pictureBox_NavKeyF.Image = SYS_Display.imageResource("PIC_BUTTON_Config_KeyF_OFF");
             if (pictureBox_NavKeyHash.Image != null) { pictureBox_NavKeyHash.Image.Dispose(); }
-            pictureBox_NavKeyHash.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_KeyHash_OFF");
+            pictureBox_NavKeyHash.Image = SYS_Display.imageResource("PIC_BUTTON_Config_KeyHash_OFF");
             if (pictureBox_NavKeyStar.Image != null) { pictureBox_NavKeyStar.Image.Dispose(); }
-            pictureBox_NavKeyStar.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_KeyStar_OFF");
+            pictureBox_NavKeyStar.Image = SYS_Display.imageResource("PIC_BUTTON_Config_KeyStar_OFF");
             if (pictureBox_NavKeyOk.Image != null) { pictureBox_NavKeyOk.Image.Dispose(); }
-            pictureBox_NavKeyOk.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_KeyOk_OFF");
+            pictureBox_NavKeyOk.Image = SYS_Display.imageResource("PIC_BUTTON_Config_KeyOk_OFF");
             if (pictureBox_NavKeyDel.Image != null) { pictureBox_NavKeyDel.Image.Dispose(); }
-            pictureBox_NavKeyDel.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_KeyDel_OFF");
+            pictureBox_NavKeyDel.Image = SYS_Display.imageResource("PIC_BUTTON_Config_KeyDel_OFF");
 
             this.currentButton = (PictureBox)DSP.mainForm.Controls[DSP.currentMenu.controlMatrix["Button_NavExit"]];
             this.oldButton = currentButton;
@@ -219,7 +219,7 @@ namespace CommandModule {
 
             pictureBox_NavKey1 = new PictureBox();
             pictureBox_NavKey1.Name = "Button_NavKey1";
-            pictureBox_NavKey1.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_Key1_OFF");
+            pictureBox_NavKey1.Image = SYS_Display.imageResource("PIC_BUTTON_Config_Key1_OFF");
             pictureBox_NavKey1.Size = new System.Drawing.Size(74, 40);
             pictureBox_NavKey1.Location = new System.Drawing.Point(70, 116);
             pictureBox_NavKey1.Text = "Stretch";
@@ -228,7 +228,7 @@ namespace CommandModule {
             pictureBox_NavKey1.MouseDown += new MouseEventHandler(((EVENT_Config_Exit)this.events).MouseClick);
             pictureBox_NavKey2 = new PictureBox();
             pictureBox_NavKey2.Name = "Button_NavKey2";
-            pictureBox_NavKey2.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_Key2_OFF");
+            pictureBox_NavKey2.Image = SYS_Display.imageResource("PIC_BUTTON_Config_Key2_OFF");
             pictureBox_NavKey2.Size = new System.Drawing.Size(74, 40);
             pictureBox_NavKey2.Location = new System.Drawing.Point(160, 116);
             pictureBox_NavKey2.Text = "Stretch";
@@ -237,7 +237,7 @@ namespace CommandModule {
             pictureBox_NavKey2.MouseDown += new MouseEventHandler(((EVENT_Config_Exit)this.events).MouseClick);
             pictureBox_NavKey3 = new PictureBox();
             pictureBox_NavKey3.Name = "Button_NavKey3";
-            pictureBox_NavKey3.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_Key3_OFF");
+            pictureBox_NavKey3.Image = SYS_Display.imageResource("PIC_BUTTON_Config_Key3_OFF");
             pictureBox_NavKey3.Size = new System.Drawing.Size(74, 40);
             pictureBox_NavKey3.Location = new System.Drawing.Point(250, 116);
             pictureBox_NavKey3.Text = "Stretch";
@@ -246,7 +246,7 @@ namespace CommandModule {
             pictureBox_NavKey3.MouseDown += new MouseEventHandler(((EVENT_Config_Exit)this.events).MouseClick);
             pictureBox_NavKey4 = new PictureBox();
             pictureBox_NavKey4.Name = "Button_NavKey4";
-            pictureBox_NavKey4.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_Key4_OFF");
+            pictureBox_NavKey4.Image = SYS_Display.imageResource("PIC_BUTTON_Config_Key4_OFF");
             pictureBox_NavKey4.Size = new System.Drawing.Size(74, 40);
             pictureBox_NavKey4.Location = new System.Drawing.Point(70, 166);
             pictureBox_NavKey4.SizeMode = PictureBoxSizeMode.StretchImage;
@@ -254,7 +254,7 @@ namespace CommandModule {
             pictureBox_NavKey4.MouseDown += new MouseEventHandler(((EVENT_Config_Exit)this.events).MouseClick);
             pictureBox_NavKey5 = new PictureBox();
             pictureBox_NavKey5.Name = "Button_NavKey5";
-            pictureBox_NavKey5.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_Key5_OFF");
+            pictureBox_NavKey5.Image = SYS_Display.imageResource("PIC_BUTTON_Config_Key5_OFF");
             pictureBox_NavKey5.Size = new System.Drawing.Size(74, 40);
             pictureBox_NavKey5.Location = new System.Drawing.Point(160, 166);
             pictureBox_NavKey5.Text = "Stretch";
@@ -263,7 +263,7 @@ namespace CommandModule {
             pictureBox_NavKey5.MouseDown += new MouseEventHandler(((EVENT_Config_Exit)this.events).MouseClick);
             pictureBox_NavKey6 = new PictureBox();
             pictureBox_NavKey6.Name = "Button_NavKey6";
-            pictureBox_NavKey6.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_Key6_OFF");
+            pictureBox_NavKey6.Image = SYS_Display.imageResource("PIC_BUTTON_Config_Key6_OFF");
             pictureBox_NavKey6.Size = new System.Drawing.Size(74, 40);
             pictureBox_NavKey6.Location = new System.Drawing.Point(250, 166);
             pictureBox_NavKey6.Text = "Stretch";
@@ -272,7 +272,7 @@ namespace CommandModule {
             pictureBox_NavKey6.MouseDown += new MouseEventHandler(((EVENT_Config_Exit)this.events).MouseClick);
             pictureBox_NavKey7 = new PictureBox();
             pictureBox_NavKey7.Name = "Button_NavKey7";
-            pictureBox_NavKey7.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_Key7_OFF");
+            pictureBox_NavKey7.Image = SYS_Display.imageResource("PIC_BUTTON_Config_Key7_OFF");
             pictureBox_NavKey7.Size = new System.Drawing.Size(74, 40);
             pictureBox_NavKey7.Location = new System.Drawing.Point(70, 216);
             pictureBox_NavKey7.Text = "Stretch";
@@ -281,7 +281,7 @@ namespace CommandModule {
             pictureBox_NavKey7.MouseDown += new MouseEventHandler(((EVENT_Config_Exit)this.events).MouseClick);
             pictureBox_NavKey8 = new PictureBox();
             pictureBox_NavKey8.Name = "Button_NavKey8";
-            pictureBox_NavKey8.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_Key8_OFF");
+            pictureBox_NavKey8.Image = SYS_Display.imageResource("PIC_BUTTON_Config_Key8_OFF");
             pictureBox_NavKey8.Size = new System.Drawing.Size(74, 40);
             pictureBox_NavKey8.Location = new System.Drawing.Point(160, 216);
             pictureBox_NavKey8.Text = "Stretch";
@@ -290,7 +290,7 @@ namespace CommandModule {
             pictureBox_NavKey8.MouseDown += new MouseEventHandler(((EVENT_Config_Exit)this.events).MouseClick);
             pictureBox_NavKey9 = new PictureBox();
             pictureBox_NavKey9.Name = "Button_NavKey9";
-            pictureBox_NavKey9.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_Key9_OFF");
+            pictureBox_NavKey9.Image = SYS_Display.imageResource("PIC_BUTTON_Config_Key9_OFF");
             pictureBox_NavKey9.Size = new System.Drawing.Size(74, 40);
             pictureBox_NavKey9.Location = new System.Drawing.Point(250, 216);
             pictureBox_NavKey9.Text = "Stretch";
@@ -299,7 +299,7 @@ namespace CommandModule {
             pictureBox_NavKey9.MouseDown += new MouseEventHandler(((EVENT_Config_Exit)this.events).MouseClick);
             pictureBox_NavKeyStar = new PictureBox();
             pictureBox_NavKeyStar.Name = "Button_NavKeyStar";
-            pictureBox_NavKeyStar.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_KeyStar_OFF");
+            pictureBox_NavKeyStar.Image = SYS_Display.imageResource("PIC_BUTTON_Config_KeyStar_OFF");
             pictureBox_NavKeyStar.Size = new System.Drawing.Size(74, 40);
             pictureBox_NavKeyStar.Location = new System.Drawing.Point(70, 266);
             pictureBox_NavKeyStar.Text = "Stretch";
@@ -308,7 +308,7 @@ namespace CommandModule {
             pictureBox_NavKeyStar.MouseDown += new MouseEventHandler(((EVENT_Config_Exit)this.events).MouseClick);
             pictureBox_NavKey0 = new PictureBox();
             pictureBox_NavKey0.Name = "Button_NavKey0";
-            pictureBox_NavKey0.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_Key0_OFF");
+            pictureBox_NavKey0.Image = SYS_Display.imageResource("PIC_BUTTON_Config_Key0_OFF");
             pictureBox_NavKey0.Size = new System.Drawing.Size(74, 40);
             pictureBox_NavKey0.Location = new System.Drawing.Point(160, 266);
             pictureBox_NavKey0.Text = "Stretch";
@@ -317,7 +317,7 @@ namespace CommandModule {
             pictureBox_NavKey0.MouseDown += new MouseEventHandler(((EVENT_Config_Exit)this.events).MouseClick);
             pictureBox_NavKeyHash = new PictureBox();
             pictureBox_NavKeyHash.Name = "Button_NavKeyHash";
-            pictureBox_NavKeyHash.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_KeyHash_OFF");
+            pictureBox_NavKeyHash.Image = SYS_Display.imageResource("PIC_BUTTON_Config_KeyHash_OFF");
             pictureBox_NavKeyHash.Size = new System.Drawing.Size(74, 40);
             pictureBox_NavKeyHash.Location = new System.Drawing.Point(250, 266);
             pictureBox_NavKeyHash.Text = "Stretch";
@@ -326,7 +326,7 @@ namespace CommandModule {
             pictureBox_NavKeyHash.MouseDown += new MouseEventHandler(((EVENT_Config_Exit)this.events).MouseClick);
             pictureBox_NavKeyA = new PictureBox();
             pictureBox_NavKeyA.Name = "Button_NavKeyA";
-            pictureBox_NavKeyA.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_KeyA_OFF");
+            pictureBox_NavKeyA.Image = SYS_Display.imageResource("PIC_BUTTON_Config_KeyA_OFF");
             pictureBox_NavKeyA.Size = new System.Drawing.Size(74, 40);
             pictureBox_NavKeyA.Location = new System.Drawing.Point(70, 332);
             pictureBox_NavKeyA.Text = "Stretch";
@@ -335,7 +335,7 @@ namespace CommandModule {
             pictureBox_NavKeyA.MouseDown += new MouseEventHandler(((EVENT_Config_Exit)this.events).MouseClick);
             pictureBox_NavKeyB = new PictureBox();
             pictureBox_NavKeyB.Name = "Button_NavKeyB";
-            pictureBox_NavKeyB.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_KeyB_OFF");
+            pictureBox_NavKeyB.Image = SYS_Display.imageResource("PIC_BUTTON_Config_KeyB_OFF");
             pictureBox_NavKeyB.Size = new System.Drawing.Size(74, 40);
             pictureBox_NavKeyB.Location = new System.Drawing.Point(160, 332);
             pictureBox_NavKeyB.Text = "Stretch";
@@ -344,7 +344,7 @@ namespace CommandModule {
             pictureBox_NavKeyB.MouseDown += new MouseEventHandler(((EVENT_Config_Exit)this.events).MouseClick);
             pictureBox_NavKeyC = new PictureBox();
             pictureBox_NavKeyC.Name = "Button_NavKeyC";
-            pictureBox_NavKeyC.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_KeyC_OFF");
+            pictureBox_NavKeyC.Image = SYS_Display.imageResource("PIC_BUTTON_Config_KeyC_OFF");
             pictureBox_NavKeyC.Size = new System.Drawing.Size(74, 40);
             pictureBox_NavKeyC.Location = new System.Drawing.Point(250, 332);
             pictureBox_NavKeyC.Text = "Stretch";
@@ -353,7 +353,7 @@ namespace CommandModule {
             pictureBox_NavKeyC.MouseDown += new MouseEventHandler(((EVENT_Config_Exit)this.events).MouseClick);
             pictureBox_NavKeyD = new PictureBox();
             pictureBox_NavKeyD.Name = "Button_NavKeyD";
-            pictureBox_NavKeyD.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_KeyD_OFF");
+            pictureBox_NavKeyD.Image = SYS_Display.imageResource("PIC_BUTTON_Config_KeyD_OFF");
             pictureBox_NavKeyD.Size = new System.Drawing.Size(74, 40);
             pictureBox_NavKeyD.Location = new System.Drawing.Point(70, 382);
             pictureBox_NavKeyD.Text = "Stretch";
@@ -362,7 +362,7 @@ namespace CommandModule {
             pictureBox_NavKeyD.MouseDown += new MouseEventHandler(((EVENT_Config_Exit)this.events).MouseClick);
             pictureBox_NavKeyE = new PictureBox();
             pictureBox_NavKeyE.Name = "Button_NavKeyE";
-            pictureBox_NavKeyE.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_KeyE_OFF");
+            pictureBox_NavKeyE.Image = SYS_Display.imageResource("PIC_BUTTON_Config_KeyE_OFF");
             pictureBox_NavKeyE.Size = new System.Drawing.Size(74, 40);
             pictureBox_NavKeyE.Location = new System.Drawing.Point(160, 382);
             pictureBox_NavKeyE.Text = "Stretch";
@@ -371,7 +371,7 @@ namespace CommandModule {
             pictureBox_NavKeyE.MouseDown += new MouseEventHandler(((EVENT_Config_Exit)this.events).MouseClick);
             pictureBox_NavKeyF = new PictureBox();
             pictureBox_NavKeyF.Name = "Button_NavKeyF";
-            pictureBox_NavKeyF.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_KeyF_OFF");
+            pictureBox_NavKeyF.Image = SYS_Display.imageResource("PIC_BUTTON_Config_KeyF_OFF");
             pictureBox_NavKeyF.Size = new System.Drawing.Size(74, 40);
             pictureBox_NavKeyF.Location = new System.Drawing.Point(250, 382);
             pictureBox_NavKeyF.Text = "Stretch";
@@ -380,7 +380,7 @@ namespace CommandModule {
             pictureBox_NavKeyF.MouseDown += new MouseEventHandler(((EVENT_Config_Exit)this.events).MouseClick);
             pictureBox_NavKeyDel = new PictureBox();
             pictureBox_NavKeyDel.Name = "Button_NavKeyDel";
-            pictureBox_NavKeyDel.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_KeyDel_OFF");
+            pictureBox_NavKeyDel.Image = SYS_Display.imageResource("PIC_BUTTON_Config_KeyDel_OFF");
             pictureBox_NavKeyDel.Size = new System.Drawing.Size(74, 40);
             pictureBox_NavKeyDel.Location = new System.Drawing.Point(70, 446);
             pictureBox_NavKeyDel.Text = "Stretch";
@@ -389,7 +389,7 @@ namespace CommandModule {
             pictureBox_NavKeyDel.MouseDown += new MouseEventHandler(((EVENT_Config_Exit)this.events).MouseClick);
             pictureBox_NavKeyOk = new PictureBox();
             pictureBox_NavKeyOk.Name = "Button_NavKeyOk";
-            pictureBox_NavKeyOk.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_KeyOk_OFF");
+            pictureBox_NavKeyOk.Image = SYS_Display.imageResource("PIC_BUTTON_Config_KeyOk_OFF");
             pictureBox_NavKeyOk.Size = new System.Drawing.Size(74, 40);
             pictureBox_NavKeyOk.Location = new System.Drawing.Point(250, 446);
             pictureBox_NavKeyOk.Text = "Stretch";
@@ -398,7 +398,7 @@ namespace CommandModule {
             pictureBox_NavKeyOk.MouseDown += new MouseEventHandler(((EVENT_Config_Exit)this.events).MouseClick);
             pictureBox_NavKeySetup01 = new PictureBox();
             pictureBox_NavKeySetup01.Name = "Button_NavSetup01";
-            pictureBox_NavKeySetup01.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup01_OFF");
+            pictureBox_NavKeySetup01.Image = SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup01_OFF");
             pictureBox_NavKeySetup01.Size = new System.Drawing.Size(128, 62);
             pictureBox_NavKeySetup01.Location = new System.Drawing.Point(352, 40);
             pictureBox_NavKeySetup01.Text = "Stretch";
@@ -407,7 +407,7 @@ namespace CommandModule {
             pictureBox_NavKeySetup01.MouseDown += new MouseEventHandler(((EVENT_Config_Exit)this.events).MouseClick);
             pictureBox_NavKeySetup02 = new PictureBox();
             pictureBox_NavKeySetup02.Name = "Button_NavSetup02";
-            pictureBox_NavKeySetup02.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup02_OFF");
+            pictureBox_NavKeySetup02.Image = SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup02_OFF");
             pictureBox_NavKeySetup02.Size = new System.Drawing.Size(128, 62);
             pictureBox_NavKeySetup02.Location = new System.Drawing.Point(352, 140);
             pictureBox_NavKeySetup02.Text = "Stretch";
@@ -416,7 +416,7 @@ namespace CommandModule {
             pictureBox_NavKeySetup02.MouseDown += new MouseEventHandler(((EVENT_Config_Exit)this.events).MouseClick);
             pictureBox_NavKeySetup03 = new PictureBox();
             pictureBox_NavKeySetup03.Name = "Button_NavSetup03";
-            pictureBox_NavKeySetup03.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup03_OFF");
+            pictureBox_NavKeySetup03.Image = SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup03_OFF");
             pictureBox_NavKeySetup03.Size = new System.Drawing.Size(128, 62);
             pictureBox_NavKeySetup03.Location = new System.Drawing.Point(352, 240);
             pictureBox_NavKeySetup03.Text = "Stretch";
@@ -425,7 +425,7 @@ namespace CommandModule {
             pictureBox_NavKeySetup03.MouseDown += new MouseEventHandler(((EVENT_Config_Exit)this.events).MouseClick);
             pictureBox_NavKeyExit = new PictureBox();
             pictureBox_NavKeyExit.Name = "Button_NavExit";
-            pictureBox_NavKeyExit.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Config_NavExit_OFF");
+            pictureBox_NavKeyExit.Image = SYS_Display.imageResource("PIC_BUTTON_Config_NavExit_OFF");
             pictureBox_NavKeyExit.Size = new System.Drawing.Size(128, 62);
             pictureBox_NavKeyExit.Location = new System.Drawing.Point(352, 340);
             pictureBox_NavKeyExit.Text = "Stretch";
@@ -435,7 +435,7 @@ namespace CommandModule {
 
             pictureBox_Back = new PictureBox();
             pictureBox_Back.Name = "Button_Back";
-            pictureBox_Back.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Back_UP_Comms");
+            pictureBox_Back.Image = SYS_Display.imageResource("PIC_BUTTON_Back_UP_Comms");
             pictureBox_Back.Size = new System.Drawing.Size(124, 114);
             pictureBox_Back.Location = new System.Drawing.Point(0, 526);
             pictureBox_Back.Text = "Stretch";
@@ -445,7 +445,7 @@ namespace CommandModule {
 
             pictureBox_Snap = new PictureBox();
             pictureBox_Snap.Name = "Button_Snap";
-            pictureBox_Snap.Image = (Bitmap)SYS_Display.imageResource("PIC_BUTTON_Snap_UP");
+            pictureBox_Snap.Image = SYS_Display.imageResource("PIC_BUTTON_Snap_UP");
             pictureBox_Snap.Size = new System.Drawing.Size(152, 36);
             pictureBox_Snap.Location = new System.Drawing.Point(328, 560);
             pictureBox_Snap.Text = "Stretch";
@@ -475,7 +475,7 @@ namespace CommandModule {
 
             pictureBox_Background = new PictureBox();
             pictureBox_Background.Name = "PIC_Config_Exit";
-            pictureBox_Background.Image = (Bitmap)SYS_Display.imageResource("PIC_BACKGND_Config_Exit");
+            pictureBox_Background.Image = SYS_Display.imageResource("PIC_BACKGND_Config_Exit");
             pictureBox_Background.Size = new System.Drawing.Size(480, 640);
             pictureBox_Background.Location = new System.Drawing.Point(0, 0);
             pictureBox_Background.Text = "Stretch";

@@ -76,10 +76,10 @@ namespace CommandModule
 		public override void moveCursor() 
         {
 			if (oldButton.Image != null) oldButton.Image.Dispose();
-            oldButton.Image = (Image)SYS_Display.imageResource(DSP.currentMenu.imageMatrix[(oldButton.Name + "Off")]);           
+            oldButton.Image = SYS_Display.imageResource(DSP.currentMenu.imageMatrix[(oldButton.Name + "Off")]);           
 
             if (currentButton.Image != null) currentButton.Image.Dispose();
-            currentButton.Image = (Image)SYS_Display.imageResource(DSP.currentMenu.imageMatrix[(currentButton.Name + "Up")]);
+            currentButton.Image = SYS_Display.imageResource(DSP.currentMenu.imageMatrix[(currentButton.Name + "Up")]);
             currentButton.Focus();
 
             oldButton = currentButton;
@@ -92,25 +92,25 @@ namespace CommandModule
             {
                 case FAN_CONTROL_TYPE.STATE_PC:
                     currentIcon.Image.Dispose();
-                    currentIcon.Image = (Image)SYS_Display.imageResource("PIC_CONFIG_Indicator_Fan1PC");
+                    currentIcon.Image = SYS_Display.imageResource("PIC_CONFIG_Indicator_Fan1PC");
                     currentIcon.Visible = true;
                     break;
 
                 case FAN_CONTROL_TYPE.STATE_off:
                     currentIcon.Image.Dispose();
-                    currentIcon.Image = (Image)SYS_Display.imageResource("PIC_CONFIG_Indicator_Fan1Off");
+                    currentIcon.Image = SYS_Display.imageResource("PIC_CONFIG_Indicator_Fan1Off");
                     currentIcon.Visible = true;
                     break;
 
                 case FAN_CONTROL_TYPE.STATE_on:
                     currentIcon.Image.Dispose();
-                    currentIcon.Image = (Image)SYS_Display.imageResource("PIC_CONFIG_Indicator_Fan1On");
+                    currentIcon.Image = SYS_Display.imageResource("PIC_CONFIG_Indicator_Fan1On");
                     currentIcon.Visible = true;
                     break;
 
                 case FAN_CONTROL_TYPE.STATE_auto:
                     currentIcon.Image.Dispose();
-                    currentIcon.Image = (Image)SYS_Display.imageResource("PIC_CONFIG_Indicator_Fan1Auto");
+                    currentIcon.Image = SYS_Display.imageResource("PIC_CONFIG_Indicator_Fan1Auto");
                     currentIcon.Visible = true;
                     break;
 
@@ -126,25 +126,25 @@ namespace CommandModule
             {
                 case FAN_CONTROL_TYPE.STATE_PC:
                     currentIcon.Image.Dispose();
-                    currentIcon.Image = (Image)SYS_Display.imageResource("PIC_CONFIG_Indicator_Fan2PC");
+                    currentIcon.Image = SYS_Display.imageResource("PIC_CONFIG_Indicator_Fan2PC");
                     currentIcon.Visible = true;
                     break;
 
                 case FAN_CONTROL_TYPE.STATE_off:
                     currentIcon.Image.Dispose();
-                    currentIcon.Image = (Image)SYS_Display.imageResource("PIC_CONFIG_Indicator_Fan2Off");
+                    currentIcon.Image = SYS_Display.imageResource("PIC_CONFIG_Indicator_Fan2Off");
                     currentIcon.Visible = true;
                     break;
 
                 case FAN_CONTROL_TYPE.STATE_on:
                     currentIcon.Image.Dispose();
-                    currentIcon.Image = (Image)SYS_Display.imageResource("PIC_CONFIG_Indicator_Fan2On");
+                    currentIcon.Image = SYS_Display.imageResource("PIC_CONFIG_Indicator_Fan2On");
                     currentIcon.Visible = true;
                     break;
 
                 case FAN_CONTROL_TYPE.STATE_auto:
                     currentIcon.Image.Dispose();
-                    currentIcon.Image = (Image)SYS_Display.imageResource("PIC_CONFIG_Indicator_Fan2Auto");
+                    currentIcon.Image = SYS_Display.imageResource("PIC_CONFIG_Indicator_Fan2Auto");
                     currentIcon.Visible = true;
                     break;
 
@@ -160,12 +160,12 @@ namespace CommandModule
             {
                 case SPEED_CONTROL_TYPE.engine:
                     currentIcon.Image.Dispose();
-                    currentIcon.Image = (Image)SYS_Display.imageResource("PIC_CONFIG_Indicator_SpeedControlEngine");
+                    currentIcon.Image = SYS_Display.imageResource("PIC_CONFIG_Indicator_SpeedControlEngine");
                     break;
 
                 case SPEED_CONTROL_TYPE.road:
                     currentIcon.Image.Dispose();
-                    currentIcon.Image = (Image)SYS_Display.imageResource("PIC_CONFIG_Indicator_SpeedControlRoad");
+                    currentIcon.Image = SYS_Display.imageResource("PIC_CONFIG_Indicator_SpeedControlRoad");
                     break;
 
                 default:
@@ -184,7 +184,7 @@ namespace CommandModule
             if ((pictureBox_Snap != null) && (pictureBox_Snap.Image != null))
             {
                 pictureBox_Snap.Image.Dispose();
-                pictureBox_Snap.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Snap_UP");
+                pictureBox_Snap.Image = SYS_Display.imageResource("PIC_BUTTON_Snap_UP");
             }
 
             if (SYS_Config.FeatureLevel == SYS_Config.FeatureLevel_ALL)
@@ -235,32 +235,32 @@ namespace CommandModule
             // Disengage all Navbutton Indicators
             if (pictureBox_SpeedControlChange.Image != null)
                 pictureBox_SpeedControlChange.Image.Dispose();
-            pictureBox_SpeedControlChange.Image  = (Image)SYS_Display.imageResource("PIC_BUTTON_Setup01_SpeedControlChange_OFF");
+            pictureBox_SpeedControlChange.Image  = SYS_Display.imageResource("PIC_BUTTON_Setup01_SpeedControlChange_OFF");
 
             if (pictureBox_FanChange1.Image != null)
                 pictureBox_FanChange1.Image.Dispose();
-            pictureBox_FanChange1.Image  = (Image)SYS_Display.imageResource("PIC_BUTTON_Setup01_FanChange1_OFF");
+            pictureBox_FanChange1.Image  = SYS_Display.imageResource("PIC_BUTTON_Setup01_FanChange1_OFF");
 
             if (pictureBox_FanChange2.Image != null)
                 pictureBox_FanChange2.Image.Dispose();
-            pictureBox_FanChange2.Image  = (Image)SYS_Display.imageResource("PIC_BUTTON_Setup01_FanChange2_OFF");
+            pictureBox_FanChange2.Image  = SYS_Display.imageResource("PIC_BUTTON_Setup01_FanChange2_OFF");
 
             // Nav Selectors
             if (pictureBox_NavSetup01.Image != null)
                 pictureBox_NavSetup01.Image.Dispose();
-            pictureBox_NavSetup01.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup01_UP");
+            pictureBox_NavSetup01.Image = SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup01_UP");
 
             if (pictureBox_NavSetup02.Image != null)
                 pictureBox_NavSetup02.Image.Dispose();
-            pictureBox_NavSetup02.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup02_OFF");
+            pictureBox_NavSetup02.Image = SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup02_OFF");
 
             if (pictureBox_NavSetup03.Image != null)
                 pictureBox_NavSetup03.Image.Dispose();
-            pictureBox_NavSetup03.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup03_OFF");
+            pictureBox_NavSetup03.Image = SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup03_OFF");
 
             if (pictureBox_NavSetupExit.Image != null)
                 pictureBox_NavSetupExit.Image.Dispose();
-            pictureBox_NavSetupExit.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Config_NavExit_OFF");
+            pictureBox_NavSetupExit.Image = SYS_Display.imageResource("PIC_BUTTON_Config_NavExit_OFF");
 
 			// Initialize cursor on the first Nav Selector
 			currentButton = (PictureBox)DSP.mainForm.Controls[DSP.currentMenu.controlMatrix["Button_NavSetup01"]];
@@ -276,7 +276,7 @@ namespace CommandModule
             // Speed Control Status
             pictureBox_SpeedControlStatus     		        = new PictureBox();
             pictureBox_SpeedControlStatus.Name              = "Icon_SpeedControlStatus";
-            pictureBox_SpeedControlStatus.Image             = (Image)SYS_Display.imageResource("PIC_CONFIG_Indicator_SpeedControlRoad");
+            pictureBox_SpeedControlStatus.Image             = SYS_Display.imageResource("PIC_CONFIG_Indicator_SpeedControlRoad");
             pictureBox_SpeedControlStatus.Size              = new Size(140, 66);
             pictureBox_SpeedControlStatus.Location          = new Point(56, 82);
             pictureBox_SpeedControlStatus.Text              = "Stretch"; 
@@ -286,7 +286,7 @@ namespace CommandModule
             // Speed Control Change
             pictureBox_SpeedControlChange     		        = new PictureBox();
             pictureBox_SpeedControlChange.Name              = "Button_SpeedControlChange";
-            pictureBox_SpeedControlChange.Image             = (Image)SYS_Display.imageResource("PIC_BUTTON_Setup01_SpeedControlChange_OFF");
+            pictureBox_SpeedControlChange.Image             = SYS_Display.imageResource("PIC_BUTTON_Setup01_SpeedControlChange_OFF");
             pictureBox_SpeedControlChange.Size              = new Size(124, 66);
             pictureBox_SpeedControlChange.Location          = new Point(204, 82);
             pictureBox_SpeedControlChange.Text              = "Stretch"; 
@@ -297,7 +297,7 @@ namespace CommandModule
             // Fan1 Status
             pictureBox_FanStatus1     					    = new PictureBox();
             pictureBox_FanStatus1.Name            			= "Icon_FanStatus1";
-            pictureBox_FanStatus1.Image           			= (Image)SYS_Display.imageResource("PIC_CONFIG_Indicator_Fan1Off");
+            pictureBox_FanStatus1.Image           			= SYS_Display.imageResource("PIC_CONFIG_Indicator_Fan1Off");
             pictureBox_FanStatus1.Size             		    = new Size(140, 126);
             pictureBox_FanStatus1.Location        			= new Point(56, 208);
             pictureBox_FanStatus1.Text          			= "Stretch"; 
@@ -307,7 +307,7 @@ namespace CommandModule
             // Fan1 Change
             pictureBox_FanChange1     				        = new PictureBox();
             pictureBox_FanChange1.Name            			= "Button_FanChange1";
-            pictureBox_FanChange1.Image           			= (Image)SYS_Display.imageResource("PIC_BUTTON_Setup01_FanChange1_OFF");
+            pictureBox_FanChange1.Image           			= SYS_Display.imageResource("PIC_BUTTON_Setup01_FanChange1_OFF");
             pictureBox_FanChange1.Size             		    = new Size(124, 66);
             pictureBox_FanChange1.Location        			= new Point(204, 208);
             pictureBox_FanChange1.Text          			= "Stretch"; 
@@ -318,7 +318,7 @@ namespace CommandModule
             // Fan2 Status
             pictureBox_FanStatus2     					    = new PictureBox();
             pictureBox_FanStatus2.Name            			= "Icon_FanStatus2";
-            pictureBox_FanStatus2.Image           			= (Image)SYS_Display.imageResource("PIC_CONFIG_Indicator_Fan2Off");
+            pictureBox_FanStatus2.Image           			= SYS_Display.imageResource("PIC_CONFIG_Indicator_Fan2Off");
             pictureBox_FanStatus2.Size             		    = new Size(140, 126);
             pictureBox_FanStatus2.Location        			= new Point(56, 384);
             pictureBox_FanStatus2.Text          			= "Stretch"; 
@@ -328,7 +328,7 @@ namespace CommandModule
             // Fan2 Change
             pictureBox_FanChange2     				        = new PictureBox();
             pictureBox_FanChange2.Name            			= "Button_FanChange2";
-            pictureBox_FanChange2.Image           			= (Image)SYS_Display.imageResource("PIC_BUTTON_Setup01_FanChange2_OFF");
+            pictureBox_FanChange2.Image           			= SYS_Display.imageResource("PIC_BUTTON_Setup01_FanChange2_OFF");
             pictureBox_FanChange2.Size             		    = new Size(124, 66);
             pictureBox_FanChange2.Location        			= new Point(204, 384);
             pictureBox_FanChange2.Text          			= "Stretch"; 
@@ -339,7 +339,7 @@ namespace CommandModule
             // NavSetup01
             pictureBox_NavSetup01     					    = new PictureBox();
             pictureBox_NavSetup01.Name            			= "Button_NavSetup01";
-            pictureBox_NavSetup01.Image           			= (Image)SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup01_OFF");
+            pictureBox_NavSetup01.Image           			= SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup01_OFF");
             pictureBox_NavSetup01.Size             		    = new Size(128, 62);
             pictureBox_NavSetup01.Location        			= new Point(352, 40);
             pictureBox_NavSetup01.Text          			= "Stretch"; 
@@ -350,7 +350,7 @@ namespace CommandModule
             // NavSetup02
             pictureBox_NavSetup02     					    = new PictureBox();
             pictureBox_NavSetup02.Name            			= "Button_NavSetup02";
-            pictureBox_NavSetup02.Image           			= (Image)SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup02_OFF");
+            pictureBox_NavSetup02.Image           			= SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup02_OFF");
             pictureBox_NavSetup02.Size             		    = new Size(128, 62);
             pictureBox_NavSetup02.Location        			= new Point(352, 140);
             pictureBox_NavSetup02.Text          			= "Stretch"; 
@@ -361,7 +361,7 @@ namespace CommandModule
             // NavSetup03
             pictureBox_NavSetup03     					    = new PictureBox();
             pictureBox_NavSetup03.Name            			= "Button_NavSetup03";
-            pictureBox_NavSetup03.Image           			= (Image)SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup03_OFF");
+            pictureBox_NavSetup03.Image           			= SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup03_OFF");
             pictureBox_NavSetup03.Size             		    = new Size(128, 62);
             pictureBox_NavSetup03.Location        			= new Point(352, 240);
             pictureBox_NavSetup03.Text          			= "Stretch"; 
@@ -372,7 +372,7 @@ namespace CommandModule
             // NavExit
             pictureBox_NavSetupExit     				    = new PictureBox();
             pictureBox_NavSetupExit.Name            		= "Button_NavExit";
-            pictureBox_NavSetupExit.Image           		= (Image)SYS_Display.imageResource("PIC_BUTTON_Config_NavExit_OFF");
+            pictureBox_NavSetupExit.Image           		= SYS_Display.imageResource("PIC_BUTTON_Config_NavExit_OFF");
             pictureBox_NavSetupExit.Size             		= new Size(128, 62);
             pictureBox_NavSetupExit.Location        		= new Point(352, 340);
             pictureBox_NavSetupExit.Text          			= "Stretch"; 
@@ -383,7 +383,7 @@ namespace CommandModule
             // Back Button
             pictureBox_Back       						    = new PictureBox();
             pictureBox_Back.Name                			    = "Button_Back";
-            pictureBox_Back.Image               			= (Image)SYS_Display.imageResource("PIC_BUTTON_Back_UP_Comms");
+            pictureBox_Back.Image               			= SYS_Display.imageResource("PIC_BUTTON_Back_UP_Comms");
             pictureBox_Back.Size               			    = new Size(124, 114);
             pictureBox_Back.Location           			    = new Point(0, 526);
             pictureBox_Back.Text               			    = "Stretch";
@@ -394,7 +394,7 @@ namespace CommandModule
             // Snap Button
             pictureBox_Snap       					        = new PictureBox();
             pictureBox_Snap.Name                		        = "Button_Snap";
-            pictureBox_Snap.Image               			= (Image)SYS_Display.imageResource("PIC_BUTTON_Snap_UP");
+            pictureBox_Snap.Image               			= SYS_Display.imageResource("PIC_BUTTON_Snap_UP");
             pictureBox_Snap.Size               			    = new Size(152, 36);
             pictureBox_Snap.Location           			    = new Point(328, 560);
             pictureBox_Snap.Text               			    = "Stretch";
@@ -427,7 +427,7 @@ namespace CommandModule
 			// Background Image
             pictureBox_Background     					    = new PictureBox();
             pictureBox_Background.Name          			= "PIC_Config_Setup01";
-            pictureBox_Background.Image         			= (Image)SYS_Display.imageResource("PIC_BACKGND_Config_Setup01");
+            pictureBox_Background.Image         			= SYS_Display.imageResource("PIC_BACKGND_Config_Setup01");
             pictureBox_Background.Size               		= new Size(480, 640);
             pictureBox_Background.Location           		= new Point(0, 0);
             pictureBox_Background.Text          			= "Stretch";

@@ -83,11 +83,11 @@ namespace CommandModule
         {
             if (this.oldButton.Image != null)
                 this.oldButton.Image.Dispose();
-            this.oldButton.Image = (Image)SYS_Display.imageResource(DSP.currentMenu.imageMatrix[this.oldButton.Name + "Off"]);
+            this.oldButton.Image = SYS_Display.imageResource(DSP.currentMenu.imageMatrix[this.oldButton.Name + "Off"]);
 
             if (this.currentButton.Image != null)
                 this.currentButton.Image.Dispose();
-            this.currentButton.Image = (Image)SYS_Display.imageResource(DSP.currentMenu.imageMatrix[this.currentButton.Name + "Up"]);
+            this.currentButton.Image = SYS_Display.imageResource(DSP.currentMenu.imageMatrix[this.currentButton.Name + "Up"]);
 
             this.currentButton.Focus();
             this.oldButton = this.currentButton;
@@ -103,11 +103,11 @@ namespace CommandModule
             {
                 case RESOLUTION_TYPE.fine:
                     statusIcon.Image.Dispose();
-                    statusIcon.Image = (Image)SYS_Display.imageResource("PIC_CONFIG_Indicator_SpeedFine");
+                    statusIcon.Image = SYS_Display.imageResource("PIC_CONFIG_Indicator_SpeedFine");
                     break;
                 case RESOLUTION_TYPE.coarse:
                     statusIcon.Image.Dispose();
-                    statusIcon.Image = (Image)SYS_Display.imageResource("PIC_CONFIG_Indicator_SpeedCoarse");
+                    statusIcon.Image = SYS_Display.imageResource("PIC_CONFIG_Indicator_SpeedCoarse");
                     break;
             }
             statusIcon.Visible = true;
@@ -121,11 +121,11 @@ namespace CommandModule
             {
                 case RESOLUTION_TYPE.fine:
                     statusIcon.Image.Dispose();
-                    statusIcon.Image = (Image)SYS_Display.imageResource("PIC_CONFIG_Indicator_LoadFine");
+                    statusIcon.Image = SYS_Display.imageResource("PIC_CONFIG_Indicator_LoadFine");
                     break;
                 case RESOLUTION_TYPE.coarse:
                     statusIcon.Image.Dispose();
-                    statusIcon.Image = (Image)SYS_Display.imageResource("PIC_CONFIG_Indicator_LoadCoarse");
+                    statusIcon.Image = SYS_Display.imageResource("PIC_CONFIG_Indicator_LoadCoarse");
                     break;
             }
             statusIcon.Visible = true;
@@ -138,12 +138,12 @@ namespace CommandModule
             if (SYS_Config.AllowSounds)
             {
                 statusIcon.Image.Dispose();
-                statusIcon.Image = (Image)SYS_Display.imageResource("PIC_CONFIG_Indicator_AudibleOn");
+                statusIcon.Image = SYS_Display.imageResource("PIC_CONFIG_Indicator_AudibleOn");
             }
             else
             {
                 statusIcon.Image.Dispose();
-                statusIcon.Image = (Image)SYS_Display.imageResource("PIC_CONFIG_Indicator_AudibleOff");
+                statusIcon.Image = SYS_Display.imageResource("PIC_CONFIG_Indicator_AudibleOff");
             }
             statusIcon.Visible = true;
 
@@ -160,7 +160,7 @@ namespace CommandModule
                 if (this.pictureBox_Snap.Image != null)
                 {
                     this.pictureBox_Snap.Image.Dispose();
-                    this.pictureBox_Snap.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Snap_UP");
+                    this.pictureBox_Snap.Image = SYS_Display.imageResource("PIC_BUTTON_Snap_UP");
                 }
 
             //====================
@@ -204,39 +204,39 @@ namespace CommandModule
                 //---------
                 if (this.pictureBox_SpeedChange.Image != null)
                     this.pictureBox_SpeedChange.Image.Dispose();
-                this.pictureBox_SpeedChange.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Setup02_SpeedChange_OFF");
+                this.pictureBox_SpeedChange.Image = SYS_Display.imageResource("PIC_BUTTON_Setup02_SpeedChange_OFF");
 
 
                 // Change Load Button
                 //---------
                 if (this.pictureBox_LoadChange.Image != null)
                     this.pictureBox_LoadChange.Image.Dispose();
-                this.pictureBox_LoadChange.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Setup02_LoadChange_OFF");
+                this.pictureBox_LoadChange.Image = SYS_Display.imageResource("PIC_BUTTON_Setup02_LoadChange_OFF");
 
 
                 // Change Audible Button
                 //---------
                 if (this.pictureBox_AudibleChange.Image != null)
                     this.pictureBox_AudibleChange.Image.Dispose();
-                this.pictureBox_AudibleChange.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Setup02_AudibleChange_OFF");
+                this.pictureBox_AudibleChange.Image = SYS_Display.imageResource("PIC_BUTTON_Setup02_AudibleChange_OFF");
 
                 // Nav Menu Buttons
                 //---------
                 if (this.pictureBox_NavSetup01.Image != null)
                     this.pictureBox_NavSetup01.Image.Dispose();
-                this.pictureBox_NavSetup01.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup01_OFF");
+                this.pictureBox_NavSetup01.Image = SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup01_OFF");
 
                 if (this.pictureBox_NavSetup02.Image != null)
                     this.pictureBox_NavSetup02.Image.Dispose();
-                this.pictureBox_NavSetup02.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup02_UP");
+                this.pictureBox_NavSetup02.Image = SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup02_UP");
 
                 if (this.pictureBox_NavSetup03.Image != null)
                     this.pictureBox_NavSetup03.Image.Dispose();
-                this.pictureBox_NavSetup03.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup03_OFF");
+                this.pictureBox_NavSetup03.Image = SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup03_OFF");
 
                 if (this.pictureBox_NavSetupExit.Image != null)
                     this.pictureBox_NavSetupExit.Image.Dispose();
-                this.pictureBox_NavSetupExit.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Config_NavExit_OFF");
+                this.pictureBox_NavSetupExit.Image = SYS_Display.imageResource("PIC_BUTTON_Config_NavExit_OFF");
 
             //====================
 
@@ -254,7 +254,7 @@ namespace CommandModule
             //-------
             this.pictureBox_SpeedStatus = new PictureBox();
             this.pictureBox_SpeedStatus.Name = "Icon_SpeedStatus";
-            this.pictureBox_SpeedStatus.Image = (Image)SYS_Display.imageResource("PIC_CONFIG_Indicator_SpeedFine");
+            this.pictureBox_SpeedStatus.Image = SYS_Display.imageResource("PIC_CONFIG_Indicator_SpeedFine");
             this.pictureBox_SpeedStatus.Size = new Size(150, 66);
             this.pictureBox_SpeedStatus.Location = new Point(56, 94);
             this.pictureBox_SpeedStatus.Text = "Stretch";
@@ -267,7 +267,7 @@ namespace CommandModule
             //-------
             this.pictureBox_SpeedChange = new PictureBox();
             this.pictureBox_SpeedChange.Name = "Button_SpeedChange";
-            this.pictureBox_SpeedChange.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Setup02_SpeedChange_OFF");
+            this.pictureBox_SpeedChange.Image = SYS_Display.imageResource("PIC_BUTTON_Setup02_SpeedChange_OFF");
             this.pictureBox_SpeedChange.Size = new Size(124, 66);
             this.pictureBox_SpeedChange.Location = new Point(204, 94);
             this.pictureBox_SpeedChange.Text = "Stretch";
@@ -282,7 +282,7 @@ namespace CommandModule
             //-------
             this.pictureBox_LoadStatus = new PictureBox();
             this.pictureBox_LoadStatus.Name = "Icon_LoadStatus";
-            this.pictureBox_LoadStatus.Image = (Image)SYS_Display.imageResource("PIC_CONFIG_Indicator_LoadFine");
+            this.pictureBox_LoadStatus.Image = SYS_Display.imageResource("PIC_CONFIG_Indicator_LoadFine");
             this.pictureBox_LoadStatus.Size = new Size(150, 66);
             this.pictureBox_LoadStatus.Location = new Point(56, 258);
             this.pictureBox_LoadStatus.Text = "Stretch";
@@ -295,7 +295,7 @@ namespace CommandModule
             //-------
             this.pictureBox_LoadChange = new PictureBox();
             this.pictureBox_LoadChange.Name = "Button_LoadChange";
-            this.pictureBox_LoadChange.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Setup02_LoadChange_OFF");
+            this.pictureBox_LoadChange.Image = SYS_Display.imageResource("PIC_BUTTON_Setup02_LoadChange_OFF");
             this.pictureBox_LoadChange.Size = new Size(124, 66);
             this.pictureBox_LoadChange.Location = new Point(204, 258);
             this.pictureBox_LoadChange.Text = "Stretch";
@@ -310,7 +310,7 @@ namespace CommandModule
             //-------
             this.pictureBox_AudibleStatus = new PictureBox();
             this.pictureBox_AudibleStatus.Name = "Icon_AudibleStatus";
-            this.pictureBox_AudibleStatus.Image = (Image)SYS_Display.imageResource("PIC_CONFIG_Indicator_AudibleOn");
+            this.pictureBox_AudibleStatus.Image = SYS_Display.imageResource("PIC_CONFIG_Indicator_AudibleOn");
             this.pictureBox_AudibleStatus.Size = new Size(150, 66);
             this.pictureBox_AudibleStatus.Location = new Point(56, 422);
             this.pictureBox_AudibleStatus.Text = "Stretch";
@@ -323,7 +323,7 @@ namespace CommandModule
             //-------
             this.pictureBox_AudibleChange = new PictureBox();
             this.pictureBox_AudibleChange.Name = "Button_AudibleChange";
-            this.pictureBox_AudibleChange.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Setup02_AudibleChange_OFF");
+            this.pictureBox_AudibleChange.Image = SYS_Display.imageResource("PIC_BUTTON_Setup02_AudibleChange_OFF");
             this.pictureBox_AudibleChange.Size = new Size(124, 66);
             this.pictureBox_AudibleChange.Location = new Point(204, 422);
             this.pictureBox_AudibleChange.Text = "Stretch";
@@ -337,7 +337,7 @@ namespace CommandModule
             //-------
             this.pictureBox_NavSetup01 = new PictureBox();
             this.pictureBox_NavSetup01.Name = "Button_NavSetup01";
-            this.pictureBox_NavSetup01.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup01_UP");
+            this.pictureBox_NavSetup01.Image = SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup01_UP");
             this.pictureBox_NavSetup01.Size = new Size(128, 62);
             this.pictureBox_NavSetup01.Location = new Point(352, 40);
             this.pictureBox_NavSetup01.Text = "Stretch";
@@ -351,7 +351,7 @@ namespace CommandModule
             //-------
             this.pictureBox_NavSetup02 = new PictureBox();
             this.pictureBox_NavSetup02.Name = "Button_NavSetup02";
-            this.pictureBox_NavSetup02.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup02_OFF");
+            this.pictureBox_NavSetup02.Image = SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup02_OFF");
             this.pictureBox_NavSetup02.Size = new Size(128, 62);
             this.pictureBox_NavSetup02.Location = new Point(352, 140);
             this.pictureBox_NavSetup02.Text = "Stretch";
@@ -365,7 +365,7 @@ namespace CommandModule
             //-------
             this.pictureBox_NavSetup03 = new PictureBox();
             this.pictureBox_NavSetup03.Name = "Button_NavSetup03";
-            this.pictureBox_NavSetup03.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup03_OFF");
+            this.pictureBox_NavSetup03.Image = SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup03_OFF");
             this.pictureBox_NavSetup03.Size = new Size(128, 62);
             this.pictureBox_NavSetup03.Location = new Point(352, 240);
             this.pictureBox_NavSetup03.Text = "Stretch";
@@ -378,7 +378,7 @@ namespace CommandModule
             //-------
             this.pictureBox_NavSetupExit = new PictureBox();
             this.pictureBox_NavSetupExit.Name = "Button_NavExit";
-            this.pictureBox_NavSetupExit.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Config_NavExit_OFF");
+            this.pictureBox_NavSetupExit.Image = SYS_Display.imageResource("PIC_BUTTON_Config_NavExit_OFF");
             this.pictureBox_NavSetupExit.Size = new Size(128, 62);
             this.pictureBox_NavSetupExit.Location = new Point(352, 340);
             this.pictureBox_NavSetupExit.Text = "Stretch";
@@ -393,7 +393,7 @@ namespace CommandModule
             //-------
             this.pictureBox_Back = new PictureBox();
             this.pictureBox_Back.Name = "Button_Back";
-            this.pictureBox_Back.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Back_UP_Comms");
+            this.pictureBox_Back.Image = SYS_Display.imageResource("PIC_BUTTON_Back_UP_Comms");
             this.pictureBox_Back.Size = new Size(124, 114);
             this.pictureBox_Back.Location = new Point(0, 526);
             this.pictureBox_Back.Text = "Stretch";
@@ -407,7 +407,7 @@ namespace CommandModule
             //-------
             this.pictureBox_Snap = new PictureBox();
             this.pictureBox_Snap.Name = "Button_Snap";
-            this.pictureBox_Snap.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Snap_UP");
+            this.pictureBox_Snap.Image = SYS_Display.imageResource("PIC_BUTTON_Snap_UP");
             this.pictureBox_Snap.Size = new Size(152, 36);
             this.pictureBox_Snap.Location = new Point(328, 560);
             this.pictureBox_Snap.Text = "Stretch";
@@ -449,7 +449,7 @@ namespace CommandModule
             //-------
             this.pictureBox_Background = new PictureBox();
             this.pictureBox_Background.Name = "PIC_Config_Setup02";
-            this.pictureBox_Background.Image = (Image)SYS_Display.imageResource("PIC_BACKGND_Config_Setup02");
+            this.pictureBox_Background.Image = SYS_Display.imageResource("PIC_BACKGND_Config_Setup02");
             this.pictureBox_Background.Size = new Size(480, 640);
             this.pictureBox_Background.Location = new Point(0, 0);
             this.pictureBox_Background.Text = "Stretch";

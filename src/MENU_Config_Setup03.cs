@@ -67,10 +67,10 @@ namespace CommandModule
         public override void moveCursor()
         {
             if (oldButton.Image != null) oldButton.Image.Dispose();
-            oldButton.Image = (Image)SYS_Display.imageResource(DSP.currentMenu.imageMatrix[oldButton.Name + "Off"]);
+            oldButton.Image = SYS_Display.imageResource(DSP.currentMenu.imageMatrix[oldButton.Name + "Off"]);
 
             if (currentButton.Image != null) currentButton.Image.Dispose();
-            currentButton.Image = (Image)SYS_Display.imageResource(DSP.currentMenu.imageMatrix[currentButton.Name + "Up"]);
+            currentButton.Image = SYS_Display.imageResource(DSP.currentMenu.imageMatrix[currentButton.Name + "Up"]);
 
             currentButton.Focus();
             oldButton = currentButton;
@@ -85,7 +85,7 @@ namespace CommandModule
             if ((pictureBox_Snap != null) && (pictureBox_Snap.Image != null))
             {
                 pictureBox_Snap.Image.Dispose();
-                pictureBox_Snap.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Snap_UP");
+                pictureBox_Snap.Image = SYS_Display.imageResource("PIC_BUTTON_Snap_UP");
             }
 
             caller.Controls.Add(label_TextSetup03);
@@ -105,10 +105,10 @@ namespace CommandModule
             if (pictureBox_NavSetup03.Image != null) pictureBox_NavSetup03.Image.Dispose();
             if (pictureBox_NavSetupExit.Image != null) pictureBox_NavSetupExit.Image.Dispose();
 
-            pictureBox_NavSetup01.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup01_OFF");
-            pictureBox_NavSetup02.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup02_OFF");
-            pictureBox_NavSetup03.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup03_UP");
-            pictureBox_NavSetupExit.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Config_NavExit_OFF");
+            pictureBox_NavSetup01.Image = SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup01_OFF");
+            pictureBox_NavSetup02.Image = SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup02_OFF");
+            pictureBox_NavSetup03.Image = SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup03_UP");
+            pictureBox_NavSetupExit.Image = SYS_Display.imageResource("PIC_BUTTON_Config_NavExit_OFF");
 
             currentButton = (PictureBox)DSP.mainForm.Controls[DSP.currentMenu.controlMatrix["Button_NavSetup03"]];
             oldButton = currentButton;
@@ -130,7 +130,7 @@ namespace CommandModule
 
             pictureBox_NavSetup01 = new PictureBox();
             pictureBox_NavSetup01.Name = "Button_NavSetup01";
-            pictureBox_NavSetup01.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup01_OFF");
+            pictureBox_NavSetup01.Image = SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup01_OFF");
             pictureBox_NavSetup01.Size = new Size(128, 62);
             pictureBox_NavSetup01.Location = new Point(352, 40);
             pictureBox_NavSetup01.Text = "Stretch";
@@ -140,7 +140,7 @@ namespace CommandModule
 
             pictureBox_NavSetup02 = new PictureBox();
             pictureBox_NavSetup02.Name = "Button_NavSetup02";
-            pictureBox_NavSetup02.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup02_OFF");
+            pictureBox_NavSetup02.Image = SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup02_OFF");
             pictureBox_NavSetup02.Size = new Size(128, 62);
             pictureBox_NavSetup02.Location = new Point(352, 140);
             pictureBox_NavSetup02.Text = "Stretch";
@@ -150,7 +150,7 @@ namespace CommandModule
 
             pictureBox_NavSetup03 = new PictureBox();
             pictureBox_NavSetup03.Name = "Button_NavSetup03";
-            pictureBox_NavSetup03.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup03_OFF");
+            pictureBox_NavSetup03.Image = SYS_Display.imageResource("PIC_BUTTON_Config_NavSetup03_OFF");
             pictureBox_NavSetup03.Size = new Size(128, 62);
             pictureBox_NavSetup03.Location = new Point(352, 240);
             pictureBox_NavSetup03.Text = "Stretch";
@@ -160,7 +160,7 @@ namespace CommandModule
 
             pictureBox_NavSetupExit = new PictureBox();
             pictureBox_NavSetupExit.Name = "Button_NavExit";
-            pictureBox_NavSetupExit.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Config_NavExit_OFF");
+            pictureBox_NavSetupExit.Image = SYS_Display.imageResource("PIC_BUTTON_Config_NavExit_OFF");
             pictureBox_NavSetupExit.Size = new Size(128, 62);
             pictureBox_NavSetupExit.Location = new Point(352, 340);
             pictureBox_NavSetupExit.Text = "Stretch";
@@ -170,7 +170,7 @@ namespace CommandModule
 
             pictureBox_Back = new PictureBox();
             pictureBox_Back.Name = "Button_Back";
-            pictureBox_Back.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Back_UP_Comms");
+            pictureBox_Back.Image = SYS_Display.imageResource("PIC_BUTTON_Back_UP_Comms");
             pictureBox_Back.Size = new Size(124, 114);
             pictureBox_Back.Location = new Point(0, 526);
             pictureBox_Back.Text = "Stretch";
@@ -180,7 +180,7 @@ namespace CommandModule
 
             pictureBox_Snap = new PictureBox();
             pictureBox_Snap.Name = "Button_Snap";
-            pictureBox_Snap.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Snap_UP");
+            pictureBox_Snap.Image = SYS_Display.imageResource("PIC_BUTTON_Snap_UP");
             pictureBox_Snap.Size = new Size(152, 36);
             pictureBox_Snap.Location = new Point(328, 560);
             pictureBox_Snap.Text = "Stretch";
@@ -210,7 +210,7 @@ namespace CommandModule
 
             pictureBox_Background = new PictureBox();
             pictureBox_Background.Name = "PIC_Config_Setup03";
-            pictureBox_Background.Image = (Image)SYS_Display.imageResource("PIC_BACKGND_Config_Setup03");
+            pictureBox_Background.Image = SYS_Display.imageResource("PIC_BACKGND_Config_Setup03");
             pictureBox_Background.Size = new Size(480, 640);
             pictureBox_Background.Text = "Stretch";
             pictureBox_Background.SizeMode = PictureBoxSizeMode.StretchImage;

@@ -66,17 +66,17 @@ namespace CommandModule
 			if (pictureBox_Snap != null && pictureBox_Snap.Image != null)
 			{
 				pictureBox_Snap.Image.Dispose();
-				pictureBox_Snap.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Snap_UP");
+				pictureBox_Snap.Image = SYS_Display.imageResource("PIC_BUTTON_Snap_UP");
 			}
 			if (pictureBox_Yes != null && pictureBox_Yes.Image != null)
 			{
 				pictureBox_Yes.Image.Dispose();
-				pictureBox_Yes.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_GraphClear_Yes_OFF");
+				pictureBox_Yes.Image = SYS_Display.imageResource("PIC_BUTTON_GraphClear_Yes_OFF");
 			}
 			if (pictureBox_No != null && pictureBox_No.Image != null)
 			{
 				pictureBox_No.Image.Dispose();
-				pictureBox_No.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_GraphClear_No_UP");
+				pictureBox_No.Image = SYS_Display.imageResource("PIC_BUTTON_GraphClear_No_UP");
 			}
 
 			// Add the following Controls:
@@ -99,7 +99,7 @@ namespace CommandModule
 
 	        pictureBox_Back = new PictureBox();
 			pictureBox_Back.Name = "Button_Back";
-			pictureBox_Back.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Back_UP_Comms");
+			pictureBox_Back.Image = SYS_Display.imageResource("PIC_BUTTON_Back_UP_Comms");
 			pictureBox_Back.Size = new Size(124, 114);
             pictureBox_Back.Location = new Point(0, 526);
 			pictureBox_Back.Text = "Stretch";
@@ -109,7 +109,7 @@ namespace CommandModule
 
 			pictureBox_Snap = new PictureBox();
 			pictureBox_Snap.Name = "Button_Snap";
-			pictureBox_Snap.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Snap_UP");
+			pictureBox_Snap.Image = SYS_Display.imageResource("PIC_BUTTON_Snap_UP");
 			pictureBox_Snap.Size = new Size(152, 36);
             pictureBox_Snap.Location = new Point(328, 560);
 			pictureBox_Snap.Text = "Stretch";
@@ -119,7 +119,7 @@ namespace CommandModule
 
 			pictureBox_Yes = new PictureBox();
 			pictureBox_Yes.Name = "Button_Yes";
-			pictureBox_Yes.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_GraphClear_Yes_OFF");
+			pictureBox_Yes.Image = SYS_Display.imageResource("PIC_BUTTON_GraphClear_Yes_OFF");
 			pictureBox_Yes.Size = new Size(124, 66);
 			pictureBox_Yes.Location = new Point(124, 440);
 			pictureBox_Yes.Text = "Stretch";
@@ -129,7 +129,7 @@ namespace CommandModule
 
 			pictureBox_No = new PictureBox();
 			pictureBox_No.Name = "Button_No";
-			pictureBox_No.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_GraphClear_No_UP");
+			pictureBox_No.Image = SYS_Display.imageResource("PIC_BUTTON_GraphClear_No_UP");
 			pictureBox_No.Size = new Size(124, 66);
 			pictureBox_No.Text = "Stretch";
 			pictureBox_No.SizeMode = PictureBoxSizeMode.StretchImage;
@@ -161,7 +161,7 @@ namespace CommandModule
 			pictureBox_Background.Name = "PIC_Background";
 			pictureBox_Background.Text = "Stretch";
 			pictureBox_Background.SizeMode = PictureBoxSizeMode.StretchImage;
-			pictureBox_Background.Image = (Image)SYS_Display.imageResource("PIC_BACKGND_Graph_Clear");
+			pictureBox_Background.Image = SYS_Display.imageResource("PIC_BACKGND_Graph_Clear");
 			pictureBox_Background.Size = new Size(480, 640);
 			pictureBox_Background.Location = new Point(0, 0);
 

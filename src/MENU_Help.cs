@@ -40,7 +40,7 @@ namespace CommandModule
             if (pictureBox_Snap != null && pictureBox_Snap.Image != null)
             {
                 pictureBox_Snap.Image.Dispose();
-                pictureBox_Snap.Image = (System.Drawing.Image)SYS_Display.imageResource("PIC_BUTTON_Snap_UP");
+                pictureBox_Snap.Image = SYS_Display.imageResource("PIC_BUTTON_Snap_UP");
             }
             mainForm.Controls.Add(pictureBox_Back);
             mainForm.Controls.Add(pictureBox_Snap);
@@ -55,7 +55,7 @@ namespace CommandModule
             this.pictureBox_Back = new PictureBox();
             this.pictureBox_Back.Name = "Button_Back";
             this.pictureBox_Back.Image =
-                                (System.Drawing.Image)SYS_Display.imageResource("PIC_BUTTON_Back_UP_Comms");
+                                SYS_Display.imageResource("PIC_BUTTON_Back_UP_Comms");
             this.pictureBox_Back.Size = new System.Drawing.Size(124, 114);
             this.pictureBox_Back.Location = new System.Drawing.Point(0, 526);
             this.pictureBox_Back.Text = "Stretch";
@@ -67,7 +67,7 @@ namespace CommandModule
             this.pictureBox_Snap = new System.Windows.Forms.PictureBox();
             this.pictureBox_Snap.Name = "Button_Snap";
             this.pictureBox_Snap.Image =
-                        (System.Drawing.Image)SYS_Display.imageResource("PIC_BUTTON_Snap_UP");
+                        SYS_Display.imageResource("PIC_BUTTON_Snap_UP");
             this.pictureBox_Snap.Size = new System.Drawing.Size(456 * 1 / 3, 108 * 1 / 3);
             this.pictureBox_Snap.Location = new System.Drawing.Point(328, 560);
             this.pictureBox_Snap.Text = "Stretch";
@@ -101,13 +101,13 @@ namespace CommandModule
             switch (SYS_Config.Model_PDA)
             {
                 case 3:
-                    pictureBox_Background.Image = (System.Drawing.Image)SYS_Display.imageResource("PIC_BACKGND_Help_DAP");
+                    pictureBox_Background.Image = SYS_Display.imageResource("PIC_BACKGND_Help_DAP");
                     break;
                 case 1:
-                    pictureBox_Background.Image = (System.Drawing.Image)SYS_Display.imageResource("PIC_BACKGND_Help_iPAQ");
+                    pictureBox_Background.Image = SYS_Display.imageResource("PIC_BACKGND_Help_iPAQ");
                     break;
                 default:
-                    pictureBox_Background.Image = (System.Drawing.Image)SYS_Display.imageResource("PIC_BACKGND_Help_Archer");
+                    pictureBox_Background.Image = SYS_Display.imageResource("PIC_BACKGND_Help_Archer");
                     break;
             }
             pictureBox_Background.Size = new System.Drawing.Size(480, 640);

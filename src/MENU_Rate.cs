@@ -52,7 +52,7 @@ namespace CommandModule
             // This is the current picture resolution display
             PictureBox pictureBox_Resolution = ((PictureBox)(DSP.mainForm.Controls[controlMatrix["PIC_Resolution"]]));
             pictureBox_Resolution.Image.Dispose();
-            pictureBox_Resolution.Image = (Image)SYS_Display.imageResource(DSP.menuRate.imageMatrix["UnitImage_" + SYS_Data.CMS.requestedRampRate.GetUnitString() + SYS_Data.CMS.requestedRampRate.ResolutionType.ToString()]);
+            pictureBox_Resolution.Image = SYS_Display.imageResource(DSP.menuRate.imageMatrix["UnitImage_" + SYS_Data.CMS.requestedRampRate.GetUnitString() + SYS_Data.CMS.requestedRampRate.ResolutionType.ToString()]);
 
             // Requested Rate, label is connected to CMS - so just fill it
             DSP.mainForm.Controls[controlMatrix["Label_RequestedRampRate"]].Text = SYS_Data.CMS.requestedRampRate.ToString();
@@ -81,7 +81,7 @@ namespace CommandModule
             if (pictureBox_Snap != null && pictureBox_Snap.Image != null)
             {
                 pictureBox_Snap.Image.Dispose();
-                pictureBox_Snap.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Snap_UP");
+                pictureBox_Snap.Image = SYS_Display.imageResource("PIC_BUTTON_Snap_UP");
             }
 
             // Add the controls
@@ -105,7 +105,7 @@ namespace CommandModule
             // pictureBox_Back
             this.pictureBox_Back = new System.Windows.Forms.PictureBox();
             this.pictureBox_Back.Name = "Button_Back";
-            this.pictureBox_Back.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Back_UP_Comms");
+            this.pictureBox_Back.Image = SYS_Display.imageResource("PIC_BUTTON_Back_UP_Comms");
             this.pictureBox_Back.Size = new System.Drawing.Size(124, 114);
             this.pictureBox_Back.Location = new System.Drawing.Point(0, 526);
             this.pictureBox_Back.Text = "Stretch";
@@ -117,7 +117,7 @@ namespace CommandModule
             // pictureBox_ARROW_Up
             this.pictureBox_ARROW_Up = new System.Windows.Forms.PictureBox();
             this.pictureBox_ARROW_Up.Name = "Button_Up";
-            this.pictureBox_ARROW_Up.Image = (Image)SYS_Display.imageResource("PIC_ARROW_Up_Yellow");
+            this.pictureBox_ARROW_Up.Image = SYS_Display.imageResource("PIC_ARROW_Up_Yellow");
             this.pictureBox_ARROW_Up.Size = new System.Drawing.Size(110, 98);
             this.pictureBox_ARROW_Up.Location = new System.Drawing.Point(208, 270);
             this.pictureBox_ARROW_Up.Text = "Stretch";
@@ -129,7 +129,7 @@ namespace CommandModule
             // pictureBox_ARROW_Right
             this.pictureBox_ARROW_Right = new System.Windows.Forms.PictureBox();
             this.pictureBox_ARROW_Right.Name = "Button_Right";
-            this.pictureBox_ARROW_Right.Image = (Image)SYS_Display.imageResource("PIC_ARROW_Right_Yellow");
+            this.pictureBox_ARROW_Right.Image = SYS_Display.imageResource("PIC_ARROW_Right_Yellow");
             this.pictureBox_ARROW_Right.Size = new System.Drawing.Size(80, 90);
             this.pictureBox_ARROW_Right.Location = new System.Drawing.Point(382, 364);
             this.pictureBox_ARROW_Right.Text = "Stretch";
@@ -141,7 +141,7 @@ namespace CommandModule
             // pictureBox_ARROW_Down
             this.pictureBox_ARROW_Down = new System.Windows.Forms.PictureBox();
             this.pictureBox_ARROW_Down.Name = "Button_Down";
-            this.pictureBox_ARROW_Down.Image = (Image)SYS_Display.imageResource("PIC_ARROW_Down_Yellow");
+            this.pictureBox_ARROW_Down.Image = SYS_Display.imageResource("PIC_ARROW_Down_Yellow");
             this.pictureBox_ARROW_Down.Size = new System.Drawing.Size(110, 98);
             this.pictureBox_ARROW_Down.Location = new System.Drawing.Point(208, 450);
             this.pictureBox_ARROW_Down.Text = "Stretch";
@@ -153,7 +153,7 @@ namespace CommandModule
             // pictureBox_ARROW_Left
             this.pictureBox_ARROW_Left = new System.Windows.Forms.PictureBox();
             this.pictureBox_ARROW_Left.Name = "Button_Left";
-            this.pictureBox_ARROW_Left.Image = (Image)SYS_Display.imageResource("PIC_ARROW_Left_Yellow");
+            this.pictureBox_ARROW_Left.Image = SYS_Display.imageResource("PIC_ARROW_Left_Yellow");
             this.pictureBox_ARROW_Left.Size = new System.Drawing.Size(80, 90);
             this.pictureBox_ARROW_Left.Location = new System.Drawing.Point(72, 364);
             this.pictureBox_ARROW_Left.Text = "Stretch";
@@ -165,7 +165,7 @@ namespace CommandModule
             // pictureBox_Snap
             this.pictureBox_Snap = new System.Windows.Forms.PictureBox();
             this.pictureBox_Snap.Name = "Button_Snap";
-            this.pictureBox_Snap.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Snap_UP");
+            this.pictureBox_Snap.Image = SYS_Display.imageResource("PIC_BUTTON_Snap_UP");
             this.pictureBox_Snap.Size = new System.Drawing.Size(152, 36);
             this.pictureBox_Snap.Location = new System.Drawing.Point(328, 560);
             this.pictureBox_Snap.Text = "Stretch";
@@ -177,7 +177,7 @@ namespace CommandModule
             // pictureBox_Balance
             this.pictureBox_Balance = new System.Windows.Forms.PictureBox();
             this.pictureBox_Balance.Name = "Button_Balance";
-            this.pictureBox_Balance.Image = (Image)SYS_Display.imageResource("PIC_BUTTON_Balance_UP");
+            this.pictureBox_Balance.Image = SYS_Display.imageResource("PIC_BUTTON_Balance_UP");
             this.pictureBox_Balance.Size = new System.Drawing.Size(238, 58);
             this.pictureBox_Balance.Location = new System.Drawing.Point(144, 182);
             this.pictureBox_Balance.Text = "Stretch";
@@ -226,7 +226,7 @@ namespace CommandModule
             // pictureBox_Resolution
             this.pictureBox_Resolution = new System.Windows.Forms.PictureBox();
             this.pictureBox_Resolution.Name = "PIC_Resolution";
-            this.pictureBox_Resolution.Image = (Image)SYS_Display.imageResource("PIC_RES_Inc_10_0__1_0_Yellow");
+            this.pictureBox_Resolution.Image = SYS_Display.imageResource("PIC_RES_Inc_10_0__1_0_Yellow");
             this.pictureBox_Resolution.Size = new System.Drawing.Size(222, 82);
             this.pictureBox_Resolution.Location = new System.Drawing.Point(158, 368);
             this.pictureBox_Resolution.Text = "Stretch";
@@ -238,7 +238,7 @@ namespace CommandModule
             // pictureBox_Background
             this.pictureBox_Background = new System.Windows.Forms.PictureBox();
             this.pictureBox_Background.Name = "PIC_RampRate";
-            this.pictureBox_Background.Image = (Image)SYS_Display.imageResource("PIC_BACKGND_Rate");
+            this.pictureBox_Background.Image = SYS_Display.imageResource("PIC_BACKGND_Rate");
             this.pictureBox_Background.Size = new System.Drawing.Size(480, 640);
             this.pictureBox_Background.Location = new System.Drawing.Point(0, 0);
             this.pictureBox_Background.Text = "Stretch";

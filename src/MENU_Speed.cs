@@ -52,7 +52,7 @@ namespace CommandModule
 
 			// Resolution picture
 			((PictureBox)DSP.mainForm.Controls[ controlMatrix["PIC_Resolution"] ]).Image.Dispose();
-			((PictureBox)DSP.mainForm.Controls[ controlMatrix["PIC_Resolution"] ]).Image = (System.Drawing.Image)SYS_Display.imageResource( DSP.menuSpeed.imageMatrix[ "UnitImage_" + SYS_Data.CMS.requestedSpeed.GetUnitString() + SYS_Data.CMS.requestedSpeed.ResolutionType.ToString() ] );
+			((PictureBox)DSP.mainForm.Controls[ controlMatrix["PIC_Resolution"] ]).Image = SYS_Display.imageResource( DSP.menuSpeed.imageMatrix[ "UnitImage_" + SYS_Data.CMS.requestedSpeed.GetUnitString() + SYS_Data.CMS.requestedSpeed.ResolutionType.ToString() ] );
 
 			// Bed Speed and Bed Speed Units
 			DSP.mainForm.Controls[ controlMatrix["Label_RequestedSpeed"] ].Text  = SYS_Data.CMS.requestedSpeed.ToString();
@@ -85,7 +85,7 @@ namespace CommandModule
 			if ( ( pictureBox_Snap != null ) && ( pictureBox_Snap.Image != null ) )
 			{
 				pictureBox_Snap.Image.Dispose();
-				pictureBox_Snap.Image = (System.Drawing.Image)SYS_Display.imageResource( "PIC_BUTTON_Snap_UP" );
+				pictureBox_Snap.Image = SYS_Display.imageResource( "PIC_BUTTON_Snap_UP" );
 			}
 
 			// Add the new menu items
@@ -110,13 +110,13 @@ namespace CommandModule
 			if ( SYS_Config.SpeedControl == SPEED_CONTROL_TYPE.road )
 			{
 				if ( SYS_Data.DState.PIT_ControllerSpeed.WorkingUnits == UNITS_TYPE.rpm )
-				    pictureBox_SpeedTitle.Image = (System.Drawing.Image)SYS_Display.imageResource( "PIC_SPEED_TITLE_Engine" );
+				    pictureBox_SpeedTitle.Image = SYS_Display.imageResource( "PIC_SPEED_TITLE_Engine" );
 				else
-				    pictureBox_SpeedTitle.Image = (System.Drawing.Image)SYS_Display.imageResource( "PIC_SPEED_TITLE_Road" );
+				    pictureBox_SpeedTitle.Image = SYS_Display.imageResource( "PIC_SPEED_TITLE_Road" );
 			}
 			else
 			{
-				 pictureBox_SpeedTitle.Image = (System.Drawing.Image)SYS_Display.imageResource( "PIC_SPEED_TITLE_Engine" );
+				 pictureBox_SpeedTitle.Image = SYS_Display.imageResource( "PIC_SPEED_TITLE_Engine" );
 			}
 			 pictureBox_SpeedTitle.Visible = true;
 
@@ -126,16 +126,16 @@ namespace CommandModule
 
 			if ( SYS_Config.IsA4wdBed == false )
 			{
-    			pictureBox_Background.Image =  (System.Drawing.Image) SYS_Display.imageResource( "PIC_BACKGND_Speed2WD" );
+    			pictureBox_Background.Image =  SYS_Display.imageResource( "PIC_BACKGND_Speed2WD" );
 				pictureBox_Balance.Visible = false;
 			}
 			else
 			{
-    			pictureBox_Background.Image =  (System.Drawing.Image) SYS_Display.imageResource( "PIC_BACKGND_Speed4WD" );
+    			pictureBox_Background.Image =  SYS_Display.imageResource( "PIC_BACKGND_Speed4WD" );
 				if ( pictureBox_Balance.Image != null ) 
 				    pictureBox_Balance.Image.Dispose();
 
-				pictureBox_Balance.Image = (System.Drawing.Image) SYS_Display.imageResource( "PIC_BUTTON_Balance_UP" );
+				pictureBox_Balance.Image = SYS_Display.imageResource( "PIC_BUTTON_Balance_UP" );
 				pictureBox_Balance.Visible = true;
 			}
 
@@ -154,7 +154,7 @@ namespace CommandModule
 			this.pictureBox_Back = new System.Windows.Forms.PictureBox();
 
 			this.pictureBox_Back.Name = "Button_Back";
-			this.pictureBox_Back.Image =    (System.Drawing.Image) SYS_Display.imageResource( "PIC_BUTTON_Back_UP_Comms" );
+			this.pictureBox_Back.Image =    SYS_Display.imageResource( "PIC_BUTTON_Back_UP_Comms" );
 			this.pictureBox_Back.Size =     new System.Drawing.Size( 124, 114 );
 			this.pictureBox_Back.Location = new System.Drawing.Point( 0, 526 );
 			this.pictureBox_Back.Text = "Stretch";
@@ -166,7 +166,7 @@ namespace CommandModule
 			this.pictureBox_ARROW_Up = new System.Windows.Forms.PictureBox();
 
 			this.pictureBox_ARROW_Up.Name = "Button_Up";
-			this.pictureBox_ARROW_Up.Image =    (System.Drawing.Image) SYS_Display.imageResource( "PIC_ARROW_Up_Blue" );
+			this.pictureBox_ARROW_Up.Image =    SYS_Display.imageResource( "PIC_ARROW_Up_Blue" );
 			this.pictureBox_ARROW_Up.Size =     new System.Drawing.Size( 110, 98 );
 			this.pictureBox_ARROW_Up.Location = new System.Drawing.Point( 208, 270 );
 			this.pictureBox_ARROW_Up.Text = "Stretch";
@@ -178,7 +178,7 @@ namespace CommandModule
 			this.pictureBox_ARROW_Right = new System.Windows.Forms.PictureBox();
 
 			this.pictureBox_ARROW_Right.Name = "Button_Right";
-			this.pictureBox_ARROW_Right.Image =    (System.Drawing.Image) SYS_Display.imageResource( "PIC_ARROW_Right_Blue" );
+			this.pictureBox_ARROW_Right.Image =    SYS_Display.imageResource( "PIC_ARROW_Right_Blue" );
 			this.pictureBox_ARROW_Right.Size =     new System.Drawing.Size( 80, 90 );
 			this.pictureBox_ARROW_Right.Location = new System.Drawing.Point( 382, 364 );
 			this.pictureBox_ARROW_Right.Text = "Stretch";
@@ -190,7 +190,7 @@ namespace CommandModule
 			this.pictureBox_ARROW_Down = new System.Windows.Forms.PictureBox();
 
 			this.pictureBox_ARROW_Down.Name = "Button_Down";
-			this.pictureBox_ARROW_Down.Image =    (System.Drawing.Image) SYS_Display.imageResource( "PIC_ARROW_Down_Blue" );
+			this.pictureBox_ARROW_Down.Image =    SYS_Display.imageResource( "PIC_ARROW_Down_Blue" );
 			this.pictureBox_ARROW_Down.Size =     new System.Drawing.Size( 110, 98 );
 			this.pictureBox_ARROW_Down.Location = new System.Drawing.Point( 208, 450 );
 			this.pictureBox_ARROW_Down.Text = "Stretch";
@@ -202,7 +202,7 @@ namespace CommandModule
 			this.pictureBox_ARROW_Left = new System.Windows.Forms.PictureBox();
 
 			this.pictureBox_ARROW_Left.Name = "Button_Left";
-			this.pictureBox_ARROW_Left.Image =    (System.Drawing.Image) SYS_Display.imageResource( "PIC_ARROW_Left_Blue" );
+			this.pictureBox_ARROW_Left.Image =    SYS_Display.imageResource( "PIC_ARROW_Left_Blue" );
 			this.pictureBox_ARROW_Left.Size =     new System.Drawing.Size( 80, 90 );
 			this.pictureBox_ARROW_Left.Location = new System.Drawing.Point( 72, 364 );
 			this.pictureBox_ARROW_Left.Text = "Stretch";
@@ -214,7 +214,7 @@ namespace CommandModule
 			this.pictureBox_Snap = new System.Windows.Forms.PictureBox();
 
 			this.pictureBox_Snap.Name = "Button_Snap";
-			this.pictureBox_Snap.Image =    (System.Drawing.Image) SYS_Display.imageResource( "PIC_BUTTON_Snap_UP" );
+			this.pictureBox_Snap.Image =    SYS_Display.imageResource( "PIC_BUTTON_Snap_UP" );
 			this.pictureBox_Snap.Size =     new System.Drawing.Size( 152, 36 );
 			this.pictureBox_Snap.Location = new System.Drawing.Point( 328, 560 );
 			this.pictureBox_Snap.Text = "Stretch";
@@ -226,7 +226,7 @@ namespace CommandModule
 			this.pictureBox_Balance = new System.Windows.Forms.PictureBox();
 
 			this.pictureBox_Balance.Name = "Button_Balance";
-			this.pictureBox_Balance.Image =    (System.Drawing.Image) SYS_Display.imageResource( "PIC_BUTTON_Balance_UP" );
+			this.pictureBox_Balance.Image =    SYS_Display.imageResource( "PIC_BUTTON_Balance_UP" );
 			this.pictureBox_Balance.Size =     new System.Drawing.Size( 238, 58 );
 			this.pictureBox_Balance.Location = new System.Drawing.Point( 144, 182 );
 			this.pictureBox_Balance.Text = "Stretch";
@@ -276,7 +276,7 @@ namespace CommandModule
 			this.pictureBox_Resolution = new System.Windows.Forms.PictureBox();
 
 			this.pictureBox_Resolution.Name = "PIC_Resolution";
-			this.pictureBox_Resolution.Image =    (System.Drawing.Image) SYS_Display.imageResource( "PIC_RES_Inc_10_0__1_0_Blue" );
+			this.pictureBox_Resolution.Image =    SYS_Display.imageResource( "PIC_RES_Inc_10_0__1_0_Blue" );
 			this.pictureBox_Resolution.Size =     new System.Drawing.Size( 222, 82 );
 			this.pictureBox_Resolution.Location = new System.Drawing.Point( 158, 368 );
 			this.pictureBox_Resolution.Text = "Stretch";
@@ -290,7 +290,7 @@ namespace CommandModule
 			this.pictureBox_SpeedTitle = new System.Windows.Forms.PictureBox();
 
 			this.pictureBox_SpeedTitle.Name = "PIC_SpeedTitle";
-			this.pictureBox_SpeedTitle.Image =    (System.Drawing.Image) SYS_Display.imageResource( "PIC_SPEED_TITLE_Road" );
+			this.pictureBox_SpeedTitle.Image =    SYS_Display.imageResource( "PIC_SPEED_TITLE_Road" );
 			this.pictureBox_SpeedTitle.Size =     new System.Drawing.Size( 54, 160 );
 			this.pictureBox_SpeedTitle.Location = new System.Drawing.Point( 0, 290 );
 			this.pictureBox_SpeedTitle.Text = "Stretch";
@@ -303,7 +303,7 @@ namespace CommandModule
 			this.pictureBox_Background = new System.Windows.Forms.PictureBox();
 
 			this.pictureBox_Background.Name = "PIC_Speed";
-			this.pictureBox_Background.Image =  (System.Drawing.Image) SYS_Display.imageResource( "PIC_BACKGND_Speed2WD" );
+			this.pictureBox_Background.Image =  SYS_Display.imageResource( "PIC_BACKGND_Speed2WD" );
 			this.pictureBox_Background.Size =  new System.Drawing.Size( 480, 640 );
 			this.pictureBox_Background.Location = new System.Drawing.Point( 0, 0 );
 			this.pictureBox_Background.Text = "Stretch";

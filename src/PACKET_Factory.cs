@@ -127,7 +127,7 @@ namespace CommandModule
 				SYS_Data.CMS.requestedMode.SwapScreensRequested--;
 			}
 
-			switch ( (UNITS_Mode) SYS_Data.CMS.requestedMode.Mode )
+			switch ( SYS_Data.CMS.requestedMode.Mode )
 			{
 				case UNITS_Mode.setBed:
 				{
@@ -170,7 +170,6 @@ namespace CommandModule
 				}
 				case UNITS_Mode.noLoad:
 				{
-					data = data;
 					break;
 				}
 			}

@@ -458,7 +458,7 @@ namespace CommandModule
 
                             case 0xc9:
                                 handledPacket = true;
-                                double tempMaxKph = (double)packet.Payload[3] * 256 + (double)packet.Payload[2];
+                                double tempMaxKph = packet.Payload[3] * 256 + packet.Payload[2];
                                 SYS_Config.SpeedMax_kph = tempMaxKph / 10.0;
                                 SYS_Config.SpeedUnits = SYS_Config.SpeedUnits;
                                 SYS_Config.SpeedUnitsGlobalChange(SYS_Config.SpeedUnits);
@@ -466,7 +466,7 @@ namespace CommandModule
 
                             case 0xca:
                                 handledPacket = true;
-                                double tempMaxMph = (double)packet.Payload[3] * 256 + (double)packet.Payload[2];
+                                double tempMaxMph = packet.Payload[3] * 256 + packet.Payload[2];
                                 SYS_Config.SpeedMax_mph = tempMaxMph / 10.0;
                                 SYS_Config.SpeedUnits = SYS_Config.SpeedUnits;
                                 SYS_Config.SpeedUnitsGlobalChange(SYS_Config.SpeedUnits);
@@ -474,7 +474,7 @@ namespace CommandModule
 
                             case 0xcb:
                                 handledPacket = true;
-                                double tempMaxRpm = (double)packet.Payload[3] * 256 + (double)packet.Payload[2];
+                                double tempMaxRpm = packet.Payload[3] * 256 + packet.Payload[2];
                                 SYS_Config.SpeedMax_rpm = tempMaxRpm;
                                 SYS_Config.SpeedUnits = SYS_Config.SpeedUnits;
                                 SYS_Config.SpeedUnitsGlobalChange(SYS_Config.SpeedUnits);
