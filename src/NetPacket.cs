@@ -34,7 +34,7 @@ namespace CommandModule
 		// Constructor
 		public NetPacket(byte[] payload)
 		{
-			length = (short)(payload.Length + 8);
+			length = (short)(payload.Length + MIN_SIZE);
 			command = COMMAND;
 			version = VERSION;
 			this.payload = payload;

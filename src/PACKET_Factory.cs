@@ -396,7 +396,7 @@ namespace CommandModule
         public static CanPacket createDebugInfoPacket( int index )
         {
             CanPacket packet = null;
-			int       n      = index % 7;
+			int       n      = index % SYS_Debug.kNumInfo;
 			long      lData  = 0;
 			byte      nID    = 0;
 

@@ -195,7 +195,7 @@ namespace CommandModule
                     if ((((packet.ID & 0xf0) == 0x20) && SYS_Config.MasterIsController)
                         || (((packet.ID & 0xf0) == 0x70) && !SYS_Config.MasterIsController))
                     {
-                        if (packet.CMD == 0x25)
+                        if (packet.CMD == Can_CMD_Defs.CAN_CMD_HFR_STATE)
                         {
                             switch (packet.Payload[0])
                             {
@@ -364,7 +364,7 @@ namespace CommandModule
             {
                 if ((packet.ID & 0x0f) == 0x0f || (packet.ID & 0x0f) == 0x04)
                 {
-                    if (packet.CMD == 0x2f)
+                    if (packet.CMD == Can_CMD_Defs.CAN_CMD_USER_VALUE)
                     {
                         switch (packet.Payload[0])
                         {
@@ -442,16 +442,16 @@ namespace CommandModule
                                 switch (packet.Payload[2])
                                 {
                                     case 0x01:
-                                        SYS_Config.Model_PDA = 2;
+                                        SYS_Config.Model_PDA = (int)SYS_Config.Model_PDA_Types.ARCHER_14803;
                                         break;
 
                                     case 0x02:
-                                        SYS_Config.Model_PDA = 1;
+                                        SYS_Config.Model_PDA = (int)SYS_Config.Model_PDA_Types.IPAQ_112;
                                         break;
 
                                     case 0x03:
                                     default:
-                                        SYS_Config.Model_PDA = 3;
+                                        SYS_Config.Model_PDA = (int)SYS_Config.Model_PDA_Types.DAPTECH_2240;
                                         break;
                                 }
                                 break;
@@ -535,7 +535,7 @@ namespace CommandModule
                         {
                             CanPacket pktTMP = new CanPacket();
                             pktTMP.ID = (byte)(0x40 + (packet.ID >> 4));
-                            pktTMP.CMD = 0x2f;
+                            pktTMP.CMD = Can_CMD_Defs.CAN_CMD_USER_VALUE;
                             pktTMP.Payload[0] = packet.Payload[0];
                             pktTMP.Payload[1] = (byte)(packet.Payload[1] & 0x7f);
                             pktTMP.Payload[2] = packet.Payload[2];
@@ -574,17 +574,17 @@ namespace CommandModule
                                 handledPacket = true;
                                 switch (SYS_Config.Model_PDA)
                                 {
-                                    case 2:
+                                    case (int)SYS_Config.Model_PDA_Types.ARCHER_14803:
                                         theData = 1;
                                         sendTheData = true;
                                         break;
 
-                                    case 1:
+                                    case (int)SYS_Config.Model_PDA_Types.IPAQ_112:
                                         theData = 2;
                                         sendTheData = true;
                                         break;
 
-                                    case 3:
+                                    case (int)SYS_Config.Model_PDA_Types.DAPTECH_2240:
                                     default:
                                         theData = 3;
                                         sendTheData = true;
@@ -674,7 +674,7 @@ namespace CommandModule
                 {
                     if ((packet.ID & 0x0f) == 0x04 || (packet.ID & 0x0f) == 0x0f)
                     {
-                        if (packet.CMD == 0xa0)
+                        if (packet.CMD == Can_CMD_Defs.CAN_CMD_GOTO_POSITION)
                         {
                             if (packet.Payload[0] == 0x32)
                             {
@@ -716,7 +716,7 @@ namespace CommandModule
                 {
                     if ((packet.ID & 0x0f) == 0x04 || (packet.ID & 0x0f) == 0x0f)
                     {
-                        if (packet.CMD == 0xa0)
+                        if (packet.CMD == Can_CMD_Defs.CAN_CMD_GOTO_POSITION)
                         {
                             if (packet.Payload[0] == 0x31)
                             {
@@ -870,7 +870,7 @@ namespace CommandModule
 
                 if ((canTemp.ID & 0xf0) == 0xe0)
                 {
-                    SYS_Data.Debug.sendTimeoutCounter = 5000;
+                    SYS_Data.Debug.sendTimeoutCounter = SYS_Debug.kSendTimeoutValue;
                 }
                 checkForRawSpeedMaster(canTemp);
                 checkForRawSpeedSlave(canTemp);
@@ -889,7 +889,7 @@ namespace CommandModule
                 checkGetConfig(canTemp, writer);
 
                 // Get the firmware version info
-                if (!handledPacket && (canTemp.ID & 0x0f) == 0x04 && canTemp.CMD == 0xe5 && canTemp.Payload[0] == 0x20)
+                if (!handledPacket && (canTemp.ID & 0x0f) == 0x04 && canTemp.CMD == Can_CMD_Defs.CAN_CMD_BOOT && canTemp.Payload[0] == Can_CMD_BOOT_Bits.BOOT_FW_VERSION)
                 {
                     handledPacket = true;
                     
@@ -898,7 +898,7 @@ namespace CommandModule
                 }
 
                 // Get the firmware CRC value
-                if (!handledPacket && (canTemp.ID & 0x0f) == 0x04 && canTemp.CMD == 0xe5 && canTemp.Payload[0] == 0x30)
+                if (!handledPacket && (canTemp.ID & 0x0f) == 0x04 && canTemp.CMD == Can_CMD_Defs.CAN_CMD_BOOT && canTemp.Payload[0] == Can_CMD_BOOT_Bits.BOOT_FW_CRC)
                 {
                     handledPacket = true;
 

@@ -361,22 +361,22 @@ namespace CommandModule
 						{
 							switch ( value )
 							{
-								case 65536:
+								case (uint)PowerStateForce.POWER_STATE_ON:
 									powerState = SYS_Power.powerStates.Power_On;
 									break;
-								case 131072:
+								case (uint)PowerStateForce.POWER_STATE_OFF:
 									powerState = SYS_Power.powerStates.Power_Off;
 									break;
-								case 262144:
+								case (uint)PowerStateForce.POWER_STATE_CRITICAL:
 									powerState = SYS_Power.powerStates.Power_Critical;
 									break;
-								case 524288:
+								case (uint)PowerStateForce.POWER_STATE_BOOT:
 									powerState = SYS_Power.powerStates.Power_Boot;
 									break;
-								case 1048576:
+								case (uint)PowerStateForce.POWER_STATE_IDLE:
 									powerState = SYS_Power.powerStates.Power_Idle;
 									break;
-								case 4194304:
+								case (uint)PowerStateForce.POWER_STATE_UNATTENDED:
 									if (COM_Comms.instance().CommsChannel != null)
 										COM_Comms.instance().CommsChannel.setMode(UNITS_COMMS_State.stopComms);
 									MainForm.DeviceTurnOffRequest = true;
@@ -388,20 +388,20 @@ namespace CommandModule
 										do
 										{
 											start = DateTime.Now;
-											SetSystemPowerState(null, 0x200000, 4096);
+											SetSystemPowerState(null, (int)PowerStateForce.POWER_STATE_SUSPEND, (int)PowerRequirement.POWER_FORCE);
 											Thread.Sleep(1000);
 											end = DateTime.Now;
 										} while (end.Ticks - start.Ticks < 5 * TimeSpan.TicksPerSecond);
 									}
 									break;
-								case 2097152:
+								case (uint)PowerStateForce.POWER_STATE_SUSPEND:
 									powerState = SYS_Power.powerStates.Power_Suspend;
 									if (MainForm.DeviceTurnOffRequest)
 									{
 										PoweredOn = true;
 									}
 									break;
-								case 8388608:
+								case (uint)PowerStateForce.POWER_STATE_RESET:
 									powerState = SYS_Power.powerStates.Power_Reset;
 									break;
 								case 0:
