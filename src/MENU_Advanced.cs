@@ -302,9 +302,9 @@ namespace CommandModule
 
         public override void draw()
         {
-            MainForm lform = DSP.mainForm;
+            MainForm mainForm = DSP.mainForm;
 
-            lform.Controls.Clear();
+            mainForm.Controls.Clear();
 
             //make sure that the snap icons are turned off
             if (pictureBox_Snap != null)
@@ -316,17 +316,17 @@ namespace CommandModule
                 }
             }
 
-            lform.Controls.Add(pictureBox_Back);
-            lform.Controls.Add(pictureBox_Advanced_RampUp);
-            lform.Controls.Add(pictureBox_Advanced_RampHold);
-            lform.Controls.Add(pictureBox_Advanced_RampDown);
-            lform.Controls.Add(pictureBox_Advanced_NoLoad);
-            lform.Controls.Add(pictureBox_Snap);
-            lform.Controls.Add(pictureBox_Advanced_Rate);
-            lform.Controls.Add(label_RequestedRate);
-            lform.Controls.Add(label_Speed);
-            lform.Controls.Add(label_SpeedUnits);
-            lform.Controls.Add(pictureBox_Background);
+            mainForm.Controls.Add(pictureBox_Back);
+            mainForm.Controls.Add(pictureBox_Advanced_RampUp);
+            mainForm.Controls.Add(pictureBox_Advanced_RampHold);
+            mainForm.Controls.Add(pictureBox_Advanced_RampDown);
+            mainForm.Controls.Add(pictureBox_Advanced_NoLoad);
+            mainForm.Controls.Add(pictureBox_Snap);
+            mainForm.Controls.Add(pictureBox_Advanced_Rate);
+            mainForm.Controls.Add(label_RequestedRate);
+            mainForm.Controls.Add(label_Speed);
+            mainForm.Controls.Add(label_SpeedUnits);
+            mainForm.Controls.Add(pictureBox_Background);
 
 
             if (enteredFromMain)

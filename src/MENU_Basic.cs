@@ -177,10 +177,10 @@ namespace CommandModule
 
         public override void draw()
         {
-            MainForm frmMain = DSP.mainForm;
+            MainForm mainForm = DSP.mainForm;
 
             // Remove all of the components
-            frmMain.Controls.Clear();
+            mainForm.Controls.Clear();
 
             // Reset "Button timers"
             // Only needed for controls that should draw with their down state on initial drawing of menu
@@ -193,16 +193,16 @@ namespace CommandModule
             }
 
             // Add the controls
-            frmMain.Controls.Add(pictureBox_Back);
-            frmMain.Controls.Add(pictureBox_Basic_RampHold);
-            frmMain.Controls.Add(pictureBox_Status);
-            frmMain.Controls.Add(pictureBox_Snap);
-            frmMain.Controls.Add(pictureBox_Basic_Rate);
-            frmMain.Controls.Add(label_RequestedRate);
-            frmMain.Controls.Add(label_Speed);
-            frmMain.Controls.Add(label_SpeedUnits);
+            mainForm.Controls.Add(pictureBox_Back);
+            mainForm.Controls.Add(pictureBox_Basic_RampHold);
+            mainForm.Controls.Add(pictureBox_Status);
+            mainForm.Controls.Add(pictureBox_Snap);
+            mainForm.Controls.Add(pictureBox_Basic_Rate);
+            mainForm.Controls.Add(label_RequestedRate);
+            mainForm.Controls.Add(label_Speed);
+            mainForm.Controls.Add(label_SpeedUnits);
 
-            frmMain.Controls.Add(pictureBox_Background);
+            mainForm.Controls.Add(pictureBox_Background);
 
             // Reset button timers
             // State Button needs to be set if it the button should be down when drawing screen (it used to be "activated inside redraw")

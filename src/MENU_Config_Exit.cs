@@ -107,46 +107,46 @@ namespace CommandModule {
         }
 
         public override void draw() {
-            MainForm DSPForm = DSP.mainForm;
-            DSPForm.Controls.Clear();
+            MainForm mainForm = DSP.mainForm;
+            mainForm.Controls.Clear();
             if (pictureBox_Snap != null && pictureBox_Snap.Image != null) {
                 pictureBox_Snap.Image.Dispose();
                 pictureBox_Snap.Image = SYS_Display.imageResource("PIC_BUTTON_Snap_UP");
             }
             
-            DSPForm.Controls.Add(label_TextExit);
-            DSPForm.Controls.Add(pictureBox_NavKey1);
-            DSPForm.Controls.Add(pictureBox_NavKey2);
-            DSPForm.Controls.Add(pictureBox_NavKey3);
-            DSPForm.Controls.Add(pictureBox_NavKey4);
-            DSPForm.Controls.Add(pictureBox_NavKey5);
-            DSPForm.Controls.Add(pictureBox_NavKey6);
-            DSPForm.Controls.Add(pictureBox_NavKey7);
-            DSPForm.Controls.Add(pictureBox_NavKey8);
-            DSPForm.Controls.Add(pictureBox_NavKey9);
-            DSPForm.Controls.Add(pictureBox_NavKeyStar);
-            DSPForm.Controls.Add(pictureBox_NavKey0);
-            DSPForm.Controls.Add(pictureBox_NavKeyHash);
-            DSPForm.Controls.Add(pictureBox_NavKeyA);
-            DSPForm.Controls.Add(pictureBox_NavKeyB);
-            DSPForm.Controls.Add(pictureBox_NavKeyC);
-            DSPForm.Controls.Add(pictureBox_NavKeyD);
-            DSPForm.Controls.Add(pictureBox_NavKeyE);
-            DSPForm.Controls.Add(pictureBox_NavKeyF);
-            DSPForm.Controls.Add(pictureBox_NavKeyDel);
-            DSPForm.Controls.Add(pictureBox_NavKeyOk);
-            DSPForm.Controls.Add(pictureBox_NavKeySetup01);
-            DSPForm.Controls.Add(pictureBox_NavKeySetup02);
-            DSPForm.Controls.Add(pictureBox_NavKeySetup03);
-            DSPForm.Controls.Add(pictureBox_NavKeyExit);
+            mainForm.Controls.Add(label_TextExit);
+            mainForm.Controls.Add(pictureBox_NavKey1);
+            mainForm.Controls.Add(pictureBox_NavKey2);
+            mainForm.Controls.Add(pictureBox_NavKey3);
+            mainForm.Controls.Add(pictureBox_NavKey4);
+            mainForm.Controls.Add(pictureBox_NavKey5);
+            mainForm.Controls.Add(pictureBox_NavKey6);
+            mainForm.Controls.Add(pictureBox_NavKey7);
+            mainForm.Controls.Add(pictureBox_NavKey8);
+            mainForm.Controls.Add(pictureBox_NavKey9);
+            mainForm.Controls.Add(pictureBox_NavKeyStar);
+            mainForm.Controls.Add(pictureBox_NavKey0);
+            mainForm.Controls.Add(pictureBox_NavKeyHash);
+            mainForm.Controls.Add(pictureBox_NavKeyA);
+            mainForm.Controls.Add(pictureBox_NavKeyB);
+            mainForm.Controls.Add(pictureBox_NavKeyC);
+            mainForm.Controls.Add(pictureBox_NavKeyD);
+            mainForm.Controls.Add(pictureBox_NavKeyE);
+            mainForm.Controls.Add(pictureBox_NavKeyF);
+            mainForm.Controls.Add(pictureBox_NavKeyDel);
+            mainForm.Controls.Add(pictureBox_NavKeyOk);
+            mainForm.Controls.Add(pictureBox_NavKeySetup01);
+            mainForm.Controls.Add(pictureBox_NavKeySetup02);
+            mainForm.Controls.Add(pictureBox_NavKeySetup03);
+            mainForm.Controls.Add(pictureBox_NavKeyExit);
 
-            DSPForm.Controls.Add(pictureBox_Back);
-            DSPForm.Controls.Add(pictureBox_Snap);
+            mainForm.Controls.Add(pictureBox_Back);
+            mainForm.Controls.Add(pictureBox_Snap);
 
-            DSPForm.Controls.Add(label_Speed);
-            DSPForm.Controls.Add(label_SpeedUnits);
+            mainForm.Controls.Add(label_Speed);
+            mainForm.Controls.Add(label_SpeedUnits);
 
-            DSPForm.Controls.Add(pictureBox_Background);
+            mainForm.Controls.Add(pictureBox_Background);
 
             // Set buttons to initial visual state
             if (pictureBox_NavKeySetup01.Image != null) { pictureBox_NavKeySetup01.Image.Dispose(); }

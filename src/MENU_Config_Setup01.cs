@@ -176,10 +176,10 @@ namespace CommandModule
 
         public override void draw() 
         {
-            MainForm D = DSP.mainForm;
+            MainForm mainForm = DSP.mainForm;
 
 			// Menu Background 
-			D.Controls.Clear();
+			mainForm.Controls.Clear();
 
             if ((pictureBox_Snap != null) && (pictureBox_Snap.Image != null))
             {
@@ -211,21 +211,21 @@ namespace CommandModule
             }
 
             // Add Menu Items Back into Menu Screen
-            D.Controls.Add(pictureBox_SpeedControlStatus);
-            D.Controls.Add(pictureBox_SpeedControlChange);
-            D.Controls.Add(pictureBox_FanStatus1);
-            D.Controls.Add(pictureBox_FanChange1);
-            D.Controls.Add(pictureBox_FanStatus2);
-            D.Controls.Add(pictureBox_FanChange2);
-            D.Controls.Add(pictureBox_NavSetup01);
-            D.Controls.Add(pictureBox_NavSetup02);
-            D.Controls.Add(pictureBox_NavSetup03);
-            D.Controls.Add(pictureBox_NavSetupExit);
-            D.Controls.Add(pictureBox_Back);
-            D.Controls.Add(pictureBox_Snap);
-            D.Controls.Add(label_Speed);
-            D.Controls.Add(label_SpeedUnits);
-            D.Controls.Add(pictureBox_Background);
+            mainForm.Controls.Add(pictureBox_SpeedControlStatus);
+            mainForm.Controls.Add(pictureBox_SpeedControlChange);
+            mainForm.Controls.Add(pictureBox_FanStatus1);
+            mainForm.Controls.Add(pictureBox_FanChange1);
+            mainForm.Controls.Add(pictureBox_FanStatus2);
+            mainForm.Controls.Add(pictureBox_FanChange2);
+            mainForm.Controls.Add(pictureBox_NavSetup01);
+            mainForm.Controls.Add(pictureBox_NavSetup02);
+            mainForm.Controls.Add(pictureBox_NavSetup03);
+            mainForm.Controls.Add(pictureBox_NavSetupExit);
+            mainForm.Controls.Add(pictureBox_Back);
+            mainForm.Controls.Add(pictureBox_Snap);
+            mainForm.Controls.Add(label_Speed);
+            mainForm.Controls.Add(label_SpeedUnits);
+            mainForm.Controls.Add(pictureBox_Background);
 
 			// Restore Current Menu Items
             update_SpeedControlStatus();

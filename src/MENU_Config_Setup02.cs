@@ -152,8 +152,8 @@ namespace CommandModule
 
         public override void draw()
         {
-            MainForm myForm = DSP.mainForm;
-            myForm.Controls.Clear();
+            MainForm mainForm = DSP.mainForm;
+            mainForm.Controls.Clear();
 
             // Be sure the SNAP button is not depressed...
             if (this.pictureBox_Snap != null)
@@ -167,27 +167,27 @@ namespace CommandModule
             //===BUILD OBJECTS
             //====================
 
-                myForm.Controls.Add(this.pictureBox_SpeedStatus);
-                myForm.Controls.Add(this.pictureBox_SpeedChange);
+                mainForm.Controls.Add(this.pictureBox_SpeedStatus);
+                mainForm.Controls.Add(this.pictureBox_SpeedChange);
 
-                myForm.Controls.Add(this.pictureBox_LoadStatus);
-                myForm.Controls.Add(this.pictureBox_LoadChange);
+                mainForm.Controls.Add(this.pictureBox_LoadStatus);
+                mainForm.Controls.Add(this.pictureBox_LoadChange);
 
-                myForm.Controls.Add(this.pictureBox_AudibleStatus);
-                myForm.Controls.Add(this.pictureBox_AudibleChange);
+                mainForm.Controls.Add(this.pictureBox_AudibleStatus);
+                mainForm.Controls.Add(this.pictureBox_AudibleChange);
 
-                myForm.Controls.Add(this.pictureBox_NavSetup01);
-                myForm.Controls.Add(this.pictureBox_NavSetup02);
-                myForm.Controls.Add(this.pictureBox_NavSetup03);
-                myForm.Controls.Add(this.pictureBox_NavSetupExit);
+                mainForm.Controls.Add(this.pictureBox_NavSetup01);
+                mainForm.Controls.Add(this.pictureBox_NavSetup02);
+                mainForm.Controls.Add(this.pictureBox_NavSetup03);
+                mainForm.Controls.Add(this.pictureBox_NavSetupExit);
 
-                myForm.Controls.Add(this.pictureBox_Back);
-                myForm.Controls.Add(this.pictureBox_Snap);
+                mainForm.Controls.Add(this.pictureBox_Back);
+                mainForm.Controls.Add(this.pictureBox_Snap);
 
-                myForm.Controls.Add(this.label_Speed);
-                myForm.Controls.Add(this.label_SpeedUnits);
+                mainForm.Controls.Add(this.label_Speed);
+                mainForm.Controls.Add(this.label_SpeedUnits);
 
-                myForm.Controls.Add(this.pictureBox_Background);
+                mainForm.Controls.Add(this.pictureBox_Background);
 
             //====================
 

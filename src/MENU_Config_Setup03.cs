@@ -78,9 +78,9 @@ namespace CommandModule
 
         public override void draw()
         {
-            MainForm caller = DSP.mainForm;
+            MainForm mainForm = DSP.mainForm;
 
-            caller.Controls.Clear();
+            mainForm.Controls.Clear();
 
             if ((pictureBox_Snap != null) && (pictureBox_Snap.Image != null))
             {
@@ -88,17 +88,17 @@ namespace CommandModule
                 pictureBox_Snap.Image = SYS_Display.imageResource("PIC_BUTTON_Snap_UP");
             }
 
-            caller.Controls.Add(label_TextSetup03);
-            caller.Controls.Add(pictureBox_NavSetup01);
-            caller.Controls.Add(pictureBox_NavSetup02);
-            caller.Controls.Add(pictureBox_NavSetup03);
-            caller.Controls.Add(pictureBox_NavSetupExit);
-            caller.Controls.Add(pictureBox_Back);
-            caller.Controls.Add(pictureBox_Snap);
-            caller.Controls.Add(label_Speed);
-            caller.Controls.Add(label_SpeedUnits);
+            mainForm.Controls.Add(label_TextSetup03);
+            mainForm.Controls.Add(pictureBox_NavSetup01);
+            mainForm.Controls.Add(pictureBox_NavSetup02);
+            mainForm.Controls.Add(pictureBox_NavSetup03);
+            mainForm.Controls.Add(pictureBox_NavSetupExit);
+            mainForm.Controls.Add(pictureBox_Back);
+            mainForm.Controls.Add(pictureBox_Snap);
+            mainForm.Controls.Add(label_Speed);
+            mainForm.Controls.Add(label_SpeedUnits);
 
-            caller.Controls.Add(pictureBox_Background);
+            mainForm.Controls.Add(pictureBox_Background);
 
             if (pictureBox_NavSetup01.Image != null) pictureBox_NavSetup01.Image.Dispose();
             if (pictureBox_NavSetup02.Image != null) pictureBox_NavSetup02.Image.Dispose();

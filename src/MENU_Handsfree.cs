@@ -123,9 +123,9 @@ namespace CommandModule
     /// </summary>
     public override void draw()
     {
-      MainForm PITForm = DSP.mainForm;
+      MainForm mainForm = DSP.mainForm;
       // Clear all the screen components 
-      PITForm.Controls.Clear();
+      mainForm.Controls.Clear();
 
       if (pictureBox_Snap != null && pictureBox_Snap.Image != null)
       {
@@ -133,11 +133,11 @@ namespace CommandModule
         pictureBox_Snap.Image = SYS_Display.imageResource("PIC_BUTTON_Snap_UP");
       }
 
-      PITForm.Controls.Add(pictureBox_Back);
-      PITForm.Controls.Add(pictureBox_Snap);
-      PITForm.Controls.Add(label_Speed);
-      PITForm.Controls.Add(label_SpeedUnits);
-      PITForm.Controls.Add(pictureBox_Background);
+      mainForm.Controls.Add(pictureBox_Back);
+      mainForm.Controls.Add(pictureBox_Snap);
+      mainForm.Controls.Add(label_Speed);
+      mainForm.Controls.Add(label_SpeedUnits);
+      mainForm.Controls.Add(pictureBox_Background);
 
       if (pictureBox_Background.Image != null)
       {
@@ -336,9 +336,9 @@ namespace CommandModule
     /// </summary>
     public override void draw()
     {
-      MainForm PITForm = DSP.mainForm;
+      MainForm mainForm = DSP.mainForm;
       // Clear all the screen components 
-      PITForm.Controls.Clear();
+      mainForm.Controls.Clear();
 
       if (pictureBox_Snap != null && pictureBox_Snap.Image != null)
       {
@@ -346,17 +346,17 @@ namespace CommandModule
         pictureBox_Snap.Image = SYS_Display.imageResource("PIC_BUTTON_Snap_UP");
       }
 
-      PITForm.Controls.Add(pictureBox_Back);
-      PITForm.Controls.Add(pictureBox_ARROW_Up);
-      PITForm.Controls.Add(pictureBox_ARROW_Right);
-      PITForm.Controls.Add(pictureBox_ARROW_Down);
-      PITForm.Controls.Add(pictureBox_ARROW_Left);
-      PITForm.Controls.Add(pictureBox_Snap);
-      PITForm.Controls.Add(label_RequestedBalance);
-      PITForm.Controls.Add(label_Speed);
-      PITForm.Controls.Add(label_SpeedUnits);
-      PITForm.Controls.Add(pictureBox_Resolution);
-      PITForm.Controls.Add(pictureBox_Background);
+      mainForm.Controls.Add(pictureBox_Back);
+      mainForm.Controls.Add(pictureBox_ARROW_Up);
+      mainForm.Controls.Add(pictureBox_ARROW_Right);
+      mainForm.Controls.Add(pictureBox_ARROW_Down);
+      mainForm.Controls.Add(pictureBox_ARROW_Left);
+      mainForm.Controls.Add(pictureBox_Snap);
+      mainForm.Controls.Add(label_RequestedBalance);
+      mainForm.Controls.Add(label_Speed);
+      mainForm.Controls.Add(label_SpeedUnits);
+      mainForm.Controls.Add(pictureBox_Resolution);
+      mainForm.Controls.Add(pictureBox_Background);
 
       // Now do the requested balance stuff
       if (SYS_Data.DState.PC_TransmissionType == TRANSMISSIONS.Locked_4WD)

@@ -232,8 +232,8 @@ namespace CommandModule
 
       public override void draw()
       {
-         MainForm form = DSP.mainForm;
-         form.Controls.Clear();
+         MainForm mainForm = DSP.mainForm;
+         mainForm.Controls.Clear();
 
          if ((pictureBox_Snap != null) && (pictureBox_Snap.Image != null))
          {
@@ -241,20 +241,20 @@ namespace CommandModule
             pictureBox_Snap.Image = SYS_Display.imageResource("PIC_BUTTON_Snap_UP");
          }
 
-         form.Controls.Add(pictureBox_Brake);
-         form.Controls.Add(pictureBox_Advanced_Home);
-         form.Controls.Add(pictureBox_Load);
-         form.Controls.Add(pictureBox_Handsfree);
-         form.Controls.Add(pictureBox_Speed);
-         form.Controls.Add(pictureBox_Basic_Home);
-         form.Controls.Add(pictureBox_SetBed);
-         form.Controls.Add(pictureBox_Menu);
-         form.Controls.Add(pictureBox_Snap);
-         form.Controls.Add(pictureBox_Battery);
-         form.Controls.Add(pictureBox_Help);
-         form.Controls.Add(label_Speed);
-         form.Controls.Add(label_SpeedUnits);
-         form.Controls.Add(pictureBox_Background);
+         mainForm.Controls.Add(pictureBox_Brake);
+         mainForm.Controls.Add(pictureBox_Advanced_Home);
+         mainForm.Controls.Add(pictureBox_Load);
+         mainForm.Controls.Add(pictureBox_Handsfree);
+         mainForm.Controls.Add(pictureBox_Speed);
+         mainForm.Controls.Add(pictureBox_Basic_Home);
+         mainForm.Controls.Add(pictureBox_SetBed);
+         mainForm.Controls.Add(pictureBox_Menu);
+         mainForm.Controls.Add(pictureBox_Snap);
+         mainForm.Controls.Add(pictureBox_Battery);
+         mainForm.Controls.Add(pictureBox_Help);
+         mainForm.Controls.Add(label_Speed);
+         mainForm.Controls.Add(label_SpeedUnits);
+         mainForm.Controls.Add(pictureBox_Background);
 
 
          if (pictureBox_Battery.Image != null)

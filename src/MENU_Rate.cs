@@ -69,10 +69,10 @@ namespace CommandModule
 
         public override void draw()
         {
-            MainForm frmMain = DSP.mainForm;
+            MainForm mainForm = DSP.mainForm;
 
             // Remove all of the components
-            frmMain.Controls.Clear();
+            mainForm.Controls.Clear();
 
             // Reset "Button timers"
             // Only needed for controls that should draw with their down state on initial drawing of menu
@@ -85,18 +85,18 @@ namespace CommandModule
             }
 
             // Add the controls
-            frmMain.Controls.Add(pictureBox_Back);
-            frmMain.Controls.Add(pictureBox_ARROW_Up);
-            frmMain.Controls.Add(pictureBox_ARROW_Right);
-            frmMain.Controls.Add(pictureBox_ARROW_Down);
-            frmMain.Controls.Add(pictureBox_ARROW_Left);
-            frmMain.Controls.Add(pictureBox_Snap);
-            frmMain.Controls.Add(pictureBox_Balance);
-            frmMain.Controls.Add(label_RequestedRampRate);
-            frmMain.Controls.Add(label_Speed);
-            frmMain.Controls.Add(label_SpeedUnits);
-            frmMain.Controls.Add(pictureBox_Resolution);
-            frmMain.Controls.Add(pictureBox_Background);
+            mainForm.Controls.Add(pictureBox_Back);
+            mainForm.Controls.Add(pictureBox_ARROW_Up);
+            mainForm.Controls.Add(pictureBox_ARROW_Right);
+            mainForm.Controls.Add(pictureBox_ARROW_Down);
+            mainForm.Controls.Add(pictureBox_ARROW_Left);
+            mainForm.Controls.Add(pictureBox_Snap);
+            mainForm.Controls.Add(pictureBox_Balance);
+            mainForm.Controls.Add(label_RequestedRampRate);
+            mainForm.Controls.Add(label_Speed);
+            mainForm.Controls.Add(label_SpeedUnits);
+            mainForm.Controls.Add(pictureBox_Resolution);
+            mainForm.Controls.Add(pictureBox_Background);
             
 
         }

@@ -159,10 +159,10 @@ namespace CommandModule
         }
 
         public override void draw() {
-            MainForm mf = DSP.mainForm;
+            MainForm mainForm = DSP.mainForm;
 
             // Clear Form
-            mf.Controls.Clear();
+            mainForm.Controls.Clear();
 
             // Set state of Snap Button
             if ((this.pictureBox_Snap != null) && (this.pictureBox_Snap.Image != null))
@@ -172,18 +172,18 @@ namespace CommandModule
             }
 
             // Add UI Controls to Form
-            mf.Controls.Add(this.pictureBox_Back);
-            mf.Controls.Add(this.pictureBox_Shorten);
-            mf.Controls.Add(this.pictureBox_Lengthen);
-            mf.Controls.Add(this.pictureBox_Go);
-            mf.Controls.Add(this.pictureBox_Target);
-            mf.Controls.Add(this.pictureBox_Actual);
-            mf.Controls.Add(this.pictureBox_Snap);
-            mf.Controls.Add(this.label_Target);
-            mf.Controls.Add(this.label_Actual);
-            mf.Controls.Add(this.label_Speed);
-            mf.Controls.Add(this.label_SpeedUnits);
-            mf.Controls.Add(this.pictureBox_Background);
+            mainForm.Controls.Add(this.pictureBox_Back);
+            mainForm.Controls.Add(this.pictureBox_Shorten);
+            mainForm.Controls.Add(this.pictureBox_Lengthen);
+            mainForm.Controls.Add(this.pictureBox_Go);
+            mainForm.Controls.Add(this.pictureBox_Target);
+            mainForm.Controls.Add(this.pictureBox_Actual);
+            mainForm.Controls.Add(this.pictureBox_Snap);
+            mainForm.Controls.Add(this.label_Target);
+            mainForm.Controls.Add(this.label_Actual);
+            mainForm.Controls.Add(this.label_Speed);
+            mainForm.Controls.Add(this.label_SpeedUnits);
+            mainForm.Controls.Add(this.pictureBox_Background);
 
             SYS_Data.CMS.requestedMode.Mode = CommandModule.UNITS_Mode.setBed;
 

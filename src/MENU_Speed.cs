@@ -76,10 +76,10 @@ namespace CommandModule
 		public override void draw()
 		{
 			// See Base Class for detailed comments
-			MainForm menuForm = DSP.mainForm;
+			MainForm mainForm = DSP.mainForm;
 
 			// Clear all the menu items first
-			menuForm.Controls.Clear();
+			mainForm.Controls.Clear();
 
 			// If the SNAP button is still displayed, reset the picture
 			if ( ( pictureBox_Snap != null ) && ( pictureBox_Snap.Image != null ) )
@@ -89,19 +89,19 @@ namespace CommandModule
 			}
 
 			// Add the new menu items
-			menuForm.Controls.Add( this.pictureBox_Back );
-			menuForm.Controls.Add( this.pictureBox_ARROW_Up );
-			menuForm.Controls.Add( this.pictureBox_ARROW_Right );
-			menuForm.Controls.Add( this.pictureBox_ARROW_Down );
-			menuForm.Controls.Add( this.pictureBox_ARROW_Left );
-			menuForm.Controls.Add( this.pictureBox_Snap );
-			menuForm.Controls.Add( this.pictureBox_Balance );
-			menuForm.Controls.Add( this.label_RequestedSpeed );
-			menuForm.Controls.Add( this.label_Speed );
-			menuForm.Controls.Add( this.label_SpeedUnits );
-			menuForm.Controls.Add( this.pictureBox_Resolution );
-			menuForm.Controls.Add( this.pictureBox_SpeedTitle );
-			menuForm.Controls.Add( this.pictureBox_Background );
+			mainForm.Controls.Add( this.pictureBox_Back );
+			mainForm.Controls.Add( this.pictureBox_ARROW_Up );
+			mainForm.Controls.Add( this.pictureBox_ARROW_Right );
+			mainForm.Controls.Add( this.pictureBox_ARROW_Down );
+			mainForm.Controls.Add( this.pictureBox_ARROW_Left );
+			mainForm.Controls.Add( this.pictureBox_Snap );
+			mainForm.Controls.Add( this.pictureBox_Balance );
+			mainForm.Controls.Add( this.label_RequestedSpeed );
+			mainForm.Controls.Add( this.label_Speed );
+			mainForm.Controls.Add( this.label_SpeedUnits );
+			mainForm.Controls.Add( this.pictureBox_Resolution );
+			mainForm.Controls.Add( this.pictureBox_SpeedTitle );
+			mainForm.Controls.Add( this.pictureBox_Background );
 
 			// speed title
 			if ( pictureBox_SpeedTitle.Image != null )
