@@ -66,7 +66,7 @@ namespace CommandModule
 
 		private void activate_UpButton()
 		{
-			MENU_Base.UpArrowStateTimer = 2;
+			MENU_Base.UpArrowStateTimer = MENU_Base.BUTTON_TIMER_Reload;
 			Sound.Play(Sound.WAV_KeyPress1, PlaySoundFlags.SND_FILENAME | PlaySoundFlags.SND_ASYNC);
 
 			// Increase to next '5'
@@ -83,7 +83,7 @@ namespace CommandModule
 
 		private void activate_DownButton()
 		{
-			MENU_Base.DownArrowStateTimer = 2;
+			MENU_Base.DownArrowStateTimer = MENU_Base.BUTTON_TIMER_Reload;
 			Sound.Play(Sound.WAV_KeyPress1, PlaySoundFlags.SND_FILENAME | PlaySoundFlags.SND_ASYNC);
 
 			// Decrease to next '5'
@@ -99,14 +99,14 @@ namespace CommandModule
 
 		private void activate_LeftButton()
 		{
-			MENU_Base.LeftArrowStateTimer = 2;
+			MENU_Base.LeftArrowStateTimer = MENU_Base.BUTTON_TIMER_Reload;
 			Sound.Play(Sound.WAV_KeyPress1, PlaySoundFlags.SND_FILENAME | PlaySoundFlags.SND_ASYNC);
 			SYS_Data.CMS.requestedBalance.SetTo(SYS_Data.CMS.requestedBalance.WorkingUnits, SYS_Data.CMS.requestedBalance.BaseValue - (SYS_Data.CMS.requestedBalance.SmallInc));
 		}
 
 		private void activate_RightButton()
 		{
-			MENU_Base.RightArrowStateTimer = 2;
+			MENU_Base.RightArrowStateTimer = MENU_Base.BUTTON_TIMER_Reload;
 			Sound.Play(Sound.WAV_KeyPress1, PlaySoundFlags.SND_FILENAME | PlaySoundFlags.SND_ASYNC);
 			SYS_Data.CMS.requestedBalance.SetTo(SYS_Data.CMS.requestedBalance.WorkingUnits, SYS_Data.CMS.requestedBalance.BaseValue + (SYS_Data.CMS.requestedBalance.SmallInc));
 		}

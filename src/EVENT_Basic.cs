@@ -99,7 +99,7 @@ namespace CommandModule
 			{
 				PictureBox actionButton = ( PictureBox ) DSP.mainForm.Controls [ DSP.currentMenu.controlMatrix [ "Button_Rate" ] ];
 				actionButton.Image.Dispose( );
-				actionButton.Image = ( Image ) SYS_Display.imageResource( "PIC_BUTTON_Basic_Rate_DOWN" );
+				actionButton.Image = SYS_Display.imageResource( "PIC_BUTTON_Basic_Rate_DOWN" );
 				actionButton.Refresh( );
 				Sound.Play( Sound.WAV_KeyPress1, ( PlaySoundFlags.SND_ASYNC | PlaySoundFlags.SND_FILENAME ) );
 				DSP.currentMenu.activateMenu( DSP.menuRate );

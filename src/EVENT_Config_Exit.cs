@@ -198,7 +198,7 @@ namespace CommandModule
 			{
 				PictureBox actionButton = ( PictureBox ) DSP.mainForm.Controls [ DSP.currentMenu.controlMatrix [ buttonName ] ];
 				actionButton.Image.Dispose( );
-				actionButton.Image = ( Image ) SYS_Display.imageResource( DSP.currentMenu.imageMatrix [ buttonName + "Down" ] );
+				actionButton.Image = SYS_Display.imageResource( DSP.currentMenu.imageMatrix [ buttonName + "Down" ] );
 				actionButton.Refresh( );
 				Sound.Play( Sound.WAV_KeyPress1, ( PlaySoundFlags.SND_ASYNC | PlaySoundFlags.SND_FILENAME ) );
 			}
@@ -210,7 +210,7 @@ namespace CommandModule
 			{
 				DSP.menuConfig_Exit.currentButton = ( PictureBox ) DSP.mainForm.Controls [ DSP.currentMenu.controlMatrix [ buttonName ] ];
 				DSP.menuConfig_Exit.currentButton.Image.Dispose( );
-				DSP.menuConfig_Exit.currentButton.Image = ( Image ) SYS_Display.imageResource( DSP.currentMenu.imageMatrix [ DSP.menuConfig_Exit.currentButton.Name + "Down" ] );
+				DSP.menuConfig_Exit.currentButton.Image = SYS_Display.imageResource( DSP.currentMenu.imageMatrix [ DSP.menuConfig_Exit.currentButton.Name + "Down" ] );
 				DSP.menuConfig_Exit.currentButton.Refresh( );
 				switch (DSP.menuConfig_Exit.currentButton.Name)
 				{
@@ -351,12 +351,12 @@ namespace CommandModule
 				if ( ( DSP.currentMenu.controlMatrix [ DSP.menuConfig_Exit.oldButton.Name ] > 0 && DSP.currentMenu.controlMatrix [ DSP.menuConfig_Exit.oldButton.Name ] < DSP.menuConfig_Exit.NavKeyDownTimer.Length && DSP.menuConfig_Exit.NavKeyDownTimer [ DSP.currentMenu.controlMatrix [ DSP.menuConfig_Exit.oldButton.Name ] ] > 0 ) || DSP.menuConfig_Exit.oldButton.Name== DSP.menuConfig_Exit.currentButton.Name )
 				{
 					DSP.menuConfig_Exit.oldButton.Image.Dispose( );
-					DSP.menuConfig_Exit.oldButton.Image = ( Image ) SYS_Display.imageResource( DSP.currentMenu.imageMatrix [ DSP.menuConfig_Exit.oldButton.Name + "Down" ] );
+					DSP.menuConfig_Exit.oldButton.Image = SYS_Display.imageResource( DSP.currentMenu.imageMatrix [ DSP.menuConfig_Exit.oldButton.Name + "Down" ] );
 				}
 				else
 				{
 					DSP.menuConfig_Exit.oldButton.Image.Dispose( );
-					DSP.menuConfig_Exit.oldButton.Image = ( Image ) SYS_Display.imageResource( DSP.currentMenu.imageMatrix [ DSP.menuConfig_Exit.oldButton.Name + "Off" ] );
+					DSP.menuConfig_Exit.oldButton.Image = SYS_Display.imageResource( DSP.currentMenu.imageMatrix [ DSP.menuConfig_Exit.oldButton.Name + "Off" ] );
 				}
 			}
 		}

@@ -138,7 +138,7 @@ namespace CommandModule
             }
 
             DSP.menuConfig_Setup01.update_SpeedControlStatus();
-            DSP.menuConfig_Setup01.SpeedControlChangeTimer = 2;
+            DSP.menuConfig_Setup01.SpeedControlChangeTimer = MENU_Base.BUTTON_TIMER_Reload;
         }
 
         void activate_FanChangeButton1()
@@ -161,7 +161,7 @@ namespace CommandModule
             }
 
             DSP.menuConfig_Setup01.update_FanStatus1(SYS_Config.FanMode1);
-            DSP.menuConfig_Setup01.FanChangeTimer1 = 2;
+            DSP.menuConfig_Setup01.FanChangeTimer1 = MENU_Base.BUTTON_TIMER_Reload;
         }
 
         void activate_FanChangeButton2()
@@ -184,7 +184,7 @@ namespace CommandModule
             }
 
             DSP.menuConfig_Setup01.update_FanStatus2(SYS_Config.FanMode2);
-            DSP.menuConfig_Setup01.FanChangeTimer2 = 2;
+            DSP.menuConfig_Setup01.FanChangeTimer2 = MENU_Base.BUTTON_TIMER_Reload;
         }
 
         void activate_BackButton()

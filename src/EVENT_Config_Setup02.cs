@@ -122,7 +122,7 @@ namespace CommandModule
             SYS_Data.CMS.requestedBalance.ResolutionType = SYS_Config.SpeedResolution;
 
             DSP.menuConfig_Setup02.update_SpeedStatus();
-            DSP.menuConfig_Setup02.SpeedChangeTimer = 2;
+            DSP.menuConfig_Setup02.SpeedChangeTimer = MENU_Base.BUTTON_TIMER_Reload;
         }
 
         void activate_LoadChangeButton()
@@ -142,7 +142,7 @@ namespace CommandModule
             SYS_Data.CMS.requestedBalance.ResolutionType = SYS_Config.LoadResolution;
 
             DSP.menuConfig_Setup02.update_LoadStatus();
-            DSP.menuConfig_Setup02.LoadChangeTimer = 2;
+            DSP.menuConfig_Setup02.LoadChangeTimer = MENU_Base.BUTTON_TIMER_Reload;
         }
 
         void activate_AudibleChangeButton()
@@ -155,7 +155,7 @@ namespace CommandModule
                 SYS_Config.AllowSounds = true;
 
             DSP.menuConfig_Setup02.update_AudibleStatus();
-            DSP.menuConfig_Setup02.AudibleChangeTimer = 2;
+            DSP.menuConfig_Setup02.AudibleChangeTimer = MENU_Base.BUTTON_TIMER_Reload;
         }
 
         void activate_BackButton()

@@ -116,7 +116,7 @@ namespace CommandModule
 		private void activate_UpButton()
 		{
 			// Increase Speed Requested
-			MENU_Base.UpArrowStateTimer = 2;
+			MENU_Base.UpArrowStateTimer = MENU_Base.BUTTON_TIMER_Reload;
 				Sound.Play(Sound.WAV_KeyPress1, PlaySoundFlags.SND_FILENAME | PlaySoundFlags.SND_ASYNC);
 				double temp_data;
 
@@ -134,7 +134,7 @@ namespace CommandModule
 		private void activate_DownButton()
 		{
 			// Decrease Speed Requested
-			MENU_Base.DownArrowStateTimer = 2;
+			MENU_Base.DownArrowStateTimer = MENU_Base.BUTTON_TIMER_Reload;
 				Sound.Play(Sound.WAV_KeyPress1, PlaySoundFlags.SND_FILENAME | PlaySoundFlags.SND_ASYNC);
 				double temp_data;
 
@@ -152,7 +152,7 @@ namespace CommandModule
 		private void activate_LeftButton()
 		{
 			// Decrease Speed Requested
-			MENU_Base.LeftArrowStateTimer = 2;
+			MENU_Base.LeftArrowStateTimer = MENU_Base.BUTTON_TIMER_Reload;
 				Sound.Play(Sound.WAV_KeyPress1, PlaySoundFlags.SND_FILENAME | PlaySoundFlags.SND_ASYNC);
 				SYS_Data.CMS.requestedSpeed.SetTo( SYS_Data.CMS.requestedSpeed.WorkingUnits,
 				SYS_Data.CMS.requestedSpeed.BaseValue - SYS_Data.CMS.requestedSpeed.SmallInc);
@@ -161,7 +161,7 @@ namespace CommandModule
 		private void activate_RightButton()
 		{
 			// Increase Speed Requested
-			MENU_Base.RightArrowStateTimer = 2;
+			MENU_Base.RightArrowStateTimer = MENU_Base.BUTTON_TIMER_Reload;
 				Sound.Play(Sound.WAV_KeyPress1, PlaySoundFlags.SND_FILENAME | PlaySoundFlags.SND_ASYNC);
 				SYS_Data.CMS.requestedSpeed.SetTo( SYS_Data.CMS.requestedSpeed.WorkingUnits,
 				SYS_Data.CMS.requestedSpeed.BaseValue + SYS_Data.CMS.requestedSpeed.SmallInc);

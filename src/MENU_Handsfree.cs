@@ -648,7 +648,7 @@ namespace CommandModule
     /// </summary>
     private void activate_UpButton()
     {
-      MENU_Base.UpArrowStateTimer = 2;
+      MENU_Base.UpArrowStateTimer = MENU_Base.BUTTON_TIMER_Reload;
       Sound.Play(Sound.WAV_KeyPress1, PlaySoundFlags.SND_FILENAME | PlaySoundFlags.SND_ASYNC);
       // Step up to the next large increment
       if (SYS_Data.CMS.requestedRampRate.BaseValue == Math.Ceiling(SYS_Data.CMS.requestedRampRate.BaseValue / SYS_Config.RampRateLargeInc) * SYS_Config.RampRateLargeInc)
@@ -667,7 +667,7 @@ namespace CommandModule
     /// </summary>
     private void activate_DownButton()
     {
-      MENU_Base.DownArrowStateTimer = 2;
+      MENU_Base.DownArrowStateTimer = MENU_Base.BUTTON_TIMER_Reload;
       Sound.Play(Sound.WAV_KeyPress1, PlaySoundFlags.SND_FILENAME | PlaySoundFlags.SND_ASYNC);
       // Step down to the next large increment
       if (SYS_Data.CMS.requestedRampRate.BaseValue == Math.Floor(SYS_Data.CMS.requestedRampRate.BaseValue / SYS_Config.RampRateLargeInc) * SYS_Config.RampRateLargeInc)
@@ -686,7 +686,7 @@ namespace CommandModule
     /// </summary>
     private void activate_LeftButton()
     {
-      MENU_Base.LeftArrowStateTimer = 2;
+      MENU_Base.LeftArrowStateTimer = MENU_Base.BUTTON_TIMER_Reload;
       Sound.Play(Sound.WAV_KeyPress1, PlaySoundFlags.SND_FILENAME | PlaySoundFlags.SND_ASYNC);
       // Decrement by the desired amount
       SYS_Data.CMS.requestedRampRate.SetTo(SYS_Data.CMS.requestedRampRate.WorkingUnits, SYS_Data.CMS.requestedRampRate.BaseValue - SYS_Config.RampRateSmallInc);
@@ -697,7 +697,7 @@ namespace CommandModule
     /// </summary>
     private void activate_RightButton()
     {
-      MENU_Base.RightArrowStateTimer = 2;
+      MENU_Base.RightArrowStateTimer = MENU_Base.BUTTON_TIMER_Reload;
       Sound.Play(Sound.WAV_KeyPress1, PlaySoundFlags.SND_FILENAME | PlaySoundFlags.SND_ASYNC);
       // Increment by the desired amount
       SYS_Data.CMS.requestedRampRate.SetTo(SYS_Data.CMS.requestedRampRate.WorkingUnits, SYS_Data.CMS.requestedRampRate.BaseValue + SYS_Config.RampRateSmallInc);
